@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using CyraVio;
+
+public class PointList : List<MXYZ>
+{
+    public PointList()
+    {
+    }
+
+    public PointList(IEnumerable<MXYZ> newItems) =>
+        AddRange(newItems);
+
+    internal static PointList Load(string file)
+    {
+        // A missing file gives an empty list rather than an exception.
+        if (!File.Exists(file))
+            return new PointList();
+        using var stream = File.OpenRead(file);
+        using var reader = new BinaryReader(stream, Encoding.UTF8, true);
+        return Read(reader);
+    }
+
+    internal static PointList Read(BinaryReader reader) =>
+        WorkAreaFile.Read(reader);
+
+    internal void Save(string file)
+    {
+        // File.Create truncates an existing file. If Write throws, a partial file is left behind.
+        using (var stream = File.Create(file))
+        using (var writer = new BinaryWriter(stream, Encoding.UTF8, true))
+            Write(writer);
+    }
+
+    internal void Write(BinaryWriter bw) =>
+        WorkAreaFile.Write(bw, this);
+}
