@@ -19,7 +19,7 @@ internal partial class LaunchGuard : CommandBase
     {
         base.OnStart();
 
-        PointList items = ItemRegistry.Items;
+        WorkPointList items = ItemRegistry.Items;
         if (items == null || ItemRegistry.Items.Count == 0)
         {
             ErrorDisplay.Warn(new[] { Resources.LocalizedText09 });

@@ -10,8 +10,6 @@ using OpenTK.Graphics.OpenGL;
 using C1.Win.C1Command;
 using C1.Win.C1SplitContainer;
 using C1.Win.C1Themes;
-using MXY = CyraVio.MXY;
-using MXYZ = CyraVio.MXYZ;
 
 internal partial class MapEditorForm : Form
 {

@@ -37,25 +37,5 @@ internal enum ColorMode2
 
 #region Enum定義 ===============================================================================
 
-/// <summary>
-/// 処理の段階を表す列挙定数です。
-/// </summary>
-internal enum Stage
-{
-    /// <summary>
-    /// 初期
-    /// </summary>
-    Initial,
-
-    /// <summary>
-    /// 中間
-    /// </summary>
-    Middle,
-
-    /// <summary>
-    /// 最終
-    /// </summary>
-    Final,
-}
 
 #endregion

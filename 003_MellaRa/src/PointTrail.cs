@@ -106,12 +106,12 @@ internal class PointTrail
     /// Unlike TryAddUnique, this allows duplicates and leaves AverageY unchanged until the next
     /// unique add or remove.
     /// </summary>
-    internal void Add([In] [ViewFlag] ref MXY t)
+    internal void Add(in MXY t)
     {
         _points.Add(t);
     }
 
-    internal bool TryAddUnique([In] [ViewFlag] ref MXY t)
+    internal bool TryAddUnique(in MXY t)
     {
         if (!Contains(t))
         {
@@ -124,7 +124,7 @@ internal class PointTrail
         return false;
     }
 
-    internal bool TryRemove([In] [ViewFlag] ref MXY t)
+    internal bool TryRemove(in MXY t)
     {
         if (_points.Remove(t))
         {

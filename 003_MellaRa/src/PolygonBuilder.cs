@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using MXYZ = CyraVio.MXYZ;
 
 public partial class PolygonBuilder
 {

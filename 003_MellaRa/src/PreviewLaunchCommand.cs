@@ -14,7 +14,7 @@ internal partial class PreviewLaunchCommand : CommandBase
     {
         base.OnStart();
 
-        PointList items = PreviewItemRegistry.Items;
+        WorkPointList items = PreviewItemRegistry.Items;
         if (items == null || PreviewItemRegistry.Items.Count == 0)
         {
             ErrorDisplay.Warn(new[] { Resources.LocalizedText09 });

@@ -13,7 +13,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
 {
     private Route routeData;
     private PointSet waterArea;
-    private PointList waypoints;
+    private WorkPointList waypoints;
 
     public Image Icon => Resources.LocalizedImage03;
     internal Route RouteData { get => routeData; private set => routeData = value; }
@@ -23,7 +23,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     internal List<RouteSegment> RouteSegments { get => RouteData.Segments; }
     internal PointBuffer RouteOptions { get => RouteData.Records; }
     internal List<PageRecord> RouteLegs { get => RouteData.Legs; }
-    internal PointList Waypoints { get => waypoints; private set => waypoints = value; }
+    internal WorkPointList Waypoints { get => waypoints; private set => waypoints = value; }
 
     public override object GetViewSettingsFace() => SnapshotRegistry.SyncRoot;
     /// <summary>
@@ -37,7 +37,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
             return;
         this.RouteData = Route.Load(path);
         this.WaterArea = PointSet.Load(filePathHeader + LookupKeys.GetString(30557), null);
-        this.Waypoints = PointList.Load(filePathHeader + LookupKeys.GetString(30555));
+        this.Waypoints = WorkPointList.Load(filePathHeader + LookupKeys.GetString(30555));
         this.UpdateView();
     }
     public override void SaveToFiles(string dataFolder, string filePathHeader, string option)
@@ -54,12 +54,12 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     }
     internal void SetWaypoints(IEnumerable<MXYZ> points)
     {
-        this.Waypoints = new PointList(points);
+        this.Waypoints = new WorkPointList(points);
         this.UpdateView();
     }
     internal void ClearWaypoints()
     {
-        this.Waypoints = new PointList();
+        this.Waypoints = new WorkPointList();
         this.UpdateView();
     }
     internal void SetRoute(Route route)

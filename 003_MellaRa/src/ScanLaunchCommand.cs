@@ -14,7 +14,7 @@ internal partial class ScanLaunchCommand : CommandBase
     {
         base.OnStart();
 
-        PointList items = ScanItemRegistry.Items;
+        WorkPointList items = ScanItemRegistry.Items;
         if (items == null || ScanItemRegistry.Items.Count == 0)
         {
             ErrorDisplay.Warn(new[] { Resources.LocalizedText09 });

@@ -25,7 +25,7 @@ public partial class ThresholdRecorder
     /// u is an optional initial centre; a NaN centre means there is nothing to draw until a point
     /// is added.
     /// </summary>
-    public ThresholdRecorder(CommandBase command, string bathyPickType, [In] [ViewFlag] ref MXYZ u, int t = 2)
+    public ThresholdRecorder(CommandBase command, string bathyPickType, in MXYZ u, int t = 2)
     {
         _scanPosition = new System.Collections.Generic.List<MXYZ>();
         _command = command;

@@ -3,11 +3,11 @@ using System.Windows.Forms;
 
 internal partial class EntryTracker
 {
-    private CyraVio.MXY[] lastMap;
-    private CyraVio.MXY[] lastRemovedImportFile;
-    private CyraVio.MXY[] currentMap;
+    private CyraVio.Point2D[] lastMap;
+    private CyraVio.Point2D[] lastRemovedImportFile;
+    private CyraVio.Point2D[] currentMap;
 
-    internal bool TrySetEntries(CyraVio.MXY[] map)
+    internal bool TrySetEntries(CyraVio.Point2D[] map)
     {
         if (map != null)
         {
@@ -32,7 +32,7 @@ internal partial class EntryTracker
         lastMap = null;
     }
 
-    private bool GetCondition_From_G4_OffGsi(CyraVio.MXY item)
+    private bool GetCondition_From_G4_OffGsi(CyraVio.Point2D item)
     {
         return !inspector.InspectedDies.Contains(item);
     }

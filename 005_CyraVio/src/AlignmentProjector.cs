@@ -13,7 +13,7 @@ internal static class AlignmentProjector
 	/// Returns false when no segment accepts the point; pos, mileage and angle then keep their
 	/// reset values. An exact hit on a segment end stops the search at once.
 	/// </summary>
-	internal static bool ProjectPointOntoAlignment([In] [RefOnly] ref Point2D me, List<PathSegment> lstCurve, out Point2D pos, out double mileage, out MAngle angle)
+	internal static bool ProjectPointOntoAlignment(in Point2D me, List<PathSegment> lstCurve, out Point2D pos, out double mileage, out MAngle angle)
 	{
 		bool result = false;
 		double startMileage = 0.0;
@@ -118,7 +118,7 @@ internal static class AlignmentProjector
 	/// The foot is the radial projection onto the full circle; it is then rejected if it lies
 	/// beyond the arc's swept length.
 	/// </summary>
-	private static bool ProjectOntoArc([In] [RefOnly] ref Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
+	private static bool ProjectOntoArc(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D center = segment.Center;
 		MAngle bearing = Point2D.agk(ref center, ref me);
@@ -168,7 +168,7 @@ internal static class AlignmentProjector
 	/// backward side of the other. If both end angles fall on the same side of 90 degrees, it does
 	/// not.
 	/// </summary>
-	private static bool ProjectOntoSpiral([In] [RefOnly] ref Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
+	private static bool ProjectOntoSpiral(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D start = segment.Start;
 		MAngle offset = Point2D.agk(ref start, ref me);

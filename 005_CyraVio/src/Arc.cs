@@ -30,14 +30,14 @@ public class Arc : Geometry
         this.StartAngle = new MAngle(startAngle);
         this.EndAngle = new MAngle(endAngle);
     }
-    public Arc([In] [RefOnly] ref Point2D center, double radius, double startAngle = 0.0, double endAngle = 360.0)
+    public Arc(in Point2D center, double radius, double startAngle = 0.0, double endAngle = 360.0)
     {
         this.Center = (Point3D)center;
         this.Radius = radius;
         this.StartAngle = new MAngle(startAngle);
         this.EndAngle = new MAngle(endAngle);
     }
-    public Arc([In] [RefOnly] ref Point3D center, double radius, double startAngle = 0.0, double endAngle = 360.0)
+    public Arc(in Point3D center, double radius, double startAngle = 0.0, double endAngle = 360.0)
     {
         this.Center = center;
         this.Radius = radius;

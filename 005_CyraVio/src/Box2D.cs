@@ -23,7 +23,7 @@ public class Box2D
         Max = new Point2D(r, b);
     }
 
-    public Box2D([In] [RefOnly] ref Point2D lt, [In] [RefOnly] ref Point2D rb)
+    public Box2D(in Point2D lt, in Point2D rb)
     {
         Min = lt;
         Max = rb;

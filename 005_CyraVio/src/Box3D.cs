@@ -39,13 +39,13 @@ public class Box3D
     /// <summary>
     /// Lifts 2D corners into 3D through Point3D's explicit conversion.
     /// </summary>
-    public Box3D([In] [RefOnly] ref Point2D lt, [In] [RefOnly] ref Point2D rb)
+    public Box3D(in Point2D lt, in Point2D rb)
     {
         Min = (Point3D)lt;
         Max = (Point3D)rb;
     }
 
-    public Box3D([In] [RefOnly] ref Point3D lt, [In] [RefOnly] ref Point3D rb)
+    public Box3D(in Point3D lt, in Point3D rb)
     {
         Min = lt;
         Max = rb;

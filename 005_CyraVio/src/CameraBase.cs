@@ -132,11 +132,11 @@ public class CameraBase
 	{
 	}
 
-	public virtual void ZoomInPoint([In] [RefOnly] ref Point3D center)
+	public virtual void ZoomInPoint(in Point3D center)
 	{
 	}
 
-	public virtual void ZoomPoint([In] [RefOnly] ref Point2D center)
+	public virtual void ZoomPoint(in Point2D center)
 	{
 	}
 
@@ -148,7 +148,7 @@ public class CameraBase
 	{
 	}
 
-	public virtual void ZoomRange([In] [RefOnly] ref RectangleD rect)
+	public virtual void ZoomRange(in RectangleD rect)
 	{
 	}
 
@@ -215,7 +215,7 @@ public class CameraBase
 		return result;
 	}
 
-	public Point3D PlaneToWorld([In] [RefOnly] ref Point2D ptScreen)
+	public Point3D PlaneToWorld(in Point2D ptScreen)
 	{
 		Point3D result = (Point3D)ptScreen;
 		ApplyTransform(ref result);
@@ -286,7 +286,7 @@ public class CameraBase
 		ptWorld.Z = ptWorld.Z / w + 0.5;
 	}
 
-	public void SetVertexFromXY([In] [RefOnly] ref Point2D ptScreen, ref Point3D ptWorld)
+	public void SetVertexFromXY(in Point2D ptScreen, ref Point3D ptWorld)
 	{
 		ptWorld.X = ptScreen.X;
 		ptWorld.Y = ptScreen.Y;
@@ -294,7 +294,7 @@ public class CameraBase
 		ApplyTransform(ref ptWorld);
 	}
 
-	public void CopyVertex([In] [RefOnly] ref Point3D ptScreen, ref Point3D ptWorld)
+	public void CopyVertex(in Point3D ptScreen, ref Point3D ptWorld)
 	{
 		ptWorld.X = ptScreen.X;
 		ptWorld.Y = ptScreen.Y;
@@ -373,12 +373,12 @@ public class CameraBase
 		GL.Vertex2(ufX - Offset.X, ufY - Offset.Y);
 	}
 
-	public void EmitVertexXY([In] [RefOnly] ref Point2D pt)
+	public void EmitVertexXY(in Point2D pt)
 	{
 		GL.Vertex2(pt.X - Offset.X, pt.Y - Offset.Y);
 	}
 
-	public void EmitVertexXYZ([In] [RefOnly] ref Point2D pt, double f)
+	public void EmitVertexXYZ(in Point2D pt, double f)
 	{
 		GL.Vertex3(pt.X - Offset.X, pt.Y - Offset.Y, f - Offset.Z);
 	}
@@ -388,7 +388,7 @@ public class CameraBase
 		GL.Vertex3(ufX - Offset.X, ufY - Offset.Y, ufZ - Offset.Z);
 	}
 
-	public void EmitVertexVec([In] [RefOnly] ref Point3D pt)
+	public void EmitVertexVec(in Point3D pt)
 	{
 		GL.Vertex3(pt.X - Offset.X, pt.Y - Offset.Y, pt.Z - Offset.Z);
 	}
@@ -409,7 +409,7 @@ public class CameraBase
 		GL.Vertex2(pt.X - Offset.X, pt.Y - Offset.Y);
 	}
 
-	public void EmitVertexStack3([In] [RefOnly] ref Point2D pt, double f, Matrix4 pm)
+	public void EmitVertexStack3(in Point2D pt, double f, Matrix4 pm)
 	{
 		Point3D point = pm.TransformXYZ(pt.X, pt.Y, f);
 		GL.Vertex3(point.X - Offset.X, point.Y - Offset.Y, point.Z - Offset.Z);

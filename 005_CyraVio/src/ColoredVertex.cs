@@ -39,7 +39,7 @@ public class ColoredVertex
 	{
 	}
 
-	public ColoredVertex([In] [RefOnly] ref Point3D xyz)
+	public ColoredVertex(in Point3D xyz)
 	{
 		Position = xyz;
 	}

@@ -238,7 +238,7 @@ public class Document
 	/// <summary>
 	/// 把点投影到本文档的线路上
 	/// </summary>
-	public bool TryProject([In] [RefOnly] ref Point2D point, out Point2D projected, out double offset, out MAngle angle)
+	public bool TryProject(in Point2D point, out Point2D projected, out double offset, out MAngle angle)
 	{
 		return AlignmentProjector.ProjectPointOntoAlignment(ref point, Contours, out projected, out offset, out angle);
 	}

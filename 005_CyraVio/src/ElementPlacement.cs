@@ -29,7 +29,7 @@ public struct ElementPlacement
 	/// <summary>
 	/// インスタンスのコンストラクタ
 	/// </summary>
-	public ElementPlacement(Priority lv_nModel, ItemState lv_nVisible, [In] [RefOnly] ref Point3D lv_pos1Size, [In] [RefOnly] ref Point3D lv_pos5Offset)
+	public ElementPlacement(Priority lv_nModel, ItemState lv_nVisible, in Point3D lv_pos1Size, in Point3D lv_pos5Offset)
 	{
 		priority = lv_nModel;
 		state = lv_nVisible;

@@ -106,7 +106,7 @@ public static partial class TriPolygonWrapper
     /// <summary>
     /// Function: View
     /// </summary>
-    public static bool View2(int fileID, [In, RefOnly] ref Point3D offset, PaletteFlags viewFlags)
+    public static bool View2(int fileID, in Point3D offset, PaletteFlags viewFlags)
     {
         return SafeNativeMethods.View(fileID, offset, viewFlags);
     }
@@ -114,7 +114,7 @@ public static partial class TriPolygonWrapper
     /// <summary>
     /// Function: InitializeMatrixes
     /// </summary>
-    public static void InitializeMatrices(int fileID, [In, RefOnly] ref Point3D offset)
+    public static void InitializeMatrices(int fileID, in Point3D offset)
     {
         SafeNativeMethods.InitializeMatrixes(fileID, offset);
     }
@@ -122,7 +122,7 @@ public static partial class TriPolygonWrapper
     /// <summary>
     /// Function: SelectPointFromScreen
     /// </summary>
-    public static bool SelectPointFromScreen2(Point screenCoord, [In, RefOnly] ref Point3D offset, Visibility2 selectPointMethod, ref PickedPoint result)
+    public static bool SelectPointFromScreen2(Point screenCoord, in Point3D offset, Visibility2 selectPointMethod, ref PickedPoint result)
     {
         // viewingHiddenTriangles is always passed as true, so hidden triangles are always included
         // when picking.
@@ -132,7 +132,7 @@ public static partial class TriPolygonWrapper
     /// <summary>
     /// Function: SelectPointFromCoords
     /// </summary>
-    public static bool SelectPointFromCoords2([In, RefOnly] ref Point2D coord, Visibility2 selectPointMethod, ref PickedPoint result)
+    public static bool SelectPointFromCoords2(in Point2D coord, Visibility2 selectPointMethod, ref PickedPoint result)
     {
         // Same as the screen variant: hidden triangles are always included.
         return SafeNativeMethods.SelectPointFromCoords(coord, true, selectPointMethod, ref result);
@@ -221,7 +221,7 @@ public static partial class TriPolygonWrapper
     /// <summary>
     /// Function: ViewCrossSection
     /// </summary>
-    public static bool ViewCrossSection2(int id, [In, RefOnly] ref Point3D offset, ViewParameters viewParameters, float lineWidth)
+    public static bool ViewCrossSection2(int id, in Point3D offset, ViewParameters viewParameters, float lineWidth)
     {
         return SafeNativeMethods.ViewCrossSection(id, offset, lineWidth, viewParameters);
     }

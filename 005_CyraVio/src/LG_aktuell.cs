@@ -86,6 +86,11 @@ public enum LayerFlags
     Locked = 0x00000002,
     Printable = 0x00000004,
     Selectable = 0x00000008,
+    // Outcodes of the line clipper, one bit a side.
+    Left = 0x00000001,
+    Right = 0x00000002,
+    Bottom = 0x00000004,
+    Top = 0x00000008,
 }
 public interface IIdentifiable
 {
@@ -565,6 +570,8 @@ public enum CommandId :int
     Zoom =14,
     Pan =15,
     Print =16,
+    /// <summary>The priority a new state starts with.</summary>
+    TILE_DEFAULTE =0,
 }
 [Flags]
 public enum ViewFlags2 :ushort
@@ -663,6 +670,13 @@ public enum Stage :int
     Begin =0,
     Process =1,
     End2 =2,
+    Initial = Begin,
+    Middle = Process,
+    Final = End2,
+    View = Begin,
+    Edit = Process,
+    Original = View,
+    Corrected = Edit,
 }
 /// <summary>
 /// The point is passed by ref, so the predicate can change the caller's point as well as answer
@@ -1006,6 +1020,13 @@ public enum Rank :int
     Third = 2,
     Fourth = 3,
     Fifth = 4,
+    Solid = 0,
+    Dash = 1,
+    Dot = 2,
+    DashDot = 3,
+    DashDotDot = 4,
+    Dashed = Dash,
+    Dotted = Dot,
 }
 
 internal static class FileSignatures

@@ -51,7 +51,7 @@ public class LabelElement : DrawElement
 	/// <summary>
 	/// インスタンスのコンストラクタ
 	/// </summary>
-	public LabelElement([In] [RefOnly] ref Point2D lv_pos1Pos, string lv_sLabel)
+	public LabelElement(in Point2D lv_pos1Pos, string lv_sLabel)
 	{
 		// Text is not initialised by the default constructor, so it stays null until set; saving a
 		// null Text throws.

@@ -103,7 +103,7 @@ public class LineElement : DrawElement
 	/// <summary>
 	/// インスタンスのコンストラクタ
 	/// </summary>
-	public LineElement([In] [RefOnly] ref Point3D lv_pos1Pos, double lv_dblMem1Level, [In] [RefOnly] ref Point3D lv_pos2Pos, double lv_dblMem2Level, object lv_objInfo)
+	public LineElement(in Point3D lv_pos1Pos, double lv_dblMem1Level, in Point3D lv_pos2Pos, double lv_dblMem2Level, object lv_objInfo)
 	{
 		StartPoint = lv_pos1Pos;
 		StartValue = lv_dblMem1Level;

@@ -100,7 +100,7 @@ public class MapCamera : CameraBase
 		SetFactor(Factor * 1.8);
 	}
 
-	public override void ZoomInPoint([In] [RefOnly] ref Point3D center)
+	public override void ZoomInPoint(in Point3D center)
 	{
 		Center = (Point2D)center;
 		SetFactor(Factor / 2.5);
@@ -138,7 +138,7 @@ public class MapCamera : CameraBase
 	/// Width and height of the rotated rectangle's bounding box. At 90 degrees, width and height
 	/// swap places.
 	/// </summary>
-	public override void ZoomRange([In] [RefOnly] ref RectangleD rect)
+	public override void ZoomRange(in RectangleD rect)
 	{
 		Center = rect.Center;
 		MAngle normal = Angle + 90.0;
@@ -201,13 +201,13 @@ public class MapCamera : CameraBase
 	/// Moves the given point to the screen corner by putting Center half a screen of world units
 	/// away from it.
 	/// </summary>
-	public void PanBy([In] [RefOnly] ref Point2D ptCenter)
+	public void PanBy(in Point2D ptCenter)
 	{
 		Center = ptCenter + ScreenSize * Factor / 2.0;
 		UpdateMatrices();
 	}
 
-	public void SetCenter([In] [RefOnly] ref Point2D ptCenter)
+	public void SetCenter(in Point2D ptCenter)
 	{
 		Center = ptCenter;
 		UpdateMatrices();
@@ -229,7 +229,7 @@ public class MapCamera : CameraBase
 	/// <summary>
 	/// The angle is normalized before it is stored, so repeated five degree turns keep it in range.
 	/// </summary>
-	public void SetAngle([In] [RefOnly] ref MAngle aPoint)
+	public void SetAngle(in MAngle aPoint)
 	{
 		MAngle mAngle = aPoint;
 		Angle = mAngle.Normalize();

@@ -284,7 +284,7 @@ public class Matrix4
     /// Composes a translation by v onto the current matrix, the same as SetTranslation(v.X, v.Y,
     /// v.Z).
     /// </summary>
-    public void SetTranslationVector([In] [RefOnly] ref CyraVio.Point3D v)
+    public void SetTranslationVector(in CyraVio.Point3D v)
     {
         workMatrix[0][0] = 1.0; workMatrix[0][1] = 0.0; workMatrix[0][2] = 0.0; workMatrix[0][3] = 0.0;
         workMatrix[1][0] = 0.0; workMatrix[1][1] = 1.0; workMatrix[1][2] = 0.0; workMatrix[1][3] = 0.0;
@@ -303,7 +303,7 @@ public class Matrix4
         MultiplyBy(workMatrix);
     }
     // Set the matrix as a scaling matrix
-    public void SetScaleVector([In] [RefOnly] ref CyraVio.Point3D v)
+    public void SetScaleVector(in CyraVio.Point3D v)
     {
         workMatrix[0][0] = v.X; workMatrix[0][1] = 0.0; workMatrix[0][2] = 0.0; workMatrix[0][3] = 0.0;
         workMatrix[1][0] = 0.0; workMatrix[1][1] = v.Y; workMatrix[1][2] = 0.0; workMatrix[1][3] = 0.0;
@@ -313,7 +313,7 @@ public class Matrix4
     }
     // Set the matrix to a roation matrix that rotates points about the axis specified by
     // an arbitrary vectror (x y z)
-    public void SetRotation([In] [RefOnly] ref CyraVio.MAngle angle , double x ,double y , double z)
+    public void SetRotation(in CyraVio.MAngle angle , double x ,double y , double z)
     {
         // The axis-angle formula gives a pure rotation only when (x, y, z) has length 1. The axis
         // is not normalised here, so other lengths also scale and skew.

@@ -174,7 +174,7 @@ public static partial class MctrContours
     {
         return SafeNativeMethods.SetViewParameters(viewParameters, viewParametersCommon);
     }
-    public static bool RenderView(int mctrFileID, [In, RefOnly] ref Point3D offset, [In, RefOnly] ref Point3D pointOfView, PaletteFlags viewFlags)
+    public static bool RenderView(int mctrFileID, in Point3D offset, in Point3D pointOfView, PaletteFlags viewFlags)
     {
         return SafeNativeMethods.View(mctrFileID, offset, pointOfView, viewFlags);
     }

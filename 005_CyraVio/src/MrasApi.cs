@@ -131,7 +131,7 @@ public static class MrasApi
     /// <param name="pointOfView">observer's location in space</param>
     /// <param name="viewFlags">specifies what we are viewing</param>
     /// <returns>Indicates success or failure.</returns>
-    public static bool View3(Int32 fileID, [In] [RefOnly] ref Point3D offset, [In] [RefOnly] ref Point3D pointOfView, PaletteFlags viewFlags)
+    public static bool View3(Int32 fileID, in Point3D offset, in Point3D pointOfView, PaletteFlags viewFlags)
     {
         // Offset and pointOfView come in by reference but are passed on by value, so the native
         // call cannot change the caller's points.

@@ -87,7 +87,7 @@ public class OrbitCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public override void ZoomInPoint([In][RefOnly] ref Point3D center_)
+	public override void ZoomInPoint(in Point3D center_)
 	{
 		this.center = center_;
 		this.translation.Z /= 2.5;
@@ -101,7 +101,7 @@ public class OrbitCamera : CameraBase
 		this.ZoomRange(ref rect);
 	}
 
-	public override void ZoomRange([In][RefOnly] ref RectangleD rect)
+	public override void ZoomRange(in RectangleD rect)
 	{
 		double size = Math.Max(rect.Height, rect.Width * (this.ScreenSize.Y / this.ScreenSize.X));
 		this.translation.X = 0.0;
@@ -191,7 +191,7 @@ public class OrbitCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public void SetZoomCenter([In][RefOnly] ref Point3D center)
+	public void SetZoomCenter(in Point3D center)
 	{
 		this.center = center;
 		this.UpdateMatrices();
@@ -211,7 +211,7 @@ public class OrbitCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public void AlignToVector([In][RefOnly] ref Point3D point)
+	public void AlignToVector(in Point3D point)
 	{
 		Point3D offset = this.Offset;
 		double heading = 90.0 - Point3D.Azimuth(ref point, ref offset).Degree;

@@ -98,7 +98,7 @@ public class PanCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public override void ZoomInPoint([In][RefOnly] ref Point3D center)
+	public override void ZoomInPoint(in Point3D center)
 	{
 		this.center = center;
 		// Jumps to the point, then backs off by four steps so the point is in front of the eye.
@@ -111,7 +111,7 @@ public class PanCamera : CameraBase
 		this.ZoomRange(ref rect);
 	}
 
-	public override void ZoomRange([In][RefOnly] ref RectangleD rect)
+	public override void ZoomRange(in RectangleD rect)
 	{
 		// The step length is a twentieth of the larger side of the rectangle. For a 2000x1000
 		// rectangle that is 100.
@@ -210,7 +210,7 @@ public class PanCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public void SetZoomCenter([In][RefOnly] ref Point3D center)
+	public void SetZoomCenter(in Point3D center)
 	{
 		this.center = center;
 		this.UpdateMatrices();

@@ -97,7 +97,7 @@ public class PerspectiveCamera : CameraBase
 		this.SetZoom(this.ZoomFactor * 1.8);
 	}
 
-	public override void ZoomInPoint([In][RefOnly] ref Point3D center_)
+	public override void ZoomInPoint(in Point3D center_)
 	{
 		this.center = center_;
 		// Divides directly instead of going through SetZoom, so CheckFactor does not clamp this
@@ -125,7 +125,7 @@ public class PerspectiveCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public override void ZoomRange([In][RefOnly] ref RectangleD rect)
+	public override void ZoomRange(in RectangleD rect)
 	{
 		// Height needed to fit the rectangle, with the width converted through the screen aspect
 		// ratio. For an 800x600 screen and a 100x50 rectangle that is max(50, 75) = 75.
@@ -221,7 +221,7 @@ public class PerspectiveCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public void SetZoomCenter([In][RefOnly] ref Point3D center)
+	public void SetZoomCenter(in Point3D center)
 	{
 		this.center = center;
 		this.UpdateMatrices();
@@ -249,7 +249,7 @@ public class PerspectiveCamera : CameraBase
 		this.UpdateMatrices();
 	}
 
-	public void AlignToVector([In][RefOnly] ref Point3D point)
+	public void AlignToVector(in Point3D point)
 	{
 		Point3D offset = this.Offset;
 		// Turns the azimuth into a Z rotation, where 0 means north-up, and keeps the current

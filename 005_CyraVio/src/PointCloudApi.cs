@@ -61,7 +61,7 @@ public static partial class PointCloudApi
     /// ただしシステムに読み込んでいるすべてのmpcdファイルから取得を試み、
     /// 最上位に表示されている点を取得する
     /// </summary>
-    public static bool SelectPointOnScreen(RenderFlags activePointQualifier, Point screenCoord, [In][RefOnly] ref Point3D offset, ref SurfacePoint result)
+    public static bool SelectPointOnScreen(RenderFlags activePointQualifier, Point screenCoord, in Point3D offset, ref SurfacePoint result)
     {
         // 点の属性をセットし直してから取得する
         if (SafeNativeMethods.SetActivePointQualifier_AllFiles(activePointQualifier) == false)
@@ -77,7 +77,7 @@ public static partial class PointCloudApi
     /// mpcdファイルのマネージャ内からX座標・Y座標から
     /// 表示点を取得する。
     /// </summary>
-    public static bool SelectPointFromCoords3(RenderFlags activePointQualifier, [In][RefOnly] ref Point2D coord, ref SurfacePoint result)
+    public static bool SelectPointFromCoords3(RenderFlags activePointQualifier, in Point2D coord, ref SurfacePoint result)
     {
         // 点の属性をセットし直してから取得する
         if (SafeNativeMethods.SetActivePointQualifier_AllFiles(activePointQualifier) == false)
@@ -287,7 +287,7 @@ public static partial class PointCloudApi
     /// <summary>
     /// 現在システムに読み込んでいる点群・面群のデータを表示する
     /// </summary>
-    public static bool ViewPoints(int layerID, [In][RefOnly] ref Point3D offset, [In][RefOnly] ref Point3D pointOfView, PaletteFlags viewFlags)
+    public static bool ViewPoints(int layerID, in Point3D offset, in Point3D pointOfView, PaletteFlags viewFlags)
     {
         return SafeNativeMethods.View(layerID, offset, pointOfView, viewFlags);
     }
@@ -302,7 +302,7 @@ public static partial class PointCloudApi
         SafeNativeMethods.SetViewTestParameters(viewTestParameters);
     }
 
-    public static bool InitializeCheckerMatrices(int layerID, [In][RefOnly] ref Point3D offset)
+    public static bool InitializeCheckerMatrices(int layerID, in Point3D offset)
     {
         return SafeNativeMethods.InitializeCheckersMatrixes(layerID, offset);
     }
@@ -419,7 +419,7 @@ public static partial class PointCloudApi
     /// 選択した点の情報を取得する関数
     /// </summary>
     /// <param name="coord">マップ上の位置</param>
-    public static bool SelectPointFromCoordsQualified(RenderFlags activePointQualifier, [In][RefOnly] ref Point2D coord, ref SurfacePoint result)
+    public static bool SelectPointFromCoordsQualified(RenderFlags activePointQualifier, in Point2D coord, ref SurfacePoint result)
     {
         // 点の属性をセットし直してから取得する
         if (activePointQualifier != null && SetActivePointQualifier2(activePointQualifier) == false)
@@ -434,7 +434,7 @@ public static partial class PointCloudApi
     /// <summary>
     /// スクリーン上の座標から点を取得してその付加情報の値を取得する
     /// </summary>
-    public static bool SelectAddFieldFromScreenQualified(RenderFlags activePointQualifier, Point screenCoord, [In][RefOnly] ref Point3D offset, int addFieldPosition, ref double result)
+    public static bool SelectAddFieldFromScreenQualified(RenderFlags activePointQualifier, Point screenCoord, in Point3D offset, int addFieldPosition, ref double result)
     {
         // 点の属性をセットし直してから取得する
         if (activePointQualifier != null && SetActivePointQualifier2(activePointQualifier) == false)
@@ -446,7 +446,7 @@ public static partial class PointCloudApi
 
     /* ☆ SelectAddFieldFromCoords
         --------------------------------------------- */
-    public static bool SelectAddFieldFromCoordsQualified(RenderFlags activePointQualifier, [In][RefOnly] ref Point2D coord, int addFieldPosition, ref double result)
+    public static bool SelectAddFieldFromCoordsQualified(RenderFlags activePointQualifier, in Point2D coord, int addFieldPosition, ref double result)
     {
         // 点の属性をセットし直してから取得する
         if (activePointQualifier != null && SetActivePointQualifier2(activePointQualifier) == false)

@@ -66,7 +66,7 @@ public class PointElement : DrawElement
 	/// <summary>
 	/// インスタンスのコンストラクタ
 	/// </summary>
-	public PointElement([In] [RefOnly] ref Point3D lv_pos1Pos, double lv_dblMem1Level, object lv_objInfo)
+	public PointElement(in Point3D lv_pos1Pos, double lv_dblMem1Level, object lv_objInfo)
 	{
 		Position = lv_pos1Pos;
 		Value = lv_dblMem1Level;

@@ -328,11 +328,10 @@ public struct RectangleD
 
     public void UnionWith(in RectangleD other)
     {
-        // The body computes the overlap (max of lefts, min of rights), just like Intersection.
-        double left = Math.Max(this.Left, other.Left);
-        double bottom = Math.Max(this.Bottom, other.Bottom);
-        double right = Math.Min(this.Right, other.Right);
-        double top = Math.Min(this.Top, other.Top);
+        double left = Math.Min(this.Left, other.Left);
+        double bottom = Math.Min(this.Bottom, other.Bottom);
+        double right = Math.Max(this.Right, other.Right);
+        double top = Math.Max(this.Top, other.Top);
         this.origin.X = left;
         this.origin.Y = bottom;
         this.size.X = right - left;

@@ -120,7 +120,7 @@ internal class RotateTool : DragToolBase
         }
     }
 
-    private void MoveZoomCenter([System.Runtime.InteropServices.In] [RefOnly] ref Point3D point)
+    private void MoveZoomCenter(in Point3D point)
     {
         // カメラから見たZ値を維持する。
         var camera = this.camera;
@@ -130,14 +130,14 @@ internal class RotateTool : DragToolBase
         camera.SetZoomCenter(ref center);
     }
 
-    private void MoveAndAlign([System.Runtime.InteropServices.In] [RefOnly] ref Point3D alignPoint, [System.Runtime.InteropServices.In] [RefOnly] ref Point3D centerPoint)
+    private void MoveAndAlign(in Point3D alignPoint, in Point3D centerPoint)
     {
         // カメラから見たZ値を維持する。
         this.MoveZoomCenter(ref centerPoint);
         this.AlignCamera(alignPoint);
     }
 
-    private double ComputeHeight([System.Runtime.InteropServices.In] [RefOnly] ref Point3D point)
+    private double ComputeHeight(in Point3D point)
     {
         // The slope angle comes from the saved segment's rise against its spread. The target
         // height is then the horizontal distance multiplied by tan of that angle, plus the saved

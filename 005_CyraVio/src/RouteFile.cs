@@ -451,7 +451,7 @@ internal static class RouteFile
 						RouteFile.WritePointReference(builder, j++, names);
 						// Each emitted line consumes one generated id, so the count of lines must
 						// match the arc points WriteArcPoints produced.
-						if (compound.Header.eaj > 0.0)
+						if (compound.Header.Value3 > 0.0)
 						{
 							builder.Append(StringTable.jau(21142));
 							builder.Append(GeometryMath.FormatDecimals(points[k].FirstValue, 3));
@@ -477,7 +477,7 @@ internal static class RouteFile
 							}
 							RouteFile.WritePointReference(builder, j++, names);
 						}
-						if (compound.Detail.eae > 0.0)
+						if (compound.Footer.Value3 > 0.0)
 						{
 							builder.Append(StringTable.jau(21142));
 							builder.Append(GeometryMath.FormatDecimals(points[k].ThirdValue, 3));

@@ -171,7 +171,7 @@ internal static class RouteOffsetBuilder
     /// <param name="p0">起点坐标</param>
     /// <param name="p1">终点坐标</param>
     /// <param name="iInputPoint">输入型坐标点集合的索引</param>
-    private static void AddLine(List<PathSegment> enumPoints, [In] [RefOnly] ref MAngle hdg, [In] [RefOnly] ref Point2D p0, [In] [RefOnly] ref Point2D p1, int iInputPoint)
+    private static void AddLine(List<PathSegment> enumPoints, in MAngle hdg, in Point2D p0, in Point2D p1, int iInputPoint)
     {
         PathSegment ep = new PathSegment();
         ep.Kind = SegmentKind.Ln;
@@ -190,7 +190,7 @@ internal static class RouteOffsetBuilder
     /// <param name="entHdg">圆弧入口方向角</param>
     /// <param name="extHdg">圆弧出口方向角</param>
     /// <param name="iInputPoint">输入型坐标点集合的索引</param>
-    private static void AddArc(List<PathSegment> enumPoints, [In] [RefOnly] ref LayerInfo param, [In] [RefOnly] ref MAngle entHdg, [In] [RefOnly] ref MAngle extHdg, int iInputPoint)
+    private static void AddArc(List<PathSegment> enumPoints, in LayerInfo param, in MAngle entHdg, in MAngle extHdg, int iInputPoint)
     {
         //add an arc to result array
         PathSegment ep = new PathSegment();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using CyraVio;
 using OpenTK.Graphics.OpenGL;
+using Boolean = System.Boolean;
 
 /// <summary>绘制图形对象扩展类。</summary>
 public static class EntityRenderExtensions

@@ -511,7 +511,7 @@ public static partial class TriMeshApi
     /// <summary>
     /// The ref parameters only avoid copying; the values are passed to the native call by value.
     /// </summary>
-    public static bool ViewMesh(int fileId, [In][RefOnly] ref Point3D offset, [In][RefOnly] ref Point3D pointOfView, PaletteFlags viewFlags)
+    public static bool ViewMesh(int fileId, in Point3D offset, in Point3D pointOfView, PaletteFlags viewFlags)
     {
         return TriMeshApi.SafeNativeMethods.View(fileId, offset, pointOfView, viewFlags);
     }
@@ -521,7 +521,7 @@ public static partial class TriMeshApi
         TriMeshApi.SafeNativeMethods.SetViewTestParameters(viewTestParameters);
     }
 
-    public static void InitializeMatrices(int fileId, [In][RefOnly] ref Point3D offset)
+    public static void InitializeMatrices(int fileId, in Point3D offset)
     {
         TriMeshApi.SafeNativeMethods.InitializeMatrixes(fileId, offset);
     }
@@ -571,13 +571,13 @@ public static partial class TriMeshApi
         return TriMeshApi.SafeNativeMethods.FilterConvex(maxAngle, maxDepth, targetDirections, callback);
     }
 
-    public static bool SelectPointAtScreen(Point screenCoord, [In][RefOnly] ref Point3D offset, Access selectPointMethod, ref ItemState2 result)
+    public static bool SelectPointAtScreen(Point screenCoord, in Point3D offset, Access selectPointMethod, ref ItemState2 result)
     {
         // Hidden triangles are never considered when picking from the screen through this wrapper.
         return TriMeshApi.SafeNativeMethods.SelectPointFromScreen(screenCoord, false, offset, selectPointMethod, ref result);
     }
 
-    public static bool SelectPointAtCoords([In][RefOnly] ref Point2D coord, Access selectPointMethod, ref ItemState2 result)
+    public static bool SelectPointAtCoords(in Point2D coord, Access selectPointMethod, ref ItemState2 result)
     {
         // Hidden triangles are never considered here either.
         return TriMeshApi.SafeNativeMethods.SelectPointFromCoords(coord, false, selectPointMethod, ref result);
@@ -614,7 +614,7 @@ public static partial class TriMeshApi
         return TriMeshApi.SafeNativeMethods.GetCrossSection(id, ref resultPointer, ref resultPointCount, range);
     }
 
-    public static bool ViewSection(int id, [In][RefOnly] ref Point3D offset, BorderStyle2 meshViewParameters, RenderItem viewParameters, float lineWidth)
+    public static bool ViewSection(int id, in Point3D offset, BorderStyle2 meshViewParameters, RenderItem viewParameters, float lineWidth)
     {
         return TriMeshApi.SafeNativeMethods.ViewCrossSection(id, offset, lineWidth, meshViewParameters, viewParameters);
     }

@@ -194,7 +194,7 @@ public class PlotControl : UserControl
 	/// Zeigt die Karte im angegebenen von der Clientgröße unabhängigen maximalen Ausschnitt an.
 	/// </summary>
 	/// <param name="visiblearea">Der anzuzeigende Kartenausschnitt.</param>
-	public void FitToBounds( [In, RefOnly] ref RectangleD visiblearea )
+	public void FitToBounds( in RectangleD visiblearea )
 	{
 		// Client areas under 10 pixels in either direction are ignored, which avoids extreme
 		// factors while the control is collapsed or minimized.
@@ -215,7 +215,7 @@ public class PlotControl : UserControl
 	/// </summary>
 	/// <param name="coordinates">Die zu transformierende Kartenkoordinate.</param>
 	/// <returns>Die korrespondierende Clientkoordinate.</returns>
-	public Point WorldToScreen( [In, RefOnly] ref Point2D coordinates )
+	public Point WorldToScreen( in Point2D coordinates )
 	{
 		// The world origin of the view is the client center. Y is flipped because world Y grows
 		// upward and screen Y grows downward. Example: with Center (0,0), factor 2 and a 200 by

@@ -95,7 +95,7 @@ internal class ZoomBoxTool : DragToolBase
         }
     }
 
-    private void MoveCenter([System.Runtime.InteropServices.In] [RefOnly] ref Point3D point)
+    private void MoveCenter(in Point3D point)
     {
         var camera = this.TargetView.TwoDView;
         // The cast keeps only X and Y; the Z of the point is dropped.

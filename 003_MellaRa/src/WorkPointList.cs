@@ -3,26 +3,26 @@ using System.IO;
 using System.Text;
 using CyraVio;
 
-public class PointList : List<MXYZ>
+public class WorkPointList : List<MXYZ>
 {
-    public PointList()
+    public WorkPointList()
     {
     }
 
-    public PointList(IEnumerable<MXYZ> newItems) =>
+    public WorkPointList(IEnumerable<MXYZ> newItems) =>
         AddRange(newItems);
 
-    internal static PointList Load(string file)
+    internal static WorkPointList Load(string file)
     {
         // A missing file gives an empty list rather than an exception.
         if (!File.Exists(file))
-            return new PointList();
+            return new WorkPointList();
         using var stream = File.OpenRead(file);
         using var reader = new BinaryReader(stream, Encoding.UTF8, true);
         return Read(reader);
     }
 
-    internal static PointList Read(BinaryReader reader) =>
+    internal static WorkPointList Read(BinaryReader reader) =>
         WorkAreaFile.Read(reader);
 
     internal void Save(string file)
