@@ -996,6 +996,7 @@ public enum Masks :ulong
 {
     NoMask = 0x0000000000000000,
     MaskA = 0x0000000000000004,
+    HourHand = MaskA,
 }
 [Flags]
 public enum Masks2 :ulong
@@ -1011,6 +1012,13 @@ public enum Level :int
     Level3c = 0x03,
     Level4c = 0x04,
     Level5c = 0x05,
+    Identity = 0,
+    Similarity = 1,
+    SimilarityFit = 2,
+    Affine = 3,
+    AffineFit = 4,
+    Bilinear = 5,
+    Bezier = Bilinear,
 }
 
 public enum Rank :int

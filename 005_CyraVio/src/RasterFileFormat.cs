@@ -133,17 +133,18 @@ internal static class RasterFileFormat
                 progress.ReportProgress(writer.BaseStream.Position, writer.BaseStream.Length, false);
             }
         }
-        // запись проекции
-        writer.Write((int)raster.Transform.Kind);
+        // запись проекции (a raster without a transform, e.g. an image without a world file, is written as identity)
+        PointTransform transform = raster.Transform ?? new PointTransform();
+        writer.Write((int)transform.Kind);
         // точки отображения проекции
-        writer.Write(raster.Transform.SourcePoints.Count);
-        foreach (Point2D point in raster.Transform.SourcePoints)
+        writer.Write(transform.SourcePoints.Count);
+        foreach (Point2D point in transform.SourcePoints)
         {
             Point2D value = point;
             PointIoExtensions.WritePoint(writer, ref value);
         }
-        writer.Write(raster.Transform.DestinationPoints.Count);
-        foreach (Point2D point in raster.Transform.DestinationPoints)
+        writer.Write(transform.DestinationPoints.Count);
+        foreach (Point2D point in transform.DestinationPoints)
         {
             Point2D value = point;
             PointIoExtensions.WritePoint(writer, ref value);

@@ -76,6 +76,7 @@ namespace CyraVio
         public bool agu(in Point2D other) => this == other;
 
         public double Length => Math.Sqrt(X * X + Y * Y);
+        public double LengthSquared => X * X + Y * Y;
 
         /// <summary>Direction of the vector, from the X axis.</summary>
         public MAngle Angle => MAngle.FromComponents(X, Y);
