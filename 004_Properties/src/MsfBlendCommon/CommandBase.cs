@@ -1,0 +1,115 @@
+using System;
+using System.Windows.Forms;
+
+namespace MsfBlendCommon.Command
+{
+    /// <summary>A command a form can end.</summary>
+    public interface IExitableCommand
+    {
+        void Exit(bool result);
+    }
+
+    /// <summary>Input from the host while a command runs.</summary>
+    public class HostInputEventArgs : EventArgs
+    {
+        public HostInputEventArgs(MouseEventArgs mouse)
+        {
+            Mouse = mouse;
+        }
+
+        public MouseEventArgs Mouse { get; }
+    }
+
+    /// <summary>What a running command offers the helpers it hands itself to.</summary>
+    public interface IAppHost
+    {
+        event EventHandler<MouseEventArgs> ExternalMouseMove;
+
+        event EventHandler<HostInputEventArgs> InputReceived;
+    }
+
+    /// <summary>
+    /// Base of the plug-ins' commands. The host starts it with Start(viewer, main window); it may
+    /// show one form (ShowForm/OpenForm), which it closes when it ends.
+    /// </summary>
+    public class CommandBase : global::Command, IExitableCommand, IAppHost
+    {
+        private Form commandForm;
+
+        private EventHandler<MouseEventArgs> externalMouseMove;
+
+        private EventHandler<HostInputEventArgs> inputReceived;
+
+        public event EventHandler<MouseEventArgs> ExternalMouseMove
+        {
+            add { externalMouseMove += value; }
+            remove { externalMouseMove -= value; }
+        }
+
+        public event EventHandler<HostInputEventArgs> InputReceived
+        {
+            add { inputReceived += value; }
+            remove { inputReceived -= value; }
+        }
+
+        /// <summary>The form ShowForm opened, or null.</summary>
+        public Form CommandForm => commandForm;
+
+        public Form SubForm => commandForm;
+
+        /// <summary>The main window the command was started from.</summary>
+        protected Form HostForm => SecondArgument as Form;
+
+        protected void ShowForm(Func<Form> create)
+        {
+            Form form = create();
+            if (form is ICommandForm ownForm)
+            {
+                ownForm.Command = this;
+            }
+            this.commandForm = form;
+            form.FormClosed += OnCommandFormClosed;
+            form.Show(HostForm);
+        }
+
+        protected void OpenForm(Func<Form> create)
+        {
+            ShowForm(create);
+        }
+
+        /// <summary>Redraws the viewer the command was started on.</summary>
+        protected void UpdateView()
+        {
+            (FirstArgument as Control)?.Invalidate();
+        }
+
+        protected override void OnEnd(bool isExit)
+        {
+            base.OnEnd(isExit);
+            if (commandForm != null)
+            {
+                commandForm.FormClosed -= OnCommandFormClosed;
+                commandForm.Close();
+                commandForm = null;
+            }
+        }
+
+        protected virtual void OnLButtonUp(object sender, MouseEventArgs e)
+        {
+        }
+
+        protected virtual void OnRButtonUp(object sender, MouseEventArgs e)
+        {
+        }
+
+        /// <summary>Closing the command's form by hand ends the command unconfirmed.</summary>
+        private void OnCommandFormClosed(object sender, FormClosedEventArgs e)
+        {
+            commandForm = null;
+            if (IsRunning)
+            {
+                Exit(false);
+            }
+        }
+    }
+}
