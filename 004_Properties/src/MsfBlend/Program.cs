@@ -10,7 +10,14 @@ namespace MsfBlend
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Form());
+            // Settings of an earlier version are taken over once.
+            if (!Properties.Settings.Default.IsUpgrated)
+            {
+                Properties.Settings.Default.Upgrade();
+                Properties.Settings.Default.IsUpgrated = true;
+                Properties.Settings.Default.Save();
+            }
+            Application.Run(new MainWindow());
         }
     }
 }

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+
+namespace MsfBlend
+{
+    /// <summary>
+    /// The main window: the viewer, a menu and toolbar of the registered commands, the layer list
+    /// with its properties grid, and File > Open/Save of a project folder.
+    /// </summary>
+    internal class MainWindow : Form
+    {
+        private readonly RegistrationContext registry = new RegistrationContext();
+
+        private readonly List<CommandPluginProvider> providers;
+
+        private readonly IReadOnlyList<Type> layerTypes;
+
+        private readonly List<MbpData> layers = new List<MbpData>();
+
+        private readonly ListBox layerList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
+
+        private readonly C1FlexGrid grid = new C1FlexGrid { Dock = DockStyle.Fill, BackgroundColor = System.Drawing.SystemColors.Window };
+
+        private readonly Control viewer = new Panel { Dock = DockStyle.Fill, BackColor = System.Drawing.Color.Black };
+
+        private global::Command running;
+
+        public MainWindow()
+        {
+            Text = Application.ProductName;
+            Width = 1200;
+            Height = 760;
+            KeyPreview = true;
+            registry.RegisterMarked(typeof(MainWindow).Assembly);
+            layerTypes = Project.LayerTypes(typeof(MainWindow).Assembly);
+            providers = typeof(MainWindow).Assembly.GetTypes()
+                .Where(t => !t.IsAbstract && !t.IsInterface && typeof(CommandPluginProvider).IsAssignableFrom(t))
+                .Select(t => (CommandPluginProvider)Activator.CreateInstance(t, true))
+                .ToList();
+
+            SplitContainer side = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
+            side.Panel1.Controls.Add(layerList);
+            side.Panel2.Controls.Add(grid);
+            SplitContainer main = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
+            main.Panel1.Controls.Add(side);
+            main.Panel2.Controls.Add(viewer);
+            Controls.Add(main);
+            Load += (s, e) => main.SplitterDistance = 260;
+            Controls.Add(BuildToolbar());
+            Controls.Add(BuildMenu());
+            layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
+            layerList.Format += (s, e) => e.Value = ((MbpData)e.ListItem).Name;
+        }
+
+        internal RegistrationContext Registry => registry;
+
+        internal IReadOnlyList<MbpData> Layers => layers;
+
+        internal Control Viewer => viewer;
+
+        /// <summary>The command that runs now, or null.</summary>
+        internal global::Command Running => running;
+
+        private MenuStrip BuildMenu()
+        {
+            MenuStrip menu = new MenuStrip();
+            ToolStripMenuItem file = new ToolStripMenuItem("&File");
+            ToolStripMenuItem newLayer = new ToolStripMenuItem("&New layer");
+            foreach (Type type in layerTypes)
+            {
+                Type layerType = type;
+                MbpDataAttribute attribute = (MbpDataAttribute)Attribute.GetCustomAttribute(type, typeof(MbpDataAttribute));
+                newLayer.DropDownItems.Add(attribute.DisplayName, null, (s, e) => AddLayer(layerType));
+            }
+            file.DropDownItems.Add(newLayer);
+            file.DropDownItems.Add("&Open project...", null, (s, e) => OpenProject());
+            file.DropDownItems.Add("&Save project...", null, (s, e) => SaveProject());
+            file.DropDownItems.Add(new ToolStripSeparator());
+            file.DropDownItems.Add("E&xit", null, (s, e) => Close());
+            menu.Items.Add(file);
+            ToolStripMenuItem commands = new ToolStripMenuItem("&Commands");
+            foreach (RegistrationContext.Entry entry in registry.Entries.Where(e => e.Kind != RegistrationKind.Toolbar))
+            {
+                string name = entry.Name;
+                commands.DropDownItems.Add(name, null, (s, e) => StartCommand(name));
+            }
+            menu.Items.Add(commands);
+            MainMenuStrip = menu;
+            return menu;
+        }
+
+        private ToolStrip BuildToolbar()
+        {
+            ToolStrip toolbar = new ToolStrip();
+            foreach (RegistrationContext.Entry entry in registry.Entries.Where(e => e.Kind == RegistrationKind.Toolbar))
+            {
+                string name = entry.Name;
+                toolbar.Items.Add(name, null, (s, e) => StartCommand(name));
+            }
+            return toolbar;
+        }
+
+        /// <summary>
+        /// Ends the running command and starts the named one on the viewer; it runs until it
+        /// exits (Exit) or is cancelled.
+        /// </summary>
+        internal void StartCommand(string name)
+        {
+            running?.Exit(false);
+            global::Command command = (global::Command)registry.Create(name);
+            command.Name = name;
+            command.Exited += OnCommandEnded;
+            command.Broken += OnCommandEnded;
+            running = command;
+            Text = Application.ProductName + " - " + name;
+            try
+            {
+                command.Start(viewer, this);
+            }
+            catch (Exception ex)
+            {
+                ErrorDisplay.ShowError(ex.Message);
+                if (command.IsRunning)
+                {
+                    command.Exit(false);
+                }
+                OnCommandEnded(command, null);
+            }
+        }
+
+        private void OnCommandEnded(object sender, CommandEventArgs e)
+        {
+            if (sender == running)
+            {
+                running = null;
+                Text = Application.ProductName;
+                viewer.Invalidate();
+            }
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Escape && running != null)
+            {
+                running.Exit(false);
+            }
+        }
+
+        internal MbpData AddLayer(Type type)
+        {
+            MbpData layer = (MbpData)Activator.CreateInstance(type, true);
+            layer.Name = layer.LayerAttribute.DisplayName + " " + (layers.Count(l => l.GetType() == type) + 1);
+            AddLayer(layer);
+            return layer;
+        }
+
+        private void AddLayer(MbpData layer)
+        {
+            layer.Updated += (s, e) => { viewer.Invalidate(); ShowLayer(layerList.SelectedItem as MbpData); };
+            layers.Add(layer);
+            layerList.Items.Add(layer);
+            layerList.SelectedItem = layer;
+        }
+
+        private void ShowLayer(MbpData layer)
+        {
+            grid.Rows.Count = 0;
+            if (layer != null)
+            {
+                layer.OnActive();
+                layer.ViewProperties(grid);
+            }
+        }
+
+        internal void SaveProject(string folder)
+        {
+            Project.Save(folder, layers);
+        }
+
+        internal void OpenProject(string folder)
+        {
+            running?.Exit(false);
+            foreach (MbpData layer in layers)
+            {
+                layer.Close();
+            }
+            layers.Clear();
+            layerList.Items.Clear();
+            foreach (MbpData layer in Project.Open(folder, layerTypes))
+            {
+                AddLayer(layer);
+            }
+            foreach (CommandPluginProvider provider in providers)
+            {
+                provider.DocumentOpened(folder);
+            }
+            viewer.Invalidate();
+        }
+
+        private void SaveProject()
+        {
+            string folder = PickFolder();
+            if (folder != null)
+            {
+                SaveProject(folder);
+            }
+        }
+
+        private void OpenProject()
+        {
+            string folder = PickFolder();
+            if (folder != null)
+            {
+                OpenProject(folder);
+            }
+        }
+
+        private string PickFolder()
+        {
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
+            {
+                return dialog.ShowDialog(this) == DialogResult.OK ? dialog.SelectedPath : null;
+            }
+        }
+    }
+}
