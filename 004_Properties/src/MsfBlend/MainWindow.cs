@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
@@ -20,11 +21,13 @@ namespace MsfBlend
 
         private readonly List<MbpData> layers = new List<MbpData>();
 
-        private readonly ListBox layerList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
+        private readonly ListBox layerList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false, DisplayMember = "Name" };
 
         private readonly C1FlexGrid grid = new C1FlexGrid { Dock = DockStyle.Fill, BackgroundColor = System.Drawing.SystemColors.Window };
 
         private readonly Control viewer = new Panel { Dock = DockStyle.Fill, BackColor = System.Drawing.Color.Black };
+
+        private const string ProjectFilter = "MsfBlend project|" + Project.FileName;
 
         private global::Command running;
 
@@ -52,7 +55,6 @@ namespace MsfBlend
             Controls.Add(BuildToolbar());
             Controls.Add(BuildMenu());
             layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
-            layerList.Format += (s, e) => e.Value = ((MbpData)e.ListItem).Name;
         }
 
         internal RegistrationContext Registry => registry;
@@ -201,29 +203,26 @@ namespace MsfBlend
             viewer.Invalidate();
         }
 
+        /// <summary>A project folder is picked by its project file, which Save writes there.</summary>
         private void SaveProject()
         {
-            string folder = PickFolder();
-            if (folder != null)
+            using (SaveFileDialog dialog = new SaveFileDialog { FileName = Project.FileName, Filter = ProjectFilter })
             {
-                SaveProject(folder);
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    SaveProject(Path.GetDirectoryName(dialog.FileName));
+                }
             }
         }
 
         private void OpenProject()
         {
-            string folder = PickFolder();
-            if (folder != null)
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = ProjectFilter })
             {
-                OpenProject(folder);
-            }
-        }
-
-        private string PickFolder()
-        {
-            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
-            {
-                return dialog.ShowDialog(this) == DialogResult.OK ? dialog.SelectedPath : null;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    OpenProject(Path.GetDirectoryName(dialog.FileName));
+                }
             }
         }
     }
