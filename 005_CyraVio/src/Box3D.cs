@@ -11,6 +11,12 @@ public class Box3D
     public Point3D Min;
     public Point3D Max;
 
+    /// <summary>Min read as the start of a ray (the cameras' eye).</summary>
+    public Point3D Origin { get => Min; set => Min = value; }
+
+    /// <summary>Max read as the end of a ray.</summary>
+    public Point3D Target { get => Max; set => Max = value; }
+
     public Box3D()
     {
     }

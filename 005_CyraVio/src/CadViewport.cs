@@ -59,6 +59,14 @@ public class CadViewport : CadViewer
     {
         if (this.glControl == null)
             return;
+        // Where no GL context could be had (Mono under Xvfb), the GL control is hidden and
+        // CadViewer's GDI path draws.
+        if (this.glControl.Context == null)
+        {
+            this.glControl.Visible = false;
+            base.CadRendering(isDraft);
+            return;
+        }
         if (this.DesignMode)
             return;
         if (this.ClientSize.Width == 0)

@@ -55,9 +55,11 @@ public class GdiRenderer
 
     /// <summary>
     /// One text renderer is shared by all instances and static callers. DisposeResources releases
-    /// it.
+    /// it. It is made on first use: it calls user32/gdi32, which are not there under Mono.
     /// </summary>
-    private static readonly GlTextRenderer textRenderer = new GlTextRenderer();
+    private static GlTextRenderer sharedTextRenderer;
+
+    private static GlTextRenderer textRenderer => sharedTextRenderer ?? (sharedTextRenderer = new GlTextRenderer());
 
     /// <summary>
     /// A single static buffer shared by every instance. FillClippedTriangle refills it on each call
@@ -2102,7 +2104,7 @@ public class GdiRenderer
     /// </summary>
     internal static void DisposeResources()
     {
-       textRenderer.Dispose();
+       sharedTextRenderer?.Dispose();
     }
 
     /// <summary>

@@ -282,10 +282,10 @@ public class MouseNavigationController : ViewTool
                                     args.Location))
                             {
                                 Point3D target =
-                                    View.TwoDView.ToNormalized(
+                                    View.OrbitView.ToNormalized(
                                         lastLocation);
                                 Point2D center = (Point2D)target;
-                                View.TwoDView.SetCenter(
+                                View.OrbitView.SetCenter(
                                     ref center);
                             }
                             // Releasing a Move started from ZoomMove returns to ZoomMove, so the

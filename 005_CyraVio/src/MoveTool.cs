@@ -135,7 +135,7 @@ internal class MoveTool : DragToolBase
     private void MoveAndAlign(in Point3D alignPoint, in Point3D centerPoint)
     {
         // カメラから見たZ値を維持する。
-        this.MoveZoomCenter(ref centerPoint);
+        this.MoveZoomCenter(in centerPoint);
         this.AlignCamera(alignPoint);
     }
 
@@ -148,6 +148,6 @@ internal class MoveTool : DragToolBase
         var radian = angle.Radian;
 
         var offset = this.camera.Offset;
-        return Point3D.Distance(ref offset, ref point) * Math.Tan(radian) + this.savedView.Max.Z;
+        return Point3D.Distance(ref offset, in point) * Math.Tan(radian) + this.savedView.Max.Z;
     }
 }

@@ -214,10 +214,10 @@ public class OrbitCamera : CameraBase
 	public void AlignToVector(in Point3D point)
 	{
 		Point3D offset = this.Offset;
-		double heading = 90.0 - Point3D.Azimuth(ref point, ref offset).Degree;
+		double heading = 90.0 - Point3D.Azimuth(in point, ref offset).Degree;
 		this.SetRotation(heading, this.Rotation.X);
 		offset = this.Offset;
-		double distance = Point3D.Distance(ref point, ref offset);
+		double distance = Point3D.Distance(in point, ref offset);
 		this.SetDistance(distance);
 	}
 

@@ -196,7 +196,7 @@ public class PanTool : ViewTool
             // integer division.
             d1 = (e.X - _mousePos.X) / wh * 90;
             d2 = (e.Y - _mousePos.Y) / wh * 90;
-            View.PlanView.LookGesture(d1, d2);
+            View.PlanView.RotateBy(d1, d2);
             _mousePos = e.Location;
             View.RedrawView();
           }
@@ -206,13 +206,13 @@ public class PanTool : ViewTool
         case HoverTarget.ZoomMotionMove:
           if (!IsInMin(e.Location))
           {
-            // Pan speed grows with the square root of the negated center Z, so a Z of -100 gives a
+            // Pan speed grows with the square root of the eye distance (-Translation.Z), so -100 gives a
             // rate of 10 and 50 pixels move 10 units.
-            var rate = Math.Sqrt(-View.PlanView.Center.Z);
+            var rate = Math.Sqrt(-View.PlanView.Translation.Z);
             d1 = (e.X - _mousePos.X) / 50d * rate;
             d2 = (e.Y - _mousePos.Y) / 50d * rate;
             // Y is negated because screen Y grows downward.
-            View.PlanView.MoveMove(d1, -d2);
+            View.PlanView.PanBy(d1, -d2);
             _mousePos = e.Location;
             View.RedrawView();
           }

@@ -254,11 +254,11 @@ public class PerspectiveCamera : CameraBase
 		Point3D offset = this.Offset;
 		// Turns the azimuth into a Z rotation, where 0 means north-up, and keeps the current
 		// pitch.
-		double heading = 90.0 - Point3D.Azimuth(ref point, ref offset).Degree;
+		double heading = 90.0 - Point3D.Azimuth(in point, ref offset).Degree;
 		this.SetRotation(heading, this.Rotation.X);
 		// Reread after SetRotation, because UpdateMatrices may have recomputed Offset.
 		offset = this.Offset;
-		double distance = Point3D.Distance(ref point, ref offset);
+		double distance = Point3D.Distance(in point, ref offset);
 		this.SetDistance(distance);
 	}
 

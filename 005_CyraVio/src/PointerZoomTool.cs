@@ -87,7 +87,7 @@ public class PointerZoomTool : ViewTool
                     double angleY = ((double)location.Y - (double)this.View.ClientSize.Height / 2.0) / side * 45.0;
                     // The orbit turns the view toward the clicked point before the zoom step,
                     // which is what centres the zoom on the cursor.
-                    this.View.PerspectiveView.Orbit(angleX, angleY);
+                    this.View.PerspectiveView.RotateBy(angleX, angleY);
                     // Shift is tested before Ctrl, so with both held the small zoom-out wins over
                     // the large one.
                     if ((Control.ModifierKeys & Keys.Shift) == Keys.Shift)
@@ -258,7 +258,7 @@ public class PointerZoomTool : ViewTool
                                     // 4.5 degrees.
                                     double x = (double)(e.X - this.lastLocation.X) / side * 45.0;
                                     double y = (double)(e.Y - this.lastLocation.Y) / side * 45.0;
-                                    this.View.PerspectiveView.Orbit(x, y);
+                                    this.View.PerspectiveView.RotateBy(x, y);
                                     this.lastLocation = e.Location;
                                     this.View.RedrawView();
                                 }
@@ -271,9 +271,9 @@ public class PointerZoomTool : ViewTool
                                     // 40 px of drag pans one Scale unit, so the pan keeps pace
                                     // with the current zoom. Y is negated because screen Y grows
                                     // downward.
-                                    double x = (double)(e.X - this.lastLocation.X) / 40.0 * this.View.PerspectiveView.Scale;
-                                    double y = (double)(e.Y - this.lastLocation.Y) / 40.0 * this.View.PerspectiveView.Scale;
-                                    this.View.PerspectiveView.Pan(x, -y);
+                                    double x = (double)(e.X - this.lastLocation.X) / 40.0 * this.View.PerspectiveView.ZoomDistance;
+                                    double y = (double)(e.Y - this.lastLocation.Y) / 40.0 * this.View.PerspectiveView.ZoomDistance;
+                                    this.View.PerspectiveView.PanBy(x, -y);
                                     this.lastLocation = e.Location;
                                     this.View.RedrawView();
                                 }

@@ -248,9 +248,7 @@ public class PrimitiveBatch : IDisposable
     public void AddTriangle(double x1, double y1, double z1, double x2, double y2, double z2, double x3, double y3, double z3)
     {
         TriangleBatch triangleBatch = this.current as TriangleBatch;
-        // This test is the reverse of the point and line checks: a new batch starts while the open
-        // one is not full, so an open batch that is full gets the next triangle.
-        if (triangleBatch == null || !triangleBatch.IsFull || !triangleBatch.Style.IsSameAs(this.style))
+        if (triangleBatch == null || triangleBatch.IsFull || !triangleBatch.Style.IsSameAs(this.style))
         {
             triangleBatch = new TriangleBatch(this.style, this.origin);
             this.current?.ResizeBuffer();

@@ -133,7 +133,7 @@ internal class RotateTool : DragToolBase
     private void MoveAndAlign(in Point3D alignPoint, in Point3D centerPoint)
     {
         // カメラから見たZ値を維持する。
-        this.MoveZoomCenter(ref centerPoint);
+        this.MoveZoomCenter(in centerPoint);
         this.AlignCamera(alignPoint);
     }
 
@@ -146,6 +146,6 @@ internal class RotateTool : DragToolBase
         var radian = angle.Radian;
 
         var offset = this.camera.Offset;
-        return Point3D.Distance(ref offset, ref point) * Math.Tan(radian) + this.savedView.Max.Z;
+        return Point3D.Distance(ref offset, in point) * Math.Tan(radian) + this.savedView.Max.Z;
     }
 }

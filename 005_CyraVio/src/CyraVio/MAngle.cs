@@ -455,7 +455,7 @@ namespace CyraVio
         /// <summary>
         /// 预定义一个0度的角度值。
         /// </summary>
-        public static readonly MAngle A0 = new MAngle(0);
+        public static MAngle A0 = new MAngle(0);
 
         /// <summary>
         /// 预定义一个90度的角度值。
@@ -475,6 +475,6 @@ namespace CyraVio
         /// <summary>
         /// 预定义一个360度的角度值。
         /// </summary>
-        public static readonly MAngle A360 = new MAngle(360);        
+        public static MAngle A360 = new MAngle(360);        
     }
 }
