@@ -1,7 +1,7 @@
 using CyraVio;
 
 /// <summary>
-/// Straight line from Start to End. Edge (also named Segment) gives the two ends as a Box3D, Min
+/// Straight line from Start to End. Edge gives the two ends as a Box3D, Min
 /// the start and Max the end, for the renderers.
 /// </summary>
 public class LineShape : Geometry
@@ -48,8 +48,6 @@ public class LineShape : Geometry
 
     /// <summary>The line's own box: changes to it move the line.</summary>
     public Box3D Edge => this.edge;
-
-    public Box3D Segment => this.edge;
 
     public override void CheckMinMax(Bounds3D minmax, Matrix4 matrix)
     {

@@ -520,6 +520,12 @@ internal partial class EntityCopier
         return new EntityCopier(transform, scale, angle).DoGroupCopy(source);
     }
 
+    /// <summary>An angle of the source turned by the copy's angle, in degrees (0 to 360).</summary>
+    private double RotateAngle(in MAngle source)
+    {
+        return (source + this.angle.Degree).Normalize().Degree;
+    }
+
     /// <summary>
     /// Copies styles first, then layers, then nodes. Each step looks up copies made by an earlier
     /// one, so this order must be kept.

@@ -116,7 +116,7 @@ public static class ShapeRenderer
     /// <param name="pen">用于绘制线条的画笔。</param>
     /// <param name="brush">用于填充的画刷。</param>
     /// <param name="path">几何图元实例。</param>
-    public static void FILLP(this GdiRenderer pdt, Pen pen, Brush brush, Geometry path)
+    public static void Draw(this GdiRenderer pdt, Pen pen, Brush brush, Geometry path)
     {
         // The type tests run in a fixed order and the first match wins. A type deriving from
         // several listed types is drawn by the earliest branch. A null path or an unlisted type
@@ -180,7 +180,7 @@ public static class ShapeRenderer
     /// <param name="brush">用于填充的画刷。</param>
     /// <param name="path">几何图元实例，其控制点在局部坐标系中定义。</param>
     /// <param name="Elc">图形局部坐标变换。</param>
-    public static void FILLP(this GdiRenderer pdt, Pen pen, Brush brush, Geometry path, Matrix4 Elc)
+    public static void DrawTransformed(this GdiRenderer pdt, Pen pen, Brush brush, Geometry path, Matrix4 Elc)
     {
         // This dispatch matches the overload without a transform, except that every call also
         // passes Elc so that control points are read as local coordinates.
@@ -238,7 +238,7 @@ public static class ShapeRenderer
     /// <param name="path">几何图元实例，其控制点在局部坐标系中定义。</param>
     /// <param name="Elc">图形局部坐标变换。</param>
     /// <param name="LLevel">控制点标记的尺寸。</param>
-    public static void FILLP(this GdiRenderer pdt, Brush brush, Geometry path, Matrix4 Elc, float LLevel)
+    public static void DrawMarkers(this GdiRenderer pdt, Brush brush, Geometry path, Matrix4 Elc, float LLevel)
     {
         // Polyline has no branch here, so a Polyline gets no control-point markers.
         Geometry ipath = path;
@@ -442,7 +442,7 @@ public static class ShapeRenderer
         // by Elc, which is where the centre marker goes.
         CyraVio.Point3D point = default(CyraVio.Point3D);
         local.TransformPoint3DInPlace(ref point);
-        pdt.Projector.Project(ref point);
+        pdt.Projector.ApplyTransform(ref point);
         pdt.FillPointMarker(brush, ref point, LLevel);
 
         CyraVio.MAngle start = arc.StartAngle;
@@ -462,14 +462,14 @@ public static class ShapeRenderer
         // Projector.Project writes into the same variable.
         point.Z = 0d;
         local.TransformPoint3DInPlace(ref point);
-        pdt.Projector.Project(ref point);
+        pdt.Projector.ApplyTransform(ref point);
         pdt.FillPointMarker(brush, ref point, LLevel);
 
         point.X = end.DeltaX;
         point.Y = end.DeltaY;
         point.Z = 0d;
         local.TransformPoint3DInPlace(ref point);
-        pdt.Projector.Project(ref point);
+        pdt.Projector.ApplyTransform(ref point);
         pdt.FillPointMarker(brush, ref point, LLevel);
     }
 

@@ -240,7 +240,7 @@ public class ShapeView : Component
             Point3D origin = node.Origin;
             m_matrix.SetTranslationVector(ref origin);
 
-            foreach (Entity child in node.Owner.Entities)
+            foreach (Entity child in node.Owner.Shapes)
             {
                 switch (child)
                 {
@@ -269,7 +269,7 @@ public class ShapeView : Component
         {
             if (!keepColor)
             {
-                if (entry.Key.UseLayerColor)
+                if (entry.Key.IsVisible)
                     m_viewer.Color = entry.Key.Layer.Color;
                 else
                     m_viewer.Color = entry.Key.Color;
@@ -277,10 +277,10 @@ public class ShapeView : Component
 
             float width;
 
-            if (entry.Key.UseLayerLineWidth)
+            if (entry.Key.IsWeightByLayer)
                 width = entry.Key.Layer.LineWidth;
             else
-                width = entry.Key.LineWidth;
+                width = entry.Key.LineWeight;
 
             // A non-zero width is increased by one and capped at 5, so a width of 2 becomes 3 and
             // a width of 7 becomes 5. A width of zero or less ends up at the minimum of 1.
@@ -297,10 +297,10 @@ public class ShapeView : Component
 
             m_viewer.LineWidth = width;
 
-            if (entry.Key.UseLayerLineDash)
-                m_viewer.LineDash = entry.Key.Layer.LineDash;
+            if (entry.Key.IsLineTypeByLayer)
+                m_viewer.LineDash = entry.Key.Layer.LineType;
             else
-                m_viewer.LineDash = entry.Key.LineDash;
+                m_viewer.LineDash = entry.Key.LineCap;
         }
 
         private void _RenderGeometry(Geometry geometry)
@@ -312,8 +312,8 @@ public class ShapeView : Component
                     break;
                 case LineShape line:
                     {
-                        Point3D start = m_matrix.TransformPoint3D(line.Segment.Start);
-                        Point3D end = m_matrix.TransformPoint3D(line.Segment.End);
+                        Point3D start = m_matrix.TransformPoint3D(line.Start);
+                        Point3D end = m_matrix.TransformPoint3D(line.End);
 
                         m_viewer.AddLineVector3(ref start, ref end);
                     }
@@ -334,7 +334,7 @@ public class ShapeView : Component
                     _RenderTriangle(triangle);
                     break;
                 case TextShape text:
-                    m_viewer.AddOutlineWithMatrix(text.Outline, m_matrix);
+                    m_viewer.AddOutlineWithMatrix(text.Annotation, m_matrix);
                     break;
             }
         }

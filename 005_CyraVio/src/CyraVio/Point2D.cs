@@ -21,6 +21,14 @@ namespace CyraVio
             Y = y;
         }
 
+        /// <summary>Turns this vector a quarter turn counterclockwise, in place.</summary>
+        public void Rotate90()
+        {
+            double x = X;
+            X = -Y;
+            Y = x;
+        }
+
         public static Point2D operator +(Point2D a, Point2D b) => new Point2D(a.X + b.X, a.Y + b.Y);
 
         public static Point2D operator -(Point2D a, Point2D b) => new Point2D(a.X - b.X, a.Y - b.Y);
