@@ -59,7 +59,7 @@ public class CadViewport : CadViewer
     {
         if (this.glControl == null)
             return;
-        // Where no GL context could be had (Mono under Xvfb), the GL control is hidden and
+        // Where no GL context could be had, the GL control is hidden and
         // CadViewer's GDI path draws.
         if (this.glControl.Context == null)
         {
@@ -151,11 +151,11 @@ public class CadViewport : CadViewer
         // glReadPixels(x, y, width, height, format, type, pixels);
         // 현재 OpenGL context에서 연산후 픽셀정보를 받아옴.
         // 이미지 버퍼 : pixels (bitmapdata.Scan0)이미지의 pixel data가 복사될 buffer에 대한 ptr임.
-        GL.ReadPixels(0, 0, this.ClientSize.Width, this.ClientSize.Height, OpenTK.Graphics.OpenGL.PixelFormat.Bgr, PixelType.UnsignedByte, bitmapdata.Scan0);
+        // OpenGL은 아래쪽 행부터 읽으므로 상하 뒤집기: each row is read into its place from the top,
+        // as libgdiplus does not RotateFlip a bitmap that has had a Graphics.
+        for (int row = 0; row < this.ClientSize.Height; row++)
+            GL.ReadPixels(0, this.ClientSize.Height - 1 - row, this.ClientSize.Width, 1, OpenTK.Graphics.OpenGL.PixelFormat.Bgr, PixelType.UnsignedByte, bitmapdata.Scan0 + row * bitmapdata.Stride);
         this.RenderedImage.UnlockBits(bitmapdata);
-
-        // OpenGL은 아래쪽 행부터 읽으므로 상하 뒤집기
-        this.RenderedImage.RotateFlip(RotateFlipType.Rotate180FlipX);
     }
 
     private void InitializeGLControl()

@@ -1,7 +1,9 @@
 // Stands in for OpenTK.GLControl (the OpenTK.GLControl package, which is not served): a UserControl
-// that owns an OpenTK 2.0 GraphicsContext. Under Mono it asks for no context of its own: Context
-// stays null, MakeCurrent does nothing, and the control paints only its background, so a viewer
-// that finds no context draws with GDI instead.
+// whose OpenTK 2.0 GraphicsContext draws into a hidden OpenTK NativeWindow, made on first use of
+// Context at the size of the screen, so any view fits in its lower left corner (CadViewport sets
+// the viewport and reads the frame back from there). Where no GL can be had, Context stays null,
+// MakeCurrent does nothing and the control paints only its background, so a viewer that finds no
+// context draws with GDI instead.
 using System;
 using System.Windows.Forms;
 using OpenTK.Graphics;
@@ -14,6 +16,9 @@ namespace OpenTK
         private readonly int major;
         private readonly int minor;
         private readonly GraphicsContextFlags flags;
+        private NativeWindow window;
+        private IGraphicsContext context;
+        private bool contextTried;
 
         public GLControl(GraphicsMode mode, int major, int minor, GraphicsContextFlags flags)
         {
@@ -24,7 +29,18 @@ namespace OpenTK
         }
 
         /// <summary>The control's GL context; null where none could be had.</summary>
-        public IGraphicsContext Context { get; private set; }
+        public IGraphicsContext Context
+        {
+            get
+            {
+                if (!contextTried)
+                {
+                    contextTried = true;
+                    CreateContext();
+                }
+                return context;
+            }
+        }
 
         public bool VSync { get; set; }
 
@@ -32,16 +48,36 @@ namespace OpenTK
         {
             if (Context != null)
             {
-                Context.MakeCurrent(null);
+                context.MakeCurrent(window.WindowInfo);
+            }
+        }
+
+        private void CreateContext()
+        {
+            try
+            {
+                var screen = Screen.PrimaryScreen.Bounds.Size;
+                window = new NativeWindow(screen.Width, screen.Height, string.Empty, GameWindowFlags.Default, mode, DisplayDevice.Default);
+                var created = new GraphicsContext(mode, window.WindowInfo, major, minor, flags);
+                created.MakeCurrent(window.WindowInfo);
+                created.LoadAll();
+                context = created;
+            }
+            catch (Exception)
+            {
+                window?.Dispose();
+                window = null;
             }
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && Context != null)
+            if (disposing && context != null)
             {
-                Context.Dispose();
-                Context = null;
+                context.Dispose();
+                context = null;
+                window.Dispose();
+                window = null;
             }
             base.Dispose(disposing);
         }
