@@ -30,7 +30,7 @@ internal static class AlignmentProjector
 			{
 				curve = enumerator.Current;
 				Point2D endpoint = curve.Start;
-				if (Point2D.agn(ref endpoint, ref me))
+				if (Point2D.agn(ref endpoint, in me))
 				{
 					pos = curve.Start;
 					mileage = startMileage;
@@ -41,7 +41,7 @@ internal static class AlignmentProjector
 				// The end point gets the next segment's start chainage, so a hit here matches a
 				// hit on the following segment's start.
 				endpoint = curve.End;
-				if (Point2D.agn(ref endpoint, ref me))
+				if (Point2D.agn(ref endpoint, in me))
 				{
 					pos = curve.End;
 					mileage = startMileage + curve.Weight;
@@ -62,7 +62,7 @@ internal static class AlignmentProjector
 					}
 				case SegmentKind.Arc:
 					{
-						bool projected = AlignmentProjector.ProjectOntoArc(ref me, curve, startMileage, ref pos, ref mileage, ref angle, ref minDistance);
+						bool projected = AlignmentProjector.ProjectOntoArc(in me, curve, startMileage, ref pos, ref mileage, ref angle, ref minDistance);
 						if (projected)
 						{
 							result = true;
@@ -71,7 +71,7 @@ internal static class AlignmentProjector
 					}
 				case SegmentKind.Spiral:
 					{
-						bool projected = AlignmentProjector.ProjectOntoSpiral(ref me, curve, startMileage, ref pos, ref mileage, ref angle, ref minDistance);
+						bool projected = AlignmentProjector.ProjectOntoSpiral(in me, curve, startMileage, ref pos, ref mileage, ref angle, ref minDistance);
 						if (projected)
 						{
 							result = true;
@@ -121,9 +121,9 @@ internal static class AlignmentProjector
 	private static bool ProjectOntoArc(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D center = segment.Center;
-		MAngle bearing = Point2D.agk(ref center, ref me);
+		MAngle bearing = Point2D.agk(ref center, in me);
 		Point2D foot = segment.Center + bearing.ToScaledVector(segment.Radius);
-		double distance = Point2D.agj(ref me, ref foot);
+		double distance = Point2D.agj(in me, ref foot);
 		if (distance > minDistance)
 		{
 			return false;
@@ -171,7 +171,7 @@ internal static class AlignmentProjector
 	private static bool ProjectOntoSpiral(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D start = segment.Start;
-		MAngle offset = Point2D.agk(ref start, ref me);
+		MAngle offset = Point2D.agk(ref start, in me);
 		MAngle temp = segment.StartAngle;
 		MAngle tangent = temp.Normalize();
 		if (tangent > offset)
@@ -185,7 +185,7 @@ internal static class AlignmentProjector
 			offset = MAngle.A360 - offset;
 		}
 		Point2D end = segment.End;
-		MAngle endOffset = Point2D.agk(ref end, ref me);
+		MAngle endOffset = Point2D.agk(ref end, in me);
 		temp = segment.EndAngle;
 		tangent = temp.Normalize();
 		if (tangent < endOffset)
@@ -235,7 +235,7 @@ internal static class AlignmentProjector
 				temp = segment.EndAngle + 180.0 + tangent;
 				tangent = temp.Normalize();
 			}
-			offset = Point2D.agk(ref candidate, ref me);
+			offset = Point2D.agk(ref candidate, in me);
 			temp = tangent.Normalize();
 			tangent = temp;
 			if (tangent < offset)
@@ -252,7 +252,7 @@ internal static class AlignmentProjector
 			// degrees, or when the step has shrunk to zero. Only then is the distance compared.
 			if (Math.Abs(offset.Degree - 90.0) < 1E-06 || GeometryMath.IsZero(step))
 			{
-				double distance = Point2D.agj(ref me, ref candidate);
+				double distance = Point2D.agj(in me, ref candidate);
 				if (distance < minDistance)
 				{
 					projected = candidate;

@@ -18,4 +18,7 @@ internal struct CurveTangentData
     internal double eaf;
     /// <summary>Long chord.</summary>
     internal double eag;
+
+    internal MAngle ArcAngle => eaa;
+    internal double ArcLength => eae;
 }

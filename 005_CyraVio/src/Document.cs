@@ -71,7 +71,7 @@ public class Document
 	public static bool TrySnap(Point2D point, List<PathSegment> contours, out Point2D projected, out double offset, out MAngle angle)
 	{
 		// point is passed by ref and may be changed by the projector.
-		return AlignmentProjector.ProjectPointOntoAlignment(ref point, contours, out projected, out offset, out angle);
+		return AlignmentProjector.ProjectPointOntoAlignment(in point, contours, out projected, out offset, out angle);
 	}
 
 	/// <summary>
@@ -240,7 +240,7 @@ public class Document
 	/// </summary>
 	public bool TryProject(in Point2D point, out Point2D projected, out double offset, out MAngle angle)
 	{
-		return AlignmentProjector.ProjectPointOntoAlignment(ref point, Contours, out projected, out offset, out angle);
+		return AlignmentProjector.ProjectPointOntoAlignment(in point, Contours, out projected, out offset, out angle);
 	}
 
 	/// <summary>
@@ -252,7 +252,7 @@ public class Document
 	{
 		// Each call builds and corrects a new model, which makes calls in a loop costly.
 		SlopeModel model = new SlopeModel(true);
-		model.CorrectAtIndex(Labels, Index[index].LabelIndex);
+		model.CorrectAtIndex(Labels, Index[index].GroupIndex);
 		return model.ElevationAt(Index[index].Location);
 	}
 
@@ -298,7 +298,7 @@ public class Document
 		int current = -1;
 		for (int i = 0; i < Index.Count; i++)
 		{
-			int labelIndex = Index[i].LabelIndex;
+			int labelIndex = Index[i].GroupIndex;
 			// The model is only corrected when the label index changes, so entries sharing a label
 			// reuse one correction.
 			if (labelIndex != current)
@@ -323,7 +323,7 @@ public class Document
 		{
 			// Segment i reads vertex i's label and location, so Index must have at least as many
 			// entries as Segments.
-			int labelIndex = Index[i].LabelIndex;
+			int labelIndex = Index[i].GroupIndex;
 			if (labelIndex != current)
 			{
 				model.CorrectAtIndex(Labels, labelIndex);

@@ -20,6 +20,11 @@ internal struct Metrics
     internal double Value12;
     internal double Value13;
     internal double Value14;
+
+    /// <summary>Spiral length L (Value3), as the station builders read it.</summary>
+    internal double SpiralLength => Value3;
+    /// <summary>Angle the spiral turns, in degrees (Value4).</summary>
+    internal double SpiralAngle => Value4;
 }
 
 /// <summary>
@@ -74,6 +79,11 @@ public enum SectionKind
     Header = 1,
     Body = 2,
     Footer = 3,
+    // State of a mesh grid point (MeshPoint, GridBuilder), stored as the same numbers.
+    Unassigned = 0,
+    Active = 1,
+    Boundary = 2,
+    Excluded = 3,
 }
 /// <summary>
 /// Each flag has its own bit, so a layer can carry any combination of them; zero means none is set,
@@ -423,6 +433,10 @@ public enum Tolerance :byte
     Coarse =0,
     Medium =1,
     Fine =2,
+    // Triangle selection modes of the mesh engine.
+    Active = Coarse,
+    ActiveAndShow = Medium,
+    All = Fine,
 }
 public enum Scope :byte
 {
@@ -481,6 +495,7 @@ public enum Layout : int
     Model = 0,
     Paper = 1,
     Detail2 = 2,
+    All = Detail2,
 }
 /// <summary>
 /// Three consecutive values, 16, 17 and 18, each one larger than the one before.
@@ -656,6 +671,10 @@ public enum Fill2 :byte
     Solid2 =0,
     Gradient =1,
     Pattern2 =2,
+    // Selection modes as the mesh and contour engines name them.
+    NONE = Solid2,
+    PROJECTION = Gradient,
+    CREATE_DETAIL = Pattern2,
 }
 [Flags]
 public enum Effects :byte
@@ -922,6 +941,16 @@ public enum PaperSize :int
     JB3 = 49,
     [System.ComponentModel.Description("JB4")]
     JB4 = 50,
+    // The names PaperSizes gives the same sizes.
+    Size840x633 = PowerPoint,
+    Size1584x2158 = Imperial,
+    Size3888x2881 = QuadElephant,
+    Size4320x3456 = Stockwell,
+    Size212x213 = Origami,
+    Size1008x1351 = Foolscap,
+    Size932x1370 = A3Plus,
+    JisB3 = JB3,
+    JisB4 = JB4,
     /// <summary>
     /// CustomSize is the last value, 51; a new paper size added before it would change its number.
     /// </summary>
@@ -932,6 +961,8 @@ public enum Binary :int
 {
     No2 = 0,
     Yes2 = 1,
+    Portrait = No2,
+    Landscape = Yes2,
 }
 /// <summary>
 /// The descriptions are Japanese labels for display: none, bottom, top, left, right.
@@ -972,6 +1003,10 @@ public enum Mode2D :int
     Mode2DA = 0,
     Mode2DB = 1,
     Mode2DC = 2,
+    // Contour line classes (MctrContours.ClassifyValue).
+    None = Mode2DA,
+    Regular = Mode2DB,
+    Emphasized = Mode2DC,
 }
 public enum Join:byte
 {
@@ -990,6 +1025,16 @@ public enum Kind2 :byte
     Kind6 = 0x06,
     Kind7 = 0x07,
     Kind8= 0x08,
+    // Contour intervals, in the order of MctrContours.StepTable.
+    Step0_2 = Kind0,
+    Step0_5 = Kind1,
+    Step1 = Kind2b,
+    Step2 = Kind3,
+    Step5 = Kind4,
+    Step10 = Kind5,
+    Step20 = Kind6,
+    Step50 = Kind7,
+    Step100 = Kind8,
 }
 [Flags]
 public enum Masks :ulong

@@ -15,4 +15,6 @@ internal sealed class OrderedNameAttribute : Attribute
     public string Name { get; }
 
     public int Order { get; }
+
+    internal string knf => Name;
 }

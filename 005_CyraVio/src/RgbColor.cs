@@ -51,6 +51,8 @@ public struct RgbColor
     /// <summary>
     /// 色 構造体を取り出すメソッド
     /// </summary>
+    internal Color fzs() => ToColor();
+
     public Color ToColor()
     {
         // Alpha is always rebuilt as 255, so converting to RgbColor and back makes any colour

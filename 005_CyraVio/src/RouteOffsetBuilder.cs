@@ -180,7 +180,7 @@ internal static class RouteOffsetBuilder
         ep.End = p1;
         ep.StartAngle = hdg;
         ep.EndAngle = hdg;
-        ep.Weight = Point2D.Distance(ref p0, ref p1);
+        ep.Weight = Point2D.Distance(in p0, in p1);
         enumPoints.Add(ep);
     }
 

@@ -119,10 +119,10 @@ internal class SlopeModel
         // segment and sloped only along it. Example: p0=(0,0,0), p1=(10,0,5) gives side points
         // (10,±5,5), so z rises 0.5 per unit of x.
         Point2D offset = (Point2D)p1.Position - vec;
-        Point3D p0_1 = new Point3D(ref offset, p1.Position.Z);
+        Point3D p0_1 = new Point3D(in offset, p1.Position.Z);
 
         offset = (Point2D)p1.Position + vec;
-        Point3D p1_1 = new Point3D(ref offset, p1.Position.Z);
+        Point3D p1_1 = new Point3D(in offset, p1.Position.Z);
 
         FitPlane(p0.Position, p0_1, p1_1);
     }

@@ -80,6 +80,14 @@ namespace CyraVio
         /// <summary>Direction of the vector, from the X axis.</summary>
         public MAngle Angle => MAngle.FromComponents(X, Y);
 
+        /// <summary>Turns the vector a quarter turn counterclockwise in place.</summary>
+        public void Rotate90()
+        {
+            double x = X;
+            X = -Y;
+            Y = x;
+        }
+
         public bool IsNaN => double.IsNaN(X) || double.IsNaN(Y);
 
         public override bool Equals(object obj) => obj is Point2D p && this == p;

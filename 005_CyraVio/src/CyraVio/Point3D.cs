@@ -28,6 +28,13 @@ namespace CyraVio
         {
         }
 
+        public Point3D(in Point2D xy, double z = 0.0) : this(xy.X, xy.Y, z)
+        {
+        }
+
+        /// <summary>Exact equality of the three coordinates.</summary>
+        public bool IsEqualTo(in Point3D other) => this == other;
+
         public static Point3D operator +(Point3D a, Point3D b) => new Point3D(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
 
         public static Point3D operator -(Point3D a, Point3D b) => new Point3D(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
