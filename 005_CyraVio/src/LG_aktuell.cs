@@ -671,10 +671,6 @@ public enum Fill2 :byte
     Solid2 =0,
     Gradient =1,
     Pattern2 =2,
-    // Selection modes as the mesh and contour engines name them.
-    NONE = Solid2,
-    PROJECTION = Gradient,
-    CREATE_DETAIL = Pattern2,
 }
 [Flags]
 public enum Effects :byte

@@ -21,6 +21,14 @@ namespace CyraVio
             Y = y;
         }
 
+        /// <summary>Turns this vector a quarter turn counterclockwise, in place.</summary>
+        public void Rotate90()
+        {
+            double x = X;
+            X = -Y;
+            Y = x;
+        }
+
         public static Point2D operator +(Point2D a, Point2D b) => new Point2D(a.X + b.X, a.Y + b.Y);
 
         public static Point2D operator -(Point2D a, Point2D b) => new Point2D(a.X - b.X, a.Y - b.Y);
@@ -79,14 +87,6 @@ namespace CyraVio
 
         /// <summary>Direction of the vector, from the X axis.</summary>
         public MAngle Angle => MAngle.FromComponents(X, Y);
-
-        /// <summary>Turns the vector a quarter turn counterclockwise in place.</summary>
-        public void Rotate90()
-        {
-            double x = X;
-            X = -Y;
-            Y = x;
-        }
 
         public bool IsNaN => double.IsNaN(X) || double.IsNaN(Y);
 
