@@ -268,7 +268,7 @@ internal static class AlignmentProjector
 						mileage = segment.Weight - distanceAlong + startMileage;
 						angle = tangent + 180.0;
 					}
-					angle.Normalize();
+					angle = angle.Normalize();
 					minDistance = distance;
 					result = true;
 				}

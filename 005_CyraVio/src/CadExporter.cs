@@ -219,12 +219,12 @@ internal partial class CadExporter
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(transform);
 
-        Point3D vector = node.Origin;
-        transform.SetTranslationVector(ref vector);
+        Point3D vector = node.Scale;
+        transform.SetScaleVector(ref vector);
         MAngle rotation = node.Rotation;
         transform.SetRotation(ref rotation, 0, 0, 1);
-        vector = node.Scale;
-        transform.SetScaleVector(ref vector);
+        vector = node.Origin;
+        transform.SetTranslationVector(ref vector);
 
         foreach (Entity child in node.Owner.Shapes)
         {

@@ -89,20 +89,25 @@ public enum Corner
     BottomRight,
 }
 
+/// <summary>
+/// The kind of bend at a route point (CurveGeometry.ClassifyCurve): straight, plain arc, spirals
+/// only, or spiral-arc-spiral. The builders, ClassifyCurve and RouteFile each name the four kinds
+/// in their own words.
+/// </summary>
 public enum CurveKind
 {
-    Invalid,
     Line,
     Arc,
-    Spiral,
-    StraightLine,
-    ArcLine,
-    LineArc,
-    SpiralArcSpiral,
     SpiralSpiral,
-    Corner,
-    LaneChange,
-    Switching,
+    SpiralArcSpiral,
+    StraightLine = Line,
+    Invalid = Line,
+    ArcLine = Arc,
+    Corner = Arc,
+    LineArc = SpiralSpiral,
+    LaneChange = SpiralSpiral,
+    Spiral = SpiralArcSpiral,
+    Switching = SpiralArcSpiral,
 }
 
 public enum HorizontalMode
