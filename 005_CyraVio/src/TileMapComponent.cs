@@ -301,14 +301,14 @@ public class TileMapComponent : Component
          this.refreshTimer.Stop();
          int zoom = this.ComputeZoomLevel(args);
          bool needsRefresh = false;
-         RectangleD bounds = this.Host.TwoDView.ViewBounds;
+         RectangleD bounds = this.Host.TwoDView.Bounds;
          Point2D corner1;
          Point2D corner2;
          Point2D corner3;
          Point2D corner4;
          // An unrotated view can use its bounds directly. A rotated view takes the axis-aligned
          // box around the four screen corners so the whole visible area is covered.
-         if (this.Host.TwoDView.RotationAngle == MAngle.A0)
+         if (this.Host.TwoDView.Angle == MAngle.A0)
          {
             corner1 = new Point2D(bounds.X, bounds.Y);
             corner2 = new Point2D(bounds.X, bounds.Y + bounds.Height);
@@ -319,10 +319,10 @@ public class TileMapComponent : Component
          {
             int width = this.Host.ClientSize.Width;
             int height = this.Host.ClientSize.Height;
-            Point3D world1 = this.Host.TwoDView.ScreenToWorld(new Point(0, 0));
-            Point3D world2 = this.Host.TwoDView.ScreenToWorld(new Point(0, height));
-            Point3D world3 = this.Host.TwoDView.ScreenToWorld(new Point(width, height));
-            Point3D world4 = this.Host.TwoDView.ScreenToWorld(new Point(width, 0));
+            Point3D world1 = this.Host.TwoDView.ToNormalized(new Point(0, 0));
+            Point3D world2 = this.Host.TwoDView.ToNormalized(new Point(0, height));
+            Point3D world3 = this.Host.TwoDView.ToNormalized(new Point(width, height));
+            Point3D world4 = this.Host.TwoDView.ToNormalized(new Point(width, 0));
             double x1 = Math.Min(Math.Min(world1.X, world2.X), Math.Min(world3.X, world4.X));
             double y1 = Math.Min(Math.Min(world1.Y, world2.Y), Math.Min(world3.Y, world4.Y));
             double x2 = Math.Max(Math.Max(world1.X, world2.X), Math.Max(world3.X, world4.X));
@@ -348,7 +348,7 @@ public class TileMapComponent : Component
             {
                // Wrapping lets views that cross the grid edge still address real tile indices.
                Point2D wrappedTile = TileMapComponent.WrapCoordinate(new Point2D((double)tileX, (double)tileY), zoom);
-               tile1 = new Point2D(ref wrappedTile);
+               tile1 = wrappedTile;
                tile3 = TileMapComponent.OffsetTile(tile1, new Point2D(1.0, 1.0), TileMapComponent.TileZoomLevel);
                Point2D p1 = this.TileToLatLon(new Point2D(tile1.X, tile1.Y), zoom);
                Point2D p2 = this.TileToLatLon(new Point2D(tile3.X, tile1.Y), zoom);
@@ -372,23 +372,23 @@ public class TileMapComponent : Component
                      GL.TexCoord2(textureBounds.Min.X, textureBounds.Min.Y);
                      // Vertices are made relative to the camera origin, so the GL coordinates stay
                      // small for drawings far from zero.
-                     GL.Vertex2(p1.X - args.Camera.Origin.X, p1.Y - args.Camera.Origin.Y);
+                     GL.Vertex2(p1.X - args.Camera.Offset.X, p1.Y - args.Camera.Offset.Y);
                      GL.TexCoord2(textureBounds.Max.X, textureBounds.Min.Y);
-                     GL.Vertex2(p2.X - args.Camera.Origin.X, p2.Y - args.Camera.Origin.Y);
+                     GL.Vertex2(p2.X - args.Camera.Offset.X, p2.Y - args.Camera.Offset.Y);
                      GL.TexCoord2(textureBounds.Max.X, textureBounds.Max.Y);
-                     GL.Vertex2(p3.X - args.Camera.Origin.X, p3.Y - args.Camera.Origin.Y);
+                     GL.Vertex2(p3.X - args.Camera.Offset.X, p3.Y - args.Camera.Offset.Y);
                      GL.TexCoord2(textureBounds.Min.X, textureBounds.Max.Y);
-                     GL.Vertex2(p4.X - args.Camera.Origin.X, p4.Y - args.Camera.Origin.Y);
+                     GL.Vertex2(p4.X - args.Camera.Offset.X, p4.Y - args.Camera.Offset.Y);
                      GL.End();
                      GL.Disable(EnableCap.Texture2D);
                      if (this.ShowTileBorders)
                      {
                         GL.Color3((byte)0, (byte)0, (byte)0);
                         GL.Begin(BeginMode.LineLoop);
-                        GL.Vertex2(p1.X - args.Camera.Origin.X, p1.Y - args.Camera.Origin.Y);
-                        GL.Vertex2(p2.X - args.Camera.Origin.X, p2.Y - args.Camera.Origin.Y);
-                        GL.Vertex2(p3.X - args.Camera.Origin.X, p3.Y - args.Camera.Origin.Y);
-                        GL.Vertex2(p4.X - args.Camera.Origin.X, p4.Y - args.Camera.Origin.Y);
+                        GL.Vertex2(p1.X - args.Camera.Offset.X, p1.Y - args.Camera.Offset.Y);
+                        GL.Vertex2(p2.X - args.Camera.Offset.X, p2.Y - args.Camera.Offset.Y);
+                        GL.Vertex2(p3.X - args.Camera.Offset.X, p3.Y - args.Camera.Offset.Y);
+                        GL.Vertex2(p4.X - args.Camera.Offset.X, p4.Y - args.Camera.Offset.Y);
                         GL.End();
                      }
                   }
@@ -399,10 +399,10 @@ public class TileMapComponent : Component
          GL.Color3(byte.MaxValue, (byte)0, (byte)0);
          double extent = 1000000.0;
          GL.Begin(BeginMode.LineLoop);
-         GL.Vertex2(-extent - args.Camera.Origin.X, extent - args.Camera.Origin.Y);
-         GL.Vertex2(-extent - args.Camera.Origin.X, -extent - args.Camera.Origin.Y);
-         GL.Vertex2(extent - args.Camera.Origin.X, -extent - args.Camera.Origin.Y);
-         GL.Vertex2(extent - args.Camera.Origin.X, extent - args.Camera.Origin.Y);
+         GL.Vertex2(-extent - args.Camera.Offset.X, extent - args.Camera.Offset.Y);
+         GL.Vertex2(-extent - args.Camera.Offset.X, -extent - args.Camera.Offset.Y);
+         GL.Vertex2(extent - args.Camera.Offset.X, -extent - args.Camera.Offset.Y);
+         GL.Vertex2(extent - args.Camera.Offset.X, extent - args.Camera.Offset.Y);
          GL.End();
          // Trimming runs after all tiles for this frame have been requested, so anything just
          // drawn has already been looked up.
@@ -420,20 +420,20 @@ public class TileMapComponent : Component
    {
       if (this.host == null)
          return -1;
-      RectangleD bounds = this.host.TwoDView.ViewBounds;
+      RectangleD bounds = this.host.TwoDView.Bounds;
       // Measuring at the view centre keeps the estimate local, because Mercator tiles change size
       // with latitude.
       Point2D centerTile = this.LatLonToTile(new Point2D(bounds.X + bounds.Width / 2.0, bounds.Y + bounds.Height / 2.0), TileMapComponent.TileZoomLevel);
       Point2D tileMin = new Point2D((double)(int)Math.Floor(centerTile.X), (double)(int)Math.Floor(centerTile.Y));
       Point2D tileMax = TileMapComponent.OffsetTile(tileMin, new Point2D(1.0, 1.0), TileMapComponent.TileZoomLevel);
       Point2D c1 = this.TileToLatLon(tileMin, TileMapComponent.TileZoomLevel);
-      Point3D s1 = args.Camera.WorldToScreen(ref c1);
+      Point3D s1 = args.Camera.PlaneToWorld(in c1);
       Point2D c2 = this.TileToLatLon(new Point2D(tileMin.X, tileMax.Y), TileMapComponent.TileZoomLevel);
-      Point3D s2 = args.Camera.WorldToScreen(ref c2);
+      Point3D s2 = args.Camera.PlaneToWorld(in c2);
       Point2D c3 = this.TileToLatLon(tileMax, TileMapComponent.TileZoomLevel);
-      Point3D s3 = args.Camera.WorldToScreen(ref c3);
+      Point3D s3 = args.Camera.PlaneToWorld(in c3);
       Point2D c4 = this.TileToLatLon(new Point2D(tileMax.X, tileMin.Y), TileMapComponent.TileZoomLevel);
-      Point3D s4 = args.Camera.WorldToScreen(ref c4);
+      Point3D s4 = args.Camera.PlaneToWorld(in c4);
       double maxX = Math.Max(Math.Max(s1.X, s2.X), Math.Max(s4.X, s3.X));
       double minX = Math.Min(Math.Min(s1.X, s2.X), Math.Min(s4.X, s3.X));
       double maxY = Math.Max(Math.Max(s1.Y, s2.Y), Math.Max(s4.Y, s3.Y));
@@ -499,8 +499,8 @@ public class TileMapComponent : Component
       {
          // The view limits are opened fully so the view can pan and zoom across the whole map
          // extent.
-         viewer.TwoDView.LowerLimit = double.MinValue;
-         viewer.TwoDView.UpperLimit = double.MaxValue;
+         viewer.TwoDView.MinFactor = double.MinValue;
+         viewer.TwoDView.MaxFactor = double.MaxValue;
          viewer.PreRendering += new EventHandler<RenderEventArgs>(this.OnPreRendering);
       }
       this.host = viewer;
