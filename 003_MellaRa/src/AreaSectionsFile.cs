@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using CyraVio;
 
 /// <summary>
 /// 領域区間ファイルを扱うクラスです。
@@ -10,4 +12,58 @@ internal static class AreaSectionsFile
 
     /// <summary>ファイルのバージョン番号です。</summary>
     private const int Version = 1;
+
+    /// <summary>
+    /// Reads a set written by Write: each trail's anchor, heading, offset, both distances (the
+    /// offset points are placed again from them), average Y and its points.
+    /// </summary>
+    internal static PointSet Read(BinaryReader reader, PointFormat format)
+    {
+        if (new string(reader.ReadChars(Signature.Length)) != Signature)
+            throw new FileLoadException();
+        if (reader.ReadInt32() > Version)
+            throw new FileLoadException();
+        var set = new PointSet();
+        int count = reader.ReadInt32();
+        for (int i = 0; i < count; i++)
+        {
+            var trail = new PointTrail
+            {
+                Anchor = new MXY(reader.ReadDouble(), reader.ReadDouble()),
+                Heading = new MAngle(reader.ReadDouble()),
+                Offset = reader.ReadDouble()
+            };
+            trail.SetFirstDistance(reader.ReadDouble());
+            trail.SetSecondDistance(reader.ReadDouble());
+            trail.AverageY = reader.ReadDouble();
+            int points = reader.ReadInt32();
+            for (int j = 0; j < points; j++)
+                trail.Add(new MXY(reader.ReadDouble(), reader.ReadDouble()));
+            set.AddPoint(trail);
+        }
+        return set;
+    }
+
+    internal static void Write(BinaryWriter writer, PointSet set, PointFormat format)
+    {
+        writer.Write(Signature.ToCharArray());
+        writer.Write(Version);
+        writer.Write(set.Points.Count);
+        foreach (PointTrail trail in set.Points)
+        {
+            writer.Write(trail.Anchor.X);
+            writer.Write(trail.Anchor.Y);
+            writer.Write(trail.Heading.Degree);
+            writer.Write(trail.Offset);
+            writer.Write(trail.FirstDistance);
+            writer.Write(trail.SecondDistance);
+            writer.Write(trail.AverageY);
+            writer.Write(trail.Points.Count);
+            foreach (MXY point in trail.Points)
+            {
+                writer.Write(point.X);
+                writer.Write(point.Y);
+            }
+        }
+    }
 }

@@ -122,24 +122,26 @@ internal sealed class Inflater
 
             blockStart = reader.Position;
             isFinalBlock = reader.ReadBits(1) > 0;
-            blockType = reader.ReadBits(4);
-            if (blockType == 8)
+            blockType = reader.ReadBits(2);
+            if (blockType == 0)
             {
                 // 非圧縮ブロック
                 reader.AlignToByte();
-                int length = reader.ReadBits(16) ^ 11896;
+                int length = reader.ReadBits(16);
+                // The one's complement of the length follows; it is not checked.
+                reader.ReadBits(16);
                 storedRemaining = length;
                 trees = null;
                 endOfBlock = true;
             }
-            else if (blockType == 2)
+            else if (blockType == 1)
             {
                 // 固定ハフマン符号のブロック
                 storedRemaining = 0;
                 trees = DeflateTables.FixedTrees;
                 endOfBlock = false;
             }
-            else if (blockType == 1)
+            else if (blockType == 2)
             {
                 // 動的ハフマン符号のブロック
                 CodeEntry[] literalCodes;
@@ -159,7 +161,7 @@ internal sealed class Inflater
         private int ReadBlockData(byte[] buffer, int offset, int count)
         {
             int start = offset;
-            if (blockType == 8)
+            if (blockType == 0)
             {
                 // Stored bytes also go into the window, so back-references in later blocks can
                 // reach them.

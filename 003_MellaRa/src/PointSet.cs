@@ -10,6 +10,12 @@ internal partial class PointSet
 
     internal IReadOnlyCollection<PointTrail> Points => trails.AsReadOnly();
 
+    /// <summary>Raised when TryMove or TryAdjust changed a trail.</summary>
+    internal event System.EventHandler Changed;
+
+    private void NotifyChanged() =>
+        Changed?.Invoke(this, System.EventArgs.Empty);
+
     /// <summary>
     /// A null source gives an empty set. Each trail is rebuilt through the PointTrail constructor.
     /// </summary>
@@ -55,7 +61,7 @@ internal partial class PointSet
         return false;
     }
 
-    internal void Rebuild(PointBuffer v, List<PageRecord> pages)
+    internal void Rebuild(VertexCollection v, List<PageRecord> pages)
     {
         // Trails are rebuilt only when the count differs. With an equal count the existing trails
         // stay as they are, even if the buffer contents changed. pages must have at least v.Count
@@ -68,7 +74,7 @@ internal partial class PointSet
                 var trail = new PointTrail
                 {
                     Offset = v[i].Offset,
-                    Anchor = v[i].Anchor,
+                    Anchor = v[i].Location,
                     Heading = v[i].Heading
                 };
                 // The first distance is stored negated, for example a page value of 5 becomes -5.

@@ -6,6 +6,8 @@ internal partial class PointSnapshot
     // メンバ変数
     //----------
     private double cachedScale;
+    private List<PageRecord> pointCache;
+    private PointSample[] sampleCache;
     internal PointSample[] Samples
     {
         get

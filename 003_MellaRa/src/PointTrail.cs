@@ -144,13 +144,13 @@ internal class PointTrail
     internal void SetFirstDistance(double distance)
     {
         FirstDistance = distance;
-        FirstPoint = Anchor + (Heading - 90.0).GetUnitVector(FirstDistance);
+        FirstPoint = Anchor + (Heading - 90.0).ToScaledVector(FirstDistance);
     }
 
     internal void SetSecondDistance(double distance)
     {
         SecondDistance = distance;
-        SecondPoint = Anchor + (Heading - 90.0).GetUnitVector(SecondDistance);
+        SecondPoint = Anchor + (Heading - 90.0).ToScaledVector(SecondDistance);
     }
 
     /// <summary>

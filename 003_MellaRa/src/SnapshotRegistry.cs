@@ -8,13 +8,14 @@ internal static class SnapshotRegistry
     //----------
     // フィールド
     //----------
-    private static readonly PointViewSettings pointSettings;
+    private static readonly PointViewSettings pointSettings = new PointViewSettings();
     /// <summary>
-    /// A shared object that callers lock on when they touch the snapshots.
+    /// A shared object that callers lock on when they touch the snapshots; it is also the settings
+    /// face the layers show, over the point display settings.
     /// </summary>
-    private static readonly object syncRoot;
-    private static readonly PointSnapshot originalSnapshot;
-    private static readonly PointSnapshot correctedSnapshot;
+    private static readonly object syncRoot = new PointViewEnglishFace(pointSettings);
+    private static readonly PointSnapshot originalSnapshot = new PointSnapshot();
+    private static readonly PointSnapshot correctedSnapshot = new PointSnapshot();
 
     //----------
     // 定数

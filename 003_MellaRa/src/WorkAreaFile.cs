@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using CyraVio;
 
 /// <summary>
 /// 作業領域ファイルを扱うクラスです。
@@ -10,4 +12,33 @@ internal static class WorkAreaFile
 
     /// <summary>ファイルのバージョン番号です。</summary>
     private const int Version = 1;
+
+    /// <summary>
+    /// Reads the points written by Write: the signature, the version, a count and X, Y, Z of each point.
+    /// </summary>
+    internal static WorkPointList Read(BinaryReader reader)
+    {
+        if (new string(reader.ReadChars(Signature.Length)) != Signature)
+            throw new FileLoadException();
+        if (reader.ReadInt32() > Version)
+            throw new FileLoadException();
+        var list = new WorkPointList();
+        int count = reader.ReadInt32();
+        for (int i = 0; i < count; i++)
+            list.Add(new MXYZ(reader.ReadDouble(), reader.ReadDouble(), reader.ReadDouble()));
+        return list;
+    }
+
+    internal static void Write(BinaryWriter writer, WorkPointList list)
+    {
+        writer.Write(Signature.ToCharArray());
+        writer.Write(Version);
+        writer.Write(list.Count);
+        foreach (MXYZ point in list)
+        {
+            writer.Write(point.X);
+            writer.Write(point.Y);
+            writer.Write(point.Z);
+        }
+    }
 }
