@@ -13,7 +13,7 @@ internal partial class SurfaceRenderer
         set;
     }
 
-    internal RenderBundle Bundle
+    internal RenderContext Bundle
     {
         get;
         private set;
@@ -21,40 +21,40 @@ internal partial class SurfaceRenderer
 
     private int contextId = -1;
 
-    private static RenderBundle BuildBundle(PointViewSettings settings)
+    private static RenderContext BuildBundle(PointViewSettings settings)
     {
         var appSettings = MellaRa.Properties.Settings.Default;
         // Turning a limit off casts -1 to ulong, which gives ulong.MaxValue, so in practice there
         // is no cap. The zoom setting is stored in tenths: the default of 15 becomes 1.5.
-        var limits = new PointLimits((ulong)(appSettings.LimitPointCount1 ? appSettings.PointCountMax1 : -1), (ulong)(appSettings.LimitPointCountDraft1 ? appSettings.PointCountMaxDraft1 : -1), true, (appSettings.ZoomCoefficient1) / 10d);
-        RenderKind kind = GetRenderKind(
+        var limits = new NativeRecord((ulong)(appSettings.LimitPointCount1 ? appSettings.PointCountMax1 : -1), (ulong)(appSettings.LimitPointCountDraft1 ? appSettings.PointCountMaxDraft1 : -1), true, (appSettings.ZoomCoefficient1) / 10d);
+        Weight2 kind = GetRenderKind(
             settings,
-            out ObjectEntry entry,
-            out BufferInfo buffer);
-        System.Drawing.Color[] palette = GlApi.CreatePalette();
+            out ItemDefinition entry,
+            out Edge2 buffer);
+        System.Drawing.Color[] palette = PointCloudApi.GetDefaultColorPalette();
         // These palette slots are overwritten with the user's colours. Every other slot keeps the
         // value from CreatePalette.
         palette[0] = settings.RemovedPointColor;
         palette[4] = settings.RemovedPointColor;
         palette[12] = settings.WaterSurfacePointColor;
-        var style = new PointStyle(true, settings.DrawRemovedPoint, true, LinePattern.Solid);
-        var state = new DrawState(kind, DrawMode.Marked, settings.PointColor, buffer, GetSourceMode(kind, entry), entry?.Id ?? -1, 0, palette, ColorMode.Palette, System.Drawing.Color.Black);
-        return new RenderBundle(limits, style, state);
+        var style = new RenderFlags(true, settings.DrawRemovedPoint, true, ViewFlags2.Solid);
+        var state = new SurfaceStyle(kind, Bool8.Marked, settings.PointColor, buffer, GetSourceMode(kind, entry), entry?.Priority ?? -1, 0, palette, Corner2.Palette, System.Drawing.Color.Black);
+        return new RenderContext(limits, style, state);
     }
 
-    private static ObjectEntry FindEntry(string name) =>
-        GlApi.GetEntries().FirstOrDefault(el => el.Name == name);
+    private static ItemDefinition FindEntry(string name) =>
+        PointCloudApi.ReadAddFields().FirstOrDefault(el => el.Label == name);
 
     internal bool LoadPoints(string path, PointViewSettings settings)
     {
         // -1 means the context could not be opened. In that case Bundle and DisplayListId keep
         // their earlier values.
-        contextId = GlApi.OpenContext(path);
+        contextId = PointCloudApi.OpenMpcdFile(path);
         if (contextId == -1)
             return false;
-        GlApi.MakeCurrent(contextId);
+        PointCloudApi.SelectMpcdFile(contextId);
         Bundle = BuildBundle(settings);
-        DisplayListId = GlApi.CreateDisplayList(contextId, Bundle, settings.PointPixelSize, settings.EnlargeNearestPoint);
+        DisplayListId = PointCloudApi.AddPointCloudViewLayer(contextId, Bundle, settings.PointPixelSize, settings.EnlargeNearestPoint);
         return true;
     }
 
@@ -62,19 +62,19 @@ internal partial class SurfaceRenderer
     {
         if (contextId == -1)
             return;
-        GlApi.CloseContext(contextId);
+        PointCloudApi.CloseMpcdFile(contextId);
         // Resetting the id makes a second Release call do nothing.
         contextId = -1;
     }
 
     internal void Flush() =>
-        GlApi.MakeCurrent(contextId);
+        PointCloudApi.SelectMpcdFile(contextId);
 
     internal void Refresh(PointViewSettings settings)
     {
         Bundle = BuildBundle(settings);
-        GlApi.UpdateDisplayList(DisplayListId, Bundle);
-        GlApi.SetPointSize(DisplayListId, settings.PointPixelSize, settings.EnlargeNearestPoint);
+        PointCloudApi.ChangeViewParameters2(DisplayListId, Bundle);
+        PointCloudApi.ChangePointCloudViewParameters(DisplayListId, settings.PointPixelSize, settings.EnlargeNearestPoint);
     }
 
     internal MXYZ? HitTestPoint(System.Drawing.Point start, in MXYZ end)
@@ -82,8 +82,8 @@ internal partial class SurfaceRenderer
         // Bundle is null until LoadPoints succeeds, so a hit test before then returns null.
         if (Bundle == null)
             return null;
-        HitResult hit = default;
-        if (GlApi.HitTestPoint(Bundle.Data, start, end, ref hit) && hit.Found)
+        SurfacePoint hit = default;
+        if (PointCloudApi.SelectPointOnScreen(Bundle.Flags, start, end, ref hit) && hit.IsActive)
             return hit.Position;
         return null;
     }
@@ -92,12 +92,12 @@ internal partial class SurfaceRenderer
     {
         if (Bundle == null)
             return null;
-        HitResult hit = default;
-        if (GlApi.HitTestPosition(Bundle.Data, in mxy, ref hit) && hit.Found)
+        SurfacePoint hit = default;
+        if (PointCloudApi.SelectPointFromCoords3(Bundle.Flags, in mxy, ref hit) && hit.IsActive)
             return hit.Position;
         return null;
     }
 
     internal void SetPoint(in MXYZ point) =>
-        GlApi.SetPoint(DisplayListId, point);
+        PointCloudApi.InitializeCheckerMatrices(DisplayListId, point);
 }

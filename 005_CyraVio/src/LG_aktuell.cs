@@ -496,6 +496,8 @@ public enum Units : int
     Millimeters = 0,
     Inches = 1,
     Points = 2,
+    // The point-cloud engine's height range corner (PointCloudApi).
+    HeigtRangeRightTop = 3,
 }
 public enum Weight2:byte
 {
@@ -503,17 +505,27 @@ public enum Weight2:byte
     Light =1,
     Regular =2,
     Heavy =3,
+    // The point-cloud engine's colouring kinds (SurfaceStyle.Fill): off and custom colour.
+    OFF =4,
+    Custom =5,
 }
 public enum Bool8:byte
 {
     No =0,
     Yes =1,
+    // SurfaceStyle.Line: the point-cloud engine's draw modes.
+    OFF =No,
+    Normal =2,
+    Marked =3,
 }
 public enum Corner2 : byte
 {
     TopLeft = 0x00,
     TopRight = 0x01,
     BottomLeft = 0x02,
+    // SurfaceStyle colour source of the point-cloud engine.
+    OFF = 0x03,
+    Palette = 0x04,
 }
 public enum Edge2 :byte
 {
@@ -521,6 +533,8 @@ public enum Edge2 :byte
     Right =0x01,
     Bottom =0x02,
     Left =0x03,
+    // The point-cloud engine's default buffer form.
+    NANAME_HISHOU =0x04,
 }
 public enum Rotation2 :byte
 {
@@ -550,6 +564,19 @@ public enum Snap2 :int
     Level7 = 7,
     Level8 = 8,
     Level9 = 9,
+    // Field types of the point-cloud engine's additional fields (ItemDefinition.Kind).
+    None = 10,
+    Int8 = 11,
+    Int16 = 12,
+    Int32 = 13,
+    Int64 = 14,
+    UInt8 = 15,
+    UInt16 = 16,
+    UInt32 = 17,
+    UInt64 = 18,
+    Float = 19,
+    Double = 20,
+    CHIDORI_ASHI = 21,
 }
 public enum CommandId :int
 {
@@ -601,6 +628,8 @@ public enum ViewFlags2 :ushort
     /// leaves no spare bit in the ushort.
     /// </summary>
     All =0xffff,
+    // Every point kind drawn (the point layer's style).
+    Solid = All,
 }
 public enum Precision2 :int
 {
@@ -656,6 +685,10 @@ public enum Fill2 :byte
     Solid2 =0,
     Gradient =1,
     Pattern2 =2,
+    // Selection modes of the point-cloud engine (PathResult).
+    NONE =3,
+    CREATE_DETAIL =4,
+    PROJECTION =5,
 }
 [Flags]
 public enum Effects :byte
@@ -775,6 +808,8 @@ public enum Flags2 :byte
     None6 = 0x00,
     First = 0x01,
     Second = 0x02,
+    // The point-cloud engine's export origin flag.
+    Center = 0x04,
 }
 public enum Level7 :byte
 {
@@ -785,6 +820,9 @@ public enum Level7 :byte
     Level4b = 4     ,
     Level5b = 5,
     Level6b = 6     ,
+    // Fill-gap qualities of the point-cloud engine.
+    Normal = 7,
+    High = 8,
 }
 public enum Stage2 : byte
 {

@@ -22,6 +22,21 @@ internal struct MatrixBuffer
 	private MatrixBuffer.MatrixData data;
 
 	/// <summary>
+	/// Buffer holding the matrix's elements in the row-major order ToMatrix reads them back in.
+	/// </summary>
+	internal unsafe MatrixBuffer(Matrix4 matrix)
+	{
+		data = default(MatrixBuffer.MatrixData);
+		fixed (double* ptr = &data.Value)
+		{
+			for (int k = 0; k < ElementCount; k++)
+			{
+				ptr[k] = matrix[k / 4, k % 4];
+			}
+		}
+	}
+
+	/// <summary>
 	/// 行列オブジェクトを返す
 	/// </summary>
 	/// <returns>行列オブジェクト</returns>
