@@ -904,13 +904,13 @@ public class ToolStripBinder : Component, ISupportInitialize
 			case HoverTarget.ZoomPoint:
 				SetButtonState( this.ShowGridItem, true );
 				break;
-			case HoverTarget.ZoomRectStart:
-			case HoverTarget.ZoomRectEnd:
+			case HoverTarget.ZoomRect:
+			case HoverTarget.ZoomRectClip:
 				SetButtonState( this.ShowAxesItem, true );
 				break;
-			case HoverTarget.ZoomMoveStart:
-			case HoverTarget.ZoomMoveDrag:
-			case HoverTarget.ZoomMoveEnd:
+			// The tools know two move states: armed (ZoomMove) and dragging (ZoomMoveMove).
+			case HoverTarget.ZoomMove:
+			case HoverTarget.ZoomMoveMove:
 				SetButtonState( this.ToggleItem, true );
 				break;
 		}
@@ -927,20 +927,20 @@ public class ToolStripBinder : Component, ISupportInitialize
 			return;
 		if( this.refMap != null )
 		{
-			this.refMap.TwoDInteraction.HoverChanged -=this.OnHoverChanged;
-			this.refMap.PlanInteraction.HoverChanged -=this.OnHoverChanged;
-			this.refMap.PerspectiveInteraction.HoverChanged -=this.OnHoverChanged;
-			this.refMap.OrbitInteraction.HoverChanged -=this.OnHoverChanged;
-			this.refMap.SectionInteraction.HoverChanged -=this.OnHoverChanged;
+			this.refMap.TwoDInteraction.StateChanged -=this.OnHoverChanged;
+			this.refMap.PlanInteraction.StateChanged -=this.OnHoverChanged;
+			this.refMap.PerspectiveInteraction.StateChanged -=this.OnHoverChanged;
+			this.refMap.OrbitInteraction.StateChanged -=this.OnHoverChanged;
+			this.refMap.SectionInteraction.StateChanged -=this.OnHoverChanged;
 			this.refMap.ViewModeChanged -=this.OnViewModeChanged;
 		}
 		if( map != null )
 		{
-			map.TwoDInteraction.HoverChanged +=this.OnHoverChanged;
-			map.PlanInteraction.HoverChanged +=this.OnHoverChanged;
-			map.PerspectiveInteraction.HoverChanged +=this.OnHoverChanged;
-			map.OrbitInteraction.HoverChanged +=this.OnHoverChanged;
-			map.SectionInteraction.HoverChanged +=this.OnHoverChanged;
+			map.TwoDInteraction.StateChanged +=this.OnHoverChanged;
+			map.PlanInteraction.StateChanged +=this.OnHoverChanged;
+			map.PerspectiveInteraction.StateChanged +=this.OnHoverChanged;
+			map.OrbitInteraction.StateChanged +=this.OnHoverChanged;
+			map.SectionInteraction.StateChanged +=this.OnHoverChanged;
 			map.ViewModeChanged +=this.OnViewModeChanged;
 		}
 		this.refMap = map;
