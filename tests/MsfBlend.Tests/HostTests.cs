@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using MsfBlend;
 using MsfBlendCommon.Command;
 using MsfBlendCommon.Layer;
@@ -22,19 +24,20 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
-        public void CommandStartsAndEndsWithExit()
+        public void CommandStartsOnTheViewerAndARightClickExitsIt()
         {
             using (var window = new MainWindow())
             {
-                string name = LookupKeys.GetString(29590);
-                window.StartCommand(name);
-                var command = Assert.IsType<AboutCommand>(window.Running);
+                window.StartCommand(LookupKeys.GetString(29594));
+                var command = Assert.IsType<ExitOnRightClickCommand>(window.Running);
                 Assert.True(command.IsRunning);
+                Assert.Same(window.Viewer, command.View);
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
-                command.Exit(true);
+                typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(window.Viewer, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
                 Assert.False(command.IsRunning);
-                Assert.True(result);
+                Assert.False(result);
                 Assert.Null(window.Running);
             }
         }

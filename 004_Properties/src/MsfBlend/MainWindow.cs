@@ -11,8 +11,11 @@ namespace MsfBlend
     /// The main window: the viewer, a menu and toolbar of the registered commands, the layer list
     /// with its properties grid, and File > Open/Save of a project folder.
     /// </summary>
-    internal class MainWindow : Form
+    internal class MainWindow : Form, IViewHost, IMapView
     {
+        /// <summary>The layers draw in turns 0 to LastTurn of each GL frame.</summary>
+        private const int LastTurn = 10;
+
         private readonly RegistrationContext registry = new RegistrationContext();
 
         private readonly List<CommandPluginProvider> providers;
@@ -25,7 +28,7 @@ namespace MsfBlend
 
         private readonly C1FlexGrid grid = new C1FlexGrid { Dock = DockStyle.Fill, BackgroundColor = System.Drawing.SystemColors.Window };
 
-        private readonly Control viewer = new Panel { Dock = DockStyle.Fill, BackColor = System.Drawing.Color.Black };
+        private readonly CadViewport viewer = new CadViewport { Dock = DockStyle.Fill };
 
         private const string ProjectFilter = "MsfBlend project|" + Project.FileName;
 
@@ -55,13 +58,24 @@ namespace MsfBlend
             Controls.Add(BuildToolbar());
             Controls.Add(BuildMenu());
             layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
+            viewer.CadRendered2 += OnViewerGLRendering;
         }
 
         internal RegistrationContext Registry => registry;
 
         internal IReadOnlyList<MbpData> Layers => layers;
 
-        internal Control Viewer => viewer;
+        internal CadViewer Viewer => viewer;
+
+        CadViewer IViewHost.View { get => viewer; set { } }
+
+        public bool IsRealtimeRedraw { get; set; }
+
+        public void Reflash() => viewer.ZoomToAll();
+
+        public void Redraw() => viewer.RedrawView();
+
+        public void ForceMapRefresh() => viewer.InvalidateView();
 
         /// <summary>The command that runs now, or null.</summary>
         internal global::Command Running => running;
@@ -139,7 +153,7 @@ namespace MsfBlend
             {
                 running = null;
                 Text = Application.ProductName;
-                viewer.Invalidate();
+                viewer.InvalidateView();
             }
         }
 
@@ -162,7 +176,7 @@ namespace MsfBlend
 
         private void AddLayer(MbpData layer)
         {
-            layer.Updated += (s, e) => { viewer.Invalidate(); ShowLayer(layerList.SelectedItem as MbpData); };
+            layer.Updated += (s, e) => { viewer.InvalidateView(); ShowLayer(layerList.SelectedItem as MbpData); };
             layers.Add(layer);
             layerList.Items.Add(layer);
             layerList.SelectedItem = layer;
@@ -200,7 +214,34 @@ namespace MsfBlend
             {
                 provider.DocumentOpened(folder);
             }
-            viewer.Invalidate();
+            FitToLayers();
+        }
+
+        /// <summary>Sets the viewer's extent to the box the layers cover and shows all of it.</summary>
+        private void FitToLayers()
+        {
+            ViewRange range = new ViewRange();
+            foreach (MbpData layer in layers)
+            {
+                layer.CheckViewRange(range);
+            }
+            if (!range.IsEmpty)
+            {
+                viewer.ActiveAction = new SceneBounds(range.Min.X, range.Min.Y, range.Max.X, range.Max.Y);
+            }
+            viewer.ZoomToAll();
+        }
+
+        private void OnViewerGLRendering(object sender, RenderEventArgs e)
+        {
+            RenderArgs args = new RenderArgs { gl = e.Camera, isFlat = e.ViewMode == ViewMode.TwoD };
+            for (int turn = 0; turn <= LastTurn; turn++)
+            {
+                foreach (MbpData layer in layers)
+                {
+                    layer.CadGLRendering(turn, args);
+                }
+            }
         }
 
         /// <summary>A project folder is picked by its project file, which Save writes there.</summary>

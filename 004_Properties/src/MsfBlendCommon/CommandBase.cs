@@ -20,19 +20,33 @@ namespace MsfBlendCommon.Command
         public MouseEventArgs Mouse { get; }
     }
 
-    /// <summary>What a running command offers the helpers it hands itself to.</summary>
+    /// <summary>The window that holds the map (the viewer and its background).</summary>
+    public interface IMapView
+    {
+        void ForceMapRefresh();
+    }
+
+    /// <summary>
+    /// What a running command offers the helpers it hands itself to: the viewer's mouse moves and
+    /// clicks, and the main window as the viewer's host and as the map.
+    /// </summary>
     public interface IAppHost
     {
         event EventHandler<MouseEventArgs> ExternalMouseMove;
 
         event EventHandler<HostInputEventArgs> InputReceived;
+
+        IViewHost View { get; }
+
+        IMapView Map { get; }
     }
 
     /// <summary>
-    /// Base of the plug-ins' commands. The host starts it with Start(viewer, main window); it may
-    /// show one form (ShowForm/OpenForm), which it closes when it ends.
+    /// Base of the plug-ins' commands. The host starts it with Start(viewer, main window), so
+    /// MouseCommand hands it the viewer's mouse events until it ends; it may show one form
+    /// (ShowForm/OpenForm), which it closes when it ends.
     /// </summary>
-    public class CommandBase : global::Command, IExitableCommand, IAppHost
+    public class CommandBase : MouseCommand, IExitableCommand, IAppHost
     {
         private Form commandForm;
 
@@ -60,6 +74,10 @@ namespace MsfBlendCommon.Command
         /// <summary>The main window the command was started from.</summary>
         protected Form HostForm => SecondArgument as Form;
 
+        IViewHost IAppHost.View => SecondArgument as IViewHost;
+
+        IMapView IAppHost.Map => SecondArgument as IMapView;
+
         protected void ShowForm(Func<Form> create)
         {
             Form form = create();
@@ -80,7 +98,7 @@ namespace MsfBlendCommon.Command
         /// <summary>Redraws the viewer the command was started on.</summary>
         protected void UpdateView()
         {
-            (FirstArgument as Control)?.Invalidate();
+            View?.RedrawView();
         }
 
         protected override void OnEnd(bool isExit)
@@ -94,12 +112,16 @@ namespace MsfBlendCommon.Command
             }
         }
 
-        protected virtual void OnLButtonUp(object sender, MouseEventArgs e)
+        protected override void OnMouseMove(object sender, MouseEventArgs e)
         {
+            base.OnMouseMove(sender, e);
+            externalMouseMove?.Invoke(this, e);
         }
 
-        protected virtual void OnRButtonUp(object sender, MouseEventArgs e)
+        protected override void OnMouseClick(object sender, MouseEventArgs e)
         {
+            base.OnMouseClick(sender, e);
+            inputReceived?.Invoke(this, new HostInputEventArgs(e));
         }
 
         /// <summary>Closing the command's form by hand ends the command unconfirmed.</summary>

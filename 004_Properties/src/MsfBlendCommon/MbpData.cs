@@ -74,6 +74,8 @@ namespace MsfBlendCommon.Layer
     /// <summary>What a layer's GL rendering turn gets.</summary>
     public class RenderArgs : EventArgs
     {
+        public CameraBase gl;
+
         public bool isFlat;
 
         public int shaderCode;
