@@ -30,6 +30,8 @@ namespace MsfBlend
 
         private readonly CadViewport viewer = new CadViewport { Dock = DockStyle.Fill };
 
+        private readonly ToolStripStatusLabel status = new ToolStripStatusLabel();
+
         private const string ProjectFilter = "MsfBlend project|" + Project.FileName;
 
         private global::Command running;
@@ -56,6 +58,7 @@ namespace MsfBlend
             Controls.Add(main);
             Load += (s, e) => main.SplitterDistance = 260;
             Controls.Add(BuildToolbar());
+            Controls.Add(new StatusStrip { Items = { status } });
             Controls.Add(BuildMenu());
             layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
             viewer.CadRendered2 += OnViewerGLRendering;
@@ -131,7 +134,7 @@ namespace MsfBlend
             command.Exited += OnCommandEnded;
             command.Broken += OnCommandEnded;
             running = command;
-            Text = Application.ProductName + " - " + name;
+            status.Text = name;
             try
             {
                 command.Start(viewer, this);
@@ -152,7 +155,7 @@ namespace MsfBlend
             if (sender == running)
             {
                 running = null;
-                Text = Application.ProductName;
+                status.Text = string.Empty;
                 viewer.InvalidateView();
             }
         }
