@@ -30,7 +30,14 @@ internal class GlTextRenderer : IDisposable {
 
         // A memory DC compatible with the screen DC lets glyphs be built without a window; the
         // screen DC is released as soon as the copy exists.
-        IntPtr screenDC = SafeNativeMethods.GetDC(IntPtr.Zero);
+        IntPtr screenDC;
+        try {
+            screenDC = SafeNativeMethods.GetDC(IntPtr.Zero);
+        } catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) {
+            // No user32/gdi32 (Mono): no device context; Glyph is built without one.
+            fontHandle = IntPtr.Zero;
+            return;
+        }
         if (screenDC == IntPtr.Zero) {
             throw new InvalidOperationException(StringTable.jau(24451));
         }
