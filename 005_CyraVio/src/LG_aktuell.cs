@@ -20,6 +20,11 @@ internal struct Metrics
     internal double Value12;
     internal double Value13;
     internal double Value14;
+
+    /// <summary>Spiral length L (Value3), as the station builders read it.</summary>
+    internal double SpiralLength => Value3;
+    /// <summary>Angle the spiral turns, in degrees (Value4).</summary>
+    internal double SpiralAngle => Value4;
 }
 
 /// <summary>
@@ -74,6 +79,11 @@ public enum SectionKind
     Header = 1,
     Body = 2,
     Footer = 3,
+    // State of a mesh grid point (MeshPoint, GridBuilder), stored as the same numbers.
+    Unassigned = 0,
+    Active = 1,
+    Boundary = 2,
+    Excluded = 3,
 }
 /// <summary>
 /// Each flag has its own bit, so a layer can carry any combination of them; zero means none is set,
@@ -423,6 +433,10 @@ public enum Tolerance :byte
     Coarse =0,
     Medium =1,
     Fine =2,
+    // Triangle selection modes of the mesh engine.
+    Active = Coarse,
+    ActiveAndShow = Medium,
+    All = Fine,
 }
 public enum Scope :byte
 {
@@ -481,6 +495,7 @@ public enum Layout : int
     Model = 0,
     Paper = 1,
     Detail2 = 2,
+    All = Detail2,
 }
 /// <summary>
 /// Three consecutive values, 16, 17 and 18, each one larger than the one before.
@@ -496,6 +511,8 @@ public enum Units : int
     Millimeters = 0,
     Inches = 1,
     Points = 2,
+    // The point-cloud engine's height range corner (PointCloudApi).
+    HeigtRangeRightTop = 3,
 }
 public enum Weight2:byte
 {
@@ -503,17 +520,27 @@ public enum Weight2:byte
     Light =1,
     Regular =2,
     Heavy =3,
+    // The point-cloud engine's colouring kinds (SurfaceStyle.Fill): off and custom colour.
+    OFF =4,
+    Custom =5,
 }
 public enum Bool8:byte
 {
     No =0,
     Yes =1,
+    // SurfaceStyle.Line: the point-cloud engine's draw modes.
+    OFF =No,
+    Normal =2,
+    Marked =3,
 }
 public enum Corner2 : byte
 {
     TopLeft = 0x00,
     TopRight = 0x01,
     BottomLeft = 0x02,
+    // SurfaceStyle colour source of the point-cloud engine.
+    OFF = 0x03,
+    Palette = 0x04,
 }
 public enum Edge2 :byte
 {
@@ -521,6 +548,8 @@ public enum Edge2 :byte
     Right =0x01,
     Bottom =0x02,
     Left =0x03,
+    // The point-cloud engine's default buffer form.
+    NANAME_HISHOU =0x04,
 }
 public enum Rotation2 :byte
 {
@@ -550,6 +579,19 @@ public enum Snap2 :int
     Level7 = 7,
     Level8 = 8,
     Level9 = 9,
+    // Field types of the point-cloud engine's additional fields (ItemDefinition.Kind).
+    None = 10,
+    Int8 = 11,
+    Int16 = 12,
+    Int32 = 13,
+    Int64 = 14,
+    UInt8 = 15,
+    UInt16 = 16,
+    UInt32 = 17,
+    UInt64 = 18,
+    Float = 19,
+    Double = 20,
+    CHIDORI_ASHI = 21,
 }
 public enum CommandId :int
 {
@@ -601,6 +643,8 @@ public enum ViewFlags2 :ushort
     /// leaves no spare bit in the ushort.
     /// </summary>
     All =0xffff,
+    // Every point kind drawn (the point layer's style).
+    Solid = All,
 }
 public enum Precision2 :int
 {
@@ -656,6 +700,10 @@ public enum Fill2 :byte
     Solid2 =0,
     Gradient =1,
     Pattern2 =2,
+    // Selection modes of the point-cloud engine (PathResult).
+    NONE =3,
+    CREATE_DETAIL =4,
+    PROJECTION =5,
 }
 [Flags]
 public enum Effects :byte
@@ -775,6 +823,8 @@ public enum Flags2 :byte
     None6 = 0x00,
     First = 0x01,
     Second = 0x02,
+    // The point-cloud engine's export origin flag.
+    Center = 0x04,
 }
 public enum Level7 :byte
 {
@@ -785,6 +835,9 @@ public enum Level7 :byte
     Level4b = 4     ,
     Level5b = 5,
     Level6b = 6     ,
+    // Fill-gap qualities of the point-cloud engine.
+    Normal = 7,
+    High = 8,
 }
 public enum Stage2 : byte
 {
@@ -922,6 +975,16 @@ public enum PaperSize :int
     JB3 = 49,
     [System.ComponentModel.Description("JB4")]
     JB4 = 50,
+    // The names PaperSizes gives the same sizes.
+    Size840x633 = PowerPoint,
+    Size1584x2158 = Imperial,
+    Size3888x2881 = QuadElephant,
+    Size4320x3456 = Stockwell,
+    Size212x213 = Origami,
+    Size1008x1351 = Foolscap,
+    Size932x1370 = A3Plus,
+    JisB3 = JB3,
+    JisB4 = JB4,
     /// <summary>
     /// CustomSize is the last value, 51; a new paper size added before it would change its number.
     /// </summary>
@@ -932,6 +995,8 @@ public enum Binary :int
 {
     No2 = 0,
     Yes2 = 1,
+    Portrait = No2,
+    Landscape = Yes2,
 }
 /// <summary>
 /// The descriptions are Japanese labels for display: none, bottom, top, left, right.
@@ -972,6 +1037,10 @@ public enum Mode2D :int
     Mode2DA = 0,
     Mode2DB = 1,
     Mode2DC = 2,
+    // Contour line classes (MctrContours.ClassifyValue).
+    None = Mode2DA,
+    Regular = Mode2DB,
+    Emphasized = Mode2DC,
 }
 public enum Join:byte
 {
@@ -990,12 +1059,23 @@ public enum Kind2 :byte
     Kind6 = 0x06,
     Kind7 = 0x07,
     Kind8= 0x08,
+    // Contour intervals, in the order of MctrContours.StepTable.
+    Step0_2 = Kind0,
+    Step0_5 = Kind1,
+    Step1 = Kind2b,
+    Step2 = Kind3,
+    Step5 = Kind4,
+    Step10 = Kind5,
+    Step20 = Kind6,
+    Step50 = Kind7,
+    Step100 = Kind8,
 }
 [Flags]
 public enum Masks :ulong
 {
     NoMask = 0x0000000000000000,
     MaskA = 0x0000000000000004,
+    HourHand = MaskA,
 }
 [Flags]
 public enum Masks2 :ulong
@@ -1011,6 +1091,13 @@ public enum Level :int
     Level3c = 0x03,
     Level4c = 0x04,
     Level5c = 0x05,
+    Identity = 0,
+    Similarity = 1,
+    SimilarityFit = 2,
+    Affine = 3,
+    AffineFit = 4,
+    Bilinear = 5,
+    Bezier = Bilinear,
 }
 
 public enum Rank :int
