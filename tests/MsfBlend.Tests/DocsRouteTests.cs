@@ -1,0 +1,112 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using CyraVio;
+using Xunit;
+
+namespace MsfBlend.Tests
+{
+    /// <summary>Routes and drawings (issue 5): stations along an alignment, round trips, damaged files.</summary>
+    public class DocsRouteTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "docsr-" + Guid.NewGuid().ToString("N"));
+
+        public DocsRouteTests() => Directory.CreateDirectory(dir);
+
+        public void Dispose() => Directory.Delete(dir, true);
+
+        /// <summary>
+        /// A bend of radius 50 at B, then a spiral (A=30) - arc (R=50) - spiral (A=30) at C, both
+        /// 90 degrees: the spirals are L = A²/R = 18 long and turn θ = L/2R = 0.18 rad.
+        /// </summary>
+        private static Document Alignment()
+        {
+            var d = new Document();
+            d.Labels.Add(new NamedPoint("A", new Point3D(0, 0, 0), 0, 0, 0));
+            d.Labels.Add(new NamedPoint("B", new Point3D(100, 0, 0), 0, 50, 0));
+            d.Labels.Add(new NamedPoint("C", new Point3D(100, 300, 0), 30, 50, 30));
+            d.Labels.Add(new NamedPoint("D", new Point3D(300, 300, 0), 0, 0, 0));
+            RouteOffsetBuilder.GenerateOffsets(d);
+            return d;
+        }
+
+        [Fact]
+        public void StationsAndOffsetsAlongCurveAndSpiral()
+        {
+            Document d = Alignment();
+            // Arc: tangent points (50,0) and (100,50); its middle lies at station 50 + 12.5π.
+            Assert.True(d.TryLocate(50 + 12.5 * Math.PI, out Point2D mid, out MAngle heading, out _));
+            Assert.Equal(50 + 25 * Math.Sqrt(2), mid.X, 6);
+            Assert.Equal(50 - 25 * Math.Sqrt(2), mid.Y, 6);
+            Assert.Equal(45, heading.Degree, 6);
+
+            // Clothoid end (x, y) for L = 18, θ = 0.18; the entry spiral at C starts
+            // T = (R + p)·tan45° + k before C, with shift p and abscissa k of the arc centre.
+            double t = 0.18, x = 18 * (1 - t * t / 10 + Math.Pow(t, 4) / 216), y = 18 * (t / 3 - Math.Pow(t, 3) / 42);
+            double tangent = 50 + (y - 50 * (1 - Math.Cos(t))) + (x - 50 * Math.Sin(t));
+            double spiralStart = 50 + 25 * Math.PI + (250 - tangent);
+            Assert.True(d.TryLocate(spiralStart + 18, out Point2D end, out heading, out _));
+            Assert.Equal(100 + y, end.X, 5);
+            Assert.Equal(300 - tangent + x, end.Y, 5);
+            Assert.Equal(90 - t * 180 / Math.PI, heading.Degree, 5);
+
+            // Offsets: a point 5 beside the first leg, and one 3 off the spiral on its normal.
+            Assert.True(d.TryProject(new Point2D(20, 5), out Point2D foot, out double station, out _));
+            Assert.Equal(new Point2D(20, 0), foot);
+            Assert.Equal(20, station, 9);
+            Assert.True(d.TryLocate(spiralStart + 9, out Point2D onSpiral, out heading, out _));
+            Point2D normal = new Point2D(Math.Sin(heading.Radian), -Math.Cos(heading.Radian)) * 3;
+            Assert.True(d.TryProject(onSpiral + normal, out foot, out station, out MAngle projected));
+            Assert.Equal(spiralStart + 9, station, 5);
+            Assert.Equal(heading.Degree, projected.Degree, 5);
+
+            StationEntryBuilder.Generate(d);
+            StationBuilder.GenerateStations(d);
+            Vertex last = d.Index.Last();
+            Assert.Equal(spiralStart + 36 + 50 * (Math.PI / 2 - 0.36) + 200 - tangent, last.Priority, 3);
+        }
+
+        [Fact]
+        public void RouteRoundTrip()
+        {
+            Document d = Alignment();
+            StationEntryBuilder.Generate(d);
+            StationBuilder.GenerateStations(d);
+            string path = Path.Combine(dir, "r.route");
+            d.SaveFile(path);
+
+            Document back = Document.Load(path);
+            Assert.Equal(d.Labels.Select(p => p.Label), back.Labels.Select(p => p.Label));
+            Assert.Equal(30, back.Labels[2].FirstValue);
+            Assert.Equal(d.Contours.Count, back.Contours.Count);
+            Assert.Equal(d.Contours[4].Center, back.Contours[4].Center);
+            Assert.Equal(d.Index.Count, back.Index.Count);
+            Assert.Equal(d.Index[5].Heading.Degree, back.Index[5].Heading.Degree);
+        }
+
+        [Fact]
+        public void RouteWithAnotherHeaderIsRejected()
+        {
+            string path = Path.Combine(dir, "r.route");
+            File.WriteAllText(path, "not a route file at all");
+            Assert.Throws<FileLoadException>(() => Document.Load(path));
+        }
+
+        [Fact]
+        public void LabelledPointsRoundTripAndNewerVersionIsRejected()
+        {
+            string path = Path.Combine(dir, "p.pts");
+            Alignment().SaveByExtension(path);
+            Document back = Document.LoadByExtension(path);
+            Assert.Equal(new[] { "A", "B", "C", "D" }, back.Labels.Select(p => p.Label));
+            Assert.Equal(new Point3D(100, 300, 0), back.Labels[2].Position);
+            Assert.Equal(50, back.Labels[2].SecondValue);
+
+            byte[] bytes = File.ReadAllBytes(path);
+            bytes[0] = 5;
+            File.WriteAllBytes(path, bytes);
+            Assert.Throws<FileLoadException>(() => Document.LoadByExtension(path));
+        }
+    }
+}
