@@ -108,5 +108,103 @@ namespace MsfBlend.Tests
             File.WriteAllBytes(path, bytes);
             Assert.Throws<FileLoadException>(() => Document.LoadByExtension(path));
         }
+
+        /// <summary>
+        /// A drawing of two layers: the root one (placed at (10,0), scale 2, turned 90 degrees) with
+        /// several shapes, and a block placed inside it.
+        /// </summary>
+        private static Document4 Drawing()
+        {
+            var doc = new Document4(true) { Name = "n", Title = "t" };
+            var red = new LineStyle2("red", Color.Red, Rank.Dash, 2f);
+            doc.AddStyle(red);
+            ShapeCollection root = doc.Layers[0];
+            Style first = doc.GetFirstStyleReference(), second = new Style(red) { IsVisible = false, Color = Color.Blue };
+            root.AddLine(first, 0, 0, 1, 0);
+            root.AddCircle(second, 5, 5, 2, 0, 90);
+            root.AddArc(second, 1, 2, 4, 2, 10, 80, 30);
+            root.AddPoint(first, 3, 4, ShapeKind.Square, 2.5, 15);
+            root.AddSpline(first, new PointList(new[] { new Point3D(0, 0, 0), new Point3D(1, 1, 0), new Point3D(2, 0, 0) }));
+            root.AddText(second, 1, 1, "abc", 2, 1.5, TextAlignment.MiddleCenter, 30);
+            var block = new ShapeCollection("block");
+            block.AddLine(first, 0, 0, 0, 1);
+            doc.AddLayer(block);
+            root.AddPlacement(new Placement(block, 7, 8));
+            PlacementView view = doc.RootNode;
+            view.Origin = new Point3D(10, 0, 0);
+            view.Scale = new Point3D(2, 2, 1);
+            view.Rotation = new MAngle(90);
+            return doc;
+        }
+
+        [Fact]
+        public void DrawingRoundTrip()
+        {
+            string path = Path.Combine(dir, "d.bin");
+            Document4 doc = Drawing();
+            doc.SaveBinary(path, null);
+
+            Document4 back = Document4.LoadBinary(path, null);
+            Assert.Equal(new[] { "n", "t" }, new[] { back.Name, back.Title });
+            Assert.Equal(doc.Styles.Select(s => s.Name), back.Styles.Select(s => s.Name));
+            Assert.Equal(Rank.Dash, back.Styles[1].LineType);
+            Assert.Equal(2, back.Layers.Count);
+            var shapes = back.Layers[0].Shapes;
+            Assert.Equal(7, shapes.Count);
+            var ellipse = (Arc2)((GeometryEntry)shapes[2]).Value;
+            Assert.Equal(new[] { 4.0, 2, 10, 80, 30 }, new[] { ellipse.RadiusX, ellipse.RadiusY, ellipse.StartAngle.Degree, ellipse.EndAngle.Degree, ellipse.Rotation.Degree });
+            var text = (TextShape)((GeometryEntry)shapes[5]).Value;
+            Assert.Equal(new object[] { "abc", 2.0, 1.5, 30.0, TextAlignment.MiddleCenter }, new object[] { text.Text, text.Height, text.Width, text.Angle.Degree, text.Alignment });
+            var style = ((GeometryEntry)shapes[1]).Key;
+            Assert.Equal(new object[] { "red", Color.Blue.ToArgb(), false }, new object[] { style.Layer.Name, style.Color.ToArgb(), style.IsVisible });
+            var placed = (Placement)shapes[6];
+            Assert.Same(back.Layers[1], placed.Owner);
+            Assert.Equal(new Point3D(7, 8, 0), placed.Origin);
+        }
+
+        [Fact]
+        public void DrawingCollectionRoundTripAndDamagedDrawingIsRejected()
+        {
+            string path = Path.Combine(dir, "c.bin");
+            var all = new RecordCollection { Drawing(), new Document4(true) { Name = "second" } };
+            all.Save(path, null);
+            RecordCollection back = RecordCollection.Load(path, null);
+            Assert.Equal(new[] { "n", "second" }, back.Select(d => d.Name));
+            Assert.Equal(7, back[0].Layers[0].Shapes.Count);
+
+            File.WriteAllText(path, "garbage that is no drawing");
+            Assert.Throws<FileLoadException>(() => Document4.LoadBinary(path, null));
+        }
+
+        /// <summary>
+        /// The CAD export flattens placements through the placement transform: scale, then turn,
+        /// then move, as the viewer draws them, so (0,0)-(1,0) lands on (10,0)-(10,2).
+        /// </summary>
+        [Fact]
+        public void CadRoundTripAppliesThePlacement()
+        {
+            string path = Path.Combine(dir, "d.dxf");
+            Drawing().Save(path, null);
+
+            Document4 back = Document4.LoadFromFile(path, null, null);
+            Assert.Equal("red", back.Styles[1].Name);
+            var shapes = back.Layers[0].Shapes.Cast<GeometryEntry>().ToList();
+            Assert.Equal(7, shapes.Count);
+            var line = (LineShape)shapes[0].Value;
+            Assert.Equal(10, line.Start.X, 9);
+            Assert.Equal(0, line.Start.Y, 9);
+            Assert.Equal(10, line.End.X, 9);
+            Assert.Equal(2, line.End.Y, 9);
+            Assert.Equal(Color.Blue.ToArgb(), shapes[1].Key.Color.ToArgb());
+            Assert.Equal("abc", ((TextShape)shapes[5].Value).Text);
+        }
+
+        [Fact]
+        public void DamagedCadFileIsRejected()
+        {
+            string path = Path.Combine(dir, "d.dxf");
+            File.WriteAllText(path, "0\nSECTION\n2\nHEADER\n");
+            Assert.Throws<FileLoadException>(() => Document4.LoadFromFile(path, null, null));
+        }
     }
 }

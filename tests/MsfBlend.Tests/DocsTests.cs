@@ -95,21 +95,21 @@ namespace MsfBlend.Tests
             + "</Document></kml>";
 
         [Fact]
-        public void PlacemarksAreRead()
+        public void PlacemarksAreImportedIntoADrawing()
         {
-            var root = (KmlRoot)DocumentLoader.LoadFromReader(new StringReader(Kml)).Root;
-            var document = (Container)root.RootFeature;
-            Assert.Equal("d", document.Name);
-            var placemarks = document.FeatureView.ToList();
-            var point = (EntityNode)placemarks[0];
-            Assert.Equal("p", point.Name);
-            Coordinate c = ((LayerItem)point.Geometry).Coordinates.Single();
-            Assert.Equal(139.1, c.Longitude);
-            Assert.Equal(35.2, c.Latitude);
-            var line = (LineString)((EntityNode)((Container)placemarks[1]).FeatureView.Single()).Geometry;
-            Assert.Equal(new[] { 1.0, 3, 5 }, line.Coordinates.Select(p => p.Longitude));
-            var polygon = (BlockItem)((EntityNode)placemarks[2]).Geometry;
-            Assert.Equal(4, polygon.OuterBoundary.LinearRing.Coordinates.Count());
+            string path = Path.Combine(dir, "k.map");
+            File.WriteAllText(path, Kml);
+            var projector = new ScaledReprojector();
+            projector.SetTargetProjection(4326);
+
+            Document4 drawing = Document4.LoadFromFile(path, projector, null);
+            var shapes = drawing.RootNode.Owner.Shapes.Cast<GeometryEntry>().Select(e => e.Value).ToList();
+            Assert.Equal(3, shapes.Count);
+            var point = (PointMarker)shapes[0];
+            Assert.Equal(139.1, point.Center.X, 6);
+            Assert.Equal(35.2, point.Center.Y, 6);
+            Assert.Equal(new[] { 1.0, 3, 5 }, ((PointList)shapes[1]).Points.Select(p => Math.Round(p.X, 6)));
+            Assert.Equal(4, ((PointList)shapes[2]).Points.Count);
         }
 
         [Fact]
