@@ -12,10 +12,16 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     private SurfaceRenderer renderer;
     private List<string> sourceLines;
     private CloudDataSet cloudData;
+    private readonly PointDrawer cloudEditor;
+
+    public PointCloudLayer()
+    {
+        cloudEditor = new PointDrawer(this);
+    }
 
     public Image Icon => Resources.LocalizedImage02;
     internal CloudDataSet CloudData { get => cloudData; private set => cloudData = value; }
-    internal RenderBundle CloudSettings { get => renderer.Bundle; }
+    internal RenderContext CloudSettings { get => renderer.Bundle; }
     internal IReadOnlyCollection<string> SourceLines { get => sourceLines?.AsReadOnly(); }
 
     public override object GetViewSettingsFace() => SnapshotRegistry.SyncRoot;
@@ -58,7 +64,7 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
             throw new FileLoadException();
 
         this.CloudData = new CloudDataSet();
-        GlApi.AddCloudData(this.CloudData);
+        PointCloudApi.AddCloudData(this.CloudData);
 
         // Only a layer with this one name reads the source-lines file; other layers keep
         // SourceLines null.
@@ -75,32 +81,32 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     public override MXYZ? CheckUpPointZ(in MXY point)
     {
         MXYZ? ret = base.CheckUpPointZ(in point);
-        int state1 = GlApi.ProcessingState;
+        int state1 = PointCloudApi.ActiveFileId;
         RefreshCloud();
         MXYZ? retPoint = this.renderer != null ? this.renderer.HitTestPosition(in point) : null;
-        GlApi.SetProcessingState(state1);
+        PointCloudApi.SelectMpcdFile(state1);
         return retPoint;
     }
-    public override MXYZ? GetClickPoint(ViewBase view, Point mouseLocation, in MXYZ offset)
+    public override MXYZ? GetClickPoint(CameraBase view, Point mouseLocation, in MXYZ offset)
     {
         MXYZ? ret = base.GetClickPoint(view, mouseLocation, offset);
-        int state1 = GlApi.ProcessingState;
+        int state1 = PointCloudApi.ActiveFileId;
 
         RefreshCloud();
         MXYZ? retPoint = this.renderer != null ? this.renderer.HitTestPoint(mouseLocation, in offset) : null;
 
-        GlApi.SetProcessingState(state1);
+        PointCloudApi.SelectMpcdFile(state1);
         return retPoint;
     }
-    public override MXYZ? GetClosestPoint(ViewBase view, Point mouseLocation, in MXYZ offset)
+    public override MXYZ? GetClosestPoint(CameraBase view, Point mouseLocation, in MXYZ offset)
     {
         MXYZ? ret = base.GetClosestPoint(view, mouseLocation, offset);
-        int state1 = GlApi.ProcessingState;
+        int state1 = PointCloudApi.ActiveFileId;
 
         RefreshCloud();
         MXYZ? retPoint = this.renderer != null ? this.renderer.HitTestPoint(mouseLocation, in offset) : null;
 
-        GlApi.SetProcessingState(state1);
+        PointCloudApi.SelectMpcdFile(state1);
         return retPoint;
     }
 
@@ -111,19 +117,19 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     }
     internal void ShiftPoint(int maximumCount, in MXYZ basePoint, DisplaySettings view)
     {
-        this.cloudEditor.ShiftPoint(maximumCount, in basePoint, view, false);
+        this.cloudEditor.DrawPoints(maximumCount, in basePoint, view, false);
     }
     internal void ShiftPointFlagged(int maximumCount, in MXYZ point, DisplaySettings view)
     {
-        this.cloudEditor.ShiftPoint(maximumCount, in point, view, true);
+        this.cloudEditor.DrawPoints(maximumCount, in point, view, true);
     }
     public void ApplyCloudSetting(DisplaySettings type, Stage areaPoints)
     {
-        this.cloudEditor.ApplySetting(type, areaPoints);
+        this.cloudEditor.ConfigureState(type, areaPoints);
     }
     internal void ResetCloud()
     {
-        this.cloudEditor.Reset();
+        this.cloudEditor.FlushDrawing();
     }
     internal List<MXY> GetCloudPoints(int resxyMax, double unitMaxPerPixel)
     {

@@ -2,7 +2,7 @@
  * It keeps the points of each file it opens (a text file, one "x y z" point a line; commas,
  * semicolons and tabs also separate) and answers counts, height ranges and picks from them.
  * View layers are only recorded: it renders nothing. Entry points: the ones the point-cloud
- * layer reaches (open/select/close, view layers, qualifier, picks, counts and ranges). */
+ * layer reaches (open/select/close, view layers, qualifier, picks, counts and ranges, sections). */
 #include <float.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -159,3 +159,9 @@ int SelectPointFromScreen_AllFiles(ScreenPoint screen, P3 offset, SurfacePoint *
     P2 coord = { offset.x + screen.x, offset.y + screen.y };
     return SelectPointFromCoords_AllFiles(coord, result);
 }
+
+/* Cross sections (the point layer's section drawer): drawing is only counted, clearing forgets them. */
+static long sectionViews;
+
+int ViewCrossSection(int id, P3 offset, void *conversion, void *qualifier) { sectionViews++; return 1; }
+int ClearAllCrossSections(void) { sectionViews = 0; return 1; }
