@@ -20,6 +20,11 @@ internal struct Metrics
     internal double Value12;
     internal double Value13;
     internal double Value14;
+
+    /// <summary>Spiral length L (Value3), as the station builders read it.</summary>
+    internal double SpiralLength => Value3;
+    /// <summary>Angle the spiral turns, in degrees (Value4).</summary>
+    internal double SpiralAngle => Value4;
 }
 
 /// <summary>
@@ -74,6 +79,11 @@ public enum SectionKind
     Header = 1,
     Body = 2,
     Footer = 3,
+    // State of a mesh grid point (MeshPoint, GridBuilder), stored as the same numbers.
+    Unassigned = 0,
+    Active = 1,
+    Boundary = 2,
+    Excluded = 3,
 }
 /// <summary>
 /// Each flag has its own bit, so a layer can carry any combination of them; zero means none is set,
@@ -423,6 +433,10 @@ public enum Tolerance :byte
     Coarse =0,
     Medium =1,
     Fine =2,
+    // Triangle selection modes of the mesh engine.
+    Active = Coarse,
+    ActiveAndShow = Medium,
+    All = Fine,
 }
 public enum Scope :byte
 {
@@ -481,6 +495,7 @@ public enum Layout : int
     Model = 0,
     Paper = 1,
     Detail2 = 2,
+    All = Detail2,
 }
 /// <summary>
 /// Three consecutive values, 16, 17 and 18, each one larger than the one before.
@@ -960,6 +975,16 @@ public enum PaperSize :int
     JB3 = 49,
     [System.ComponentModel.Description("JB4")]
     JB4 = 50,
+    // The names PaperSizes gives the same sizes.
+    Size840x633 = PowerPoint,
+    Size1584x2158 = Imperial,
+    Size3888x2881 = QuadElephant,
+    Size4320x3456 = Stockwell,
+    Size212x213 = Origami,
+    Size1008x1351 = Foolscap,
+    Size932x1370 = A3Plus,
+    JisB3 = JB3,
+    JisB4 = JB4,
     /// <summary>
     /// CustomSize is the last value, 51; a new paper size added before it would change its number.
     /// </summary>
@@ -970,6 +995,8 @@ public enum Binary :int
 {
     No2 = 0,
     Yes2 = 1,
+    Portrait = No2,
+    Landscape = Yes2,
 }
 /// <summary>
 /// The descriptions are Japanese labels for display: none, bottom, top, left, right.
@@ -1010,6 +1037,10 @@ public enum Mode2D :int
     Mode2DA = 0,
     Mode2DB = 1,
     Mode2DC = 2,
+    // Contour line classes (MctrContours.ClassifyValue).
+    None = Mode2DA,
+    Regular = Mode2DB,
+    Emphasized = Mode2DC,
 }
 public enum Join:byte
 {
@@ -1028,12 +1059,23 @@ public enum Kind2 :byte
     Kind6 = 0x06,
     Kind7 = 0x07,
     Kind8= 0x08,
+    // Contour intervals, in the order of MctrContours.StepTable.
+    Step0_2 = Kind0,
+    Step0_5 = Kind1,
+    Step1 = Kind2b,
+    Step2 = Kind3,
+    Step5 = Kind4,
+    Step10 = Kind5,
+    Step20 = Kind6,
+    Step50 = Kind7,
+    Step100 = Kind8,
 }
 [Flags]
 public enum Masks :ulong
 {
     NoMask = 0x0000000000000000,
     MaskA = 0x0000000000000004,
+    HourHand = MaskA,
 }
 [Flags]
 public enum Masks2 :ulong
@@ -1049,6 +1091,13 @@ public enum Level :int
     Level3c = 0x03,
     Level4c = 0x04,
     Level5c = 0x05,
+    Identity = 0,
+    Similarity = 1,
+    SimilarityFit = 2,
+    Affine = 3,
+    AffineFit = 4,
+    Bilinear = 5,
+    Bezier = Bilinear,
 }
 
 public enum Rank :int
