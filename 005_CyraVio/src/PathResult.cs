@@ -64,6 +64,6 @@ public class PathResult
         Fill2 p=isCreateDetail ? Fill2.CREATE_DETAIL : Fill2.PROJECTION;
         // The sequence is enumerated once here. A null container gives Point3D.Empty as the origin
         // instead of throwing.
-        return new PathResult(p, e.Select(q => (Point2D)q).ToArray(), hide, container?.ActiveView.Center ?? Point3D.Empty);
+        return new PathResult(p, e.Select(q => (Point2D)q).ToArray(), hide, container?.ActiveView.Offset ?? Point3D.Empty);
     }
 }

@@ -165,3 +165,6 @@ static long sectionViews;
 
 int ViewCrossSection(int id, P3 offset, void *conversion, void *qualifier) { sectionViews++; return 1; }
 int ClearAllCrossSections(void) { sectionViews = 0; return 1; }
+
+/* Viewer buffers: the stand-in holds none beyond the points. */
+void ViewerRemoveRedundantData(void) {}

@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -59,6 +60,24 @@ namespace MsfBlend.Tests
             Assert.Equal(6.0, read.AverageY);
             Assert.Equal(new[] { new Point2D(1, 5), new Point2D(2, 7) }, read.Points);
             Assert.Equal(4.0, read.Offset);
+        }
+
+        [Fact]
+        public void PointFileReachesTheEngineBeforeTheHiddenSettingsStopTheLoad()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "mellara-points-test.txt");
+            File.WriteAllText(file, "1 2 3\n4 5 6\n7,8,-1\n");
+            var renderer = new SurfaceRenderer();
+            // MellaRa.Properties.Settings reads its values under hidden keys, which the token store
+            // cannot name (GAPS.md): the renderer's bundle is never built.
+            Assert.Throws<SettingsPropertyNotFoundException>(() => renderer.LoadPoints(file, SnapshotRegistry.PointSettings));
+            var data = new CloudDataSet();
+            PointCloudApi.AddCloudData(data);
+            renderer.Release();
+            File.Delete(file);
+            Assert.Equal(3UL, data.PointCount);
+            Assert.Equal(-1.0, data.HeightRange.Min);
+            Assert.Equal(6.0, data.HeightRange.Max);
         }
     }
 }
