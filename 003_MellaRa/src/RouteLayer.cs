@@ -11,18 +11,18 @@ using System.IO;
 [LayerType("RcrRoute", ":Water Area Route|ja:水域ルート")]
 internal partial class RouteLayer : EditLayerBase, ILayerIcon
 {
-    private Route routeData;
+    private Document routeData;
     private PointSet waterArea;
     private WorkPointList waypoints;
 
     public Image Icon => Resources.LocalizedImage03;
-    internal Route RouteData { get => routeData; private set => routeData = value; }
+    internal Document RouteData { get => routeData; private set => routeData = value; }
     internal PointSet WaterArea { get => waterArea; private set => waterArea = value; }
-    internal RouteStyleInfo RouteStyle { get => RouteData.Style; }
-    internal List<RouteWaypoint> RoutePoints { get => RouteData.Points; }
-    internal List<RouteSegment> RouteSegments { get => RouteData.Segments; }
-    internal PointBuffer RouteOptions { get => RouteData.Records; }
-    internal List<PageRecord> RouteLegs { get => RouteData.Legs; }
+    internal DrawSettings RouteStyle { get => RouteData.Settings; }
+    internal List<NamedPoint> RoutePoints { get => RouteData.Labels; }
+    internal List<PathSegment> RouteSegments { get => RouteData.Contours; }
+    internal VertexCollection RouteOptions { get => RouteData.Index; }
+    internal List<Edge> RouteLegs { get => RouteData.Segments; }
     internal WorkPointList Waypoints { get => waypoints; private set => waypoints = value; }
 
     public override object GetViewSettingsFace() => SnapshotRegistry.SyncRoot;
@@ -35,7 +35,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
         string path = filePathHeader + LookupKeys.GetString(30551);
         if (!File.Exists(path))
             return;
-        this.RouteData = Route.Load(path);
+        this.RouteData = Document.Load(path);
         this.WaterArea = PointSet.Load(filePathHeader + LookupKeys.GetString(30557), null);
         this.Waypoints = WorkPointList.Load(filePathHeader + LookupKeys.GetString(30555));
         this.UpdateView();
@@ -43,7 +43,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     public override void SaveToFiles(string dataFolder, string filePathHeader, string option)
     {
         base.SaveToFiles(dataFolder, filePathHeader, option);
-        this.RouteData?.Save(filePathHeader + LookupKeys.GetString(30551));
+        this.RouteData?.SaveFile(filePathHeader + LookupKeys.GetString(30551));
         this.WaterArea?.Save(filePathHeader + LookupKeys.GetString(30557), null);
         this.Waypoints?.Save(filePathHeader + LookupKeys.GetString(30555));
     }
@@ -62,7 +62,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
         this.Waypoints = new WorkPointList();
         this.UpdateView();
     }
-    internal void SetRoute(Route route)
+    internal void SetRoute(Document route)
     {
         this.RouteData = route;
         this.routeView.Invalidate();
@@ -75,11 +75,11 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     internal void AddRoutePoints(List<MXYZ> points)
     {
         if (this.RouteData == null)
-            this.RouteData = new Route();
+            this.RouteData = new Document();
         foreach (MXYZ ll in points)
         {
             MXYZ po = ll;
-            this.RouteData.Points.Add(new RouteWaypoint(string.Empty, ref po, 0d, 0d, 0d));
+            this.RouteData.Labels.Add(new NamedPoint(string.Empty, in po, 0d, 0d, 0d));
         }
         this.RouteData.Rebuild();
         this.UpdateView();
@@ -131,18 +131,18 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     /// </summary>
     private void RemoveOutsideRecords()
     {
-        Route route = this.RouteData;
+        Document route = this.RouteData;
         if (route == null)
             return;
         if (this.Waypoints == null || this.Waypoints.Count == 0)
             return;
 
-        Collection<PointRecord> records = (Collection<PointRecord>)route.Records;
+        Collection<Vertex> records = route.Index;
         List<int> removeTarget = new List<int>();
         for (int i = 0; i < records.Count; i++)
         {
-            MXY pt = records[i].Position;
-            if (!PolygonMath.Contains((IList<MXYZ>)this.Waypoints, ref pt))
+            MXY pt = records[i].Location;
+            if (!PlanarGeometry.IsPointInPolygonXYPoint((IList<MXYZ>)this.Waypoints, in pt))
                 removeTarget.Add(i);
         }
         // Indices are removed from highest to lowest so earlier removals do not shift later
@@ -153,25 +153,25 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
     }
     private void UpdateLegs()
     {
-        Route route = this.RouteData;
+        Document route = this.RouteData;
         if (route == null)
             return;
         if (this.Waypoints == null || this.Waypoints.Count == 0)
             return;
 
-        route.Legs.Clear();
-        foreach (PointRecord routePt in (Collection<PointRecord>)route.Records)
+        route.Segments.Clear();
+        foreach (Vertex routePt in route.Index)
         {
-            MXYZ pt = (MXYZ)routePt.Position;
+            MXYZ pt = (MXYZ)routePt.Location;
 
             // The normal is 90 degrees from the record's heading; the rays run 1000 units each
             // way, so outline edges farther than that are never hit.
-            MAngle normal = routePt.Angle + 90d;
+            MAngle normal = routePt.Heading + 90d;
             MXYZ k = (MXYZ)normal.ToVector();
             MXYZ end = pt + k * 1000.0;
-            var l1 = new LineSegment(ref pt, ref end);
+            var l1 = new Box3D(in pt, in end);
             end = pt - k * 1000.0;
-            var l2 = new LineSegment(ref pt, ref end);
+            var l2 = new Box3D(in pt, in end);
 
             double p1 = double.MaxValue;
             double p2 = double.MaxValue;
@@ -183,7 +183,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
             {
                 MXYZ point1 = this.Waypoints[i];
                 MXYZ point2 = this.Waypoints[i + 1];
-                if (Intersection.TryGetCrossPoint(ref point1, ref point2, ref l1.Start, ref l1.End, ref b))
+                if (Intersection.TryGetCrossPoint(ref point1, ref point2, ref l1.Min, ref l1.Max, ref b))
                 {
                     // Squared distances are compared to avoid a root per hit; only the smallest is
                     // kept.
@@ -194,7 +194,7 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
 
                 point1 = this.Waypoints[i];
                 point2 = this.Waypoints[i + 1];
-                if (Intersection.TryGetCrossPoint(ref point1, ref point2, ref l2.Start, ref l2.End, ref b))
+                if (Intersection.TryGetCrossPoint(ref point1, ref point2, ref l2.Min, ref l2.Max, ref b))
                 {
                     double s1 = MXYZ.DistanceSquared(ref pt, ref b);
                     if (p2 > s1)
@@ -213,14 +213,14 @@ internal partial class RouteLayer : EditLayerBase, ILayerIcon
 
             // Left uses +normal and right uses -normal, each scaled by its own clearance; a
             // clearance of 3 puts the left point 3 units out along k.
-            var h = new PageRecord{
-                LeftDistance = p1,
-                LeftX = routePt.X + k.X * p1,
-                LeftY = routePt.Y + k.Y * p1,
-                RightDistance = p2,
-                RightX = routePt.X - k.X * p2,
-                RightY = routePt.Y - k.Y * p2 };
-            route.Legs.Add(h);
+            var h = new Edge{
+                Thickness = p1,
+                StartX = routePt.X + k.X * p1,
+                StartY = routePt.Y + k.Y * p1,
+                Bulge = p2,
+                EndX = routePt.X - k.X * p2,
+                EndY = routePt.Y - k.Y * p2 };
+            route.Segments.Add(h);
         }
     }
 }
