@@ -51,7 +51,7 @@ internal class Mesh
     {
         HalfEdge e1 = edge.Next;
         HalfEdge e2 = e1.Next.Previous.Next;
-        HalfEdge e3 = edge.Previous.Next.Next.Previous.Next;
+        HalfEdge e3 = edge.Previous.Next.Next;
         Unmark(HalfEdge.FindMarked(e1));
         Unmark(HalfEdge.FindMarked(e2));
         Unmark(HalfEdge.FindMarked(e3));

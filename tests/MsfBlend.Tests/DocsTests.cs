@@ -146,6 +146,12 @@ namespace MsfBlend.Tests
             redo.Invert(mesh);
             Assert.Equal(1.0, e3.Next.Next.Vertex.TmX);
             Assert.Equal(3, mesh.MarkedEdges.Count);
+
+            // Removing the inner vertex again joins the three triangles into the first one.
+            mesh.Journal = null;
+            mesh.dms(inner);
+            Assert.True(e1.Next == e2 && e2.Next == e3 && e3.Next == e1);
+            Assert.Single(mesh.MarkedEdges);
         }
     }
 }
