@@ -1,5 +1,6 @@
 using System.Drawing.Imaging;
 using System.Text;
+using System.Windows.Forms;
 
 /// <summary>
 /// 対象:Image
@@ -12,6 +13,27 @@ public class CodecListPlugin : PluginBase
     static public void RegisterCodecs(PluginRegistry reg)
     {
         reg.Register(n.es(31625), typeof(CodecListPlugin));
+    }
+
+    /// <summary>
+    /// 画像ファイルを選び、画像レイヤーとして追加
+    /// </summary>
+    protected override void OnStart()
+    {
+        base.OnStart();
+
+        using (var dialog = new OpenFileDialog { Filter = GetFilterString() })
+        {
+            if (dialog.ShowDialog(HostForm) != DialogResult.OK)
+            {
+                Exit(false);
+                return;
+            }
+            var layer = (ImageViewPlugin)((MsfBlend.MainWindow)HostForm).AddLayer(typeof(ImageViewPlugin));
+            layer.SetDocument(ImageDocument.CreateNewData(dialog.FileName, null));
+            layer.UpdateView();
+        }
+        Exit(true);
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ public partial class ImageViewPlugin : ViewPluginBase, IIconProvider
     {
         base.LoadSettings();
 
-        xmlNodeFace.LoadNodeAttribute(n.es(31589), settings);
+        xmlNodeFace.LoadProperty(n.es(31604), settings);
     }
 
     /// <summary>
@@ -105,7 +105,7 @@ public partial class ImageViewPlugin : ViewPluginBase, IIconProvider
     {
         base.SaveSettings();
 
-        xmlNodeFace.SaveNodeAttribute(n.es(31604), settings);
+        xmlNodeFace.SaveProperty(n.es(31604), settings);
     }
 
     /// <summary>

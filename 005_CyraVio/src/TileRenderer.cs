@@ -117,7 +117,7 @@ public static class TileRenderer
     private static int CreateTexture()
     {
         GL.Enable(EnableCap.Texture2D);
-        GL.GenTextures(1, out var textureId);
+        GL.GenTextures(1, out int textureId);
 
         GL.BindTexture(TextureTarget.Texture2D, textureId);
         GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureWrapS, 10496);

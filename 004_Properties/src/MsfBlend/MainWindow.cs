@@ -31,6 +31,8 @@ namespace MsfBlend
 
         private global::Command running;
 
+        private readonly Dictionary<Type, CommandItem> commandItems = new Dictionary<Type, CommandItem>();
+
         public MainWindow()
         {
             Text = Application.ProductName;
@@ -87,7 +89,7 @@ namespace MsfBlend
             foreach (RegistrationContext.Entry entry in registry.Entries.Where(e => e.Kind != RegistrationKind.Toolbar))
             {
                 string name = entry.Name;
-                commands.DropDownItems.Add(name, null, (s, e) => StartCommand(name));
+                ItemOf(entry.Type).Items.Add(commands.DropDownItems.Add(name, null, (s, e) => StartCommand(name)));
             }
             menu.Items.Add(commands);
             MainMenuStrip = menu;
@@ -100,19 +102,37 @@ namespace MsfBlend
             foreach (RegistrationContext.Entry entry in registry.Entries.Where(e => e.Kind == RegistrationKind.Toolbar))
             {
                 string name = entry.Name;
-                toolbar.Items.Add(name, null, (s, e) => StartCommand(name));
+                ItemOf(entry.Type).Items.Add(toolbar.Items.Add(name, null, (s, e) => StartCommand(name)));
             }
             return toolbar;
         }
 
+        private CommandItem ItemOf(Type type)
+        {
+            if (!commandItems.TryGetValue(type, out CommandItem item))
+            {
+                commandItems[type] = item = new CommandItem();
+            }
+            return item;
+        }
+
         /// <summary>
-        /// Ends the running command and starts the named one on the viewer; it runs until it
-        /// exits (Exit) or is cancelled.
+        /// Offers the name to the running command first (a command that takes it, OnMessage
+        /// answering true, goes on); else ends it and starts the named one on the viewer; that
+        /// runs until it exits (Exit) or is cancelled.
         /// </summary>
         internal void StartCommand(string name)
         {
+            if (running != null && running.SendMessage(name, this))
+            {
+                return;
+            }
             running?.Exit(false);
             global::Command command = (global::Command)registry.Create(name);
+            if (command is CommandBase plugin)
+            {
+                plugin.commandItem = ItemOf(command.GetType());
+            }
             command.Name = name;
             command.Exited += OnCommandEnded;
             command.Broken += OnCommandEnded;

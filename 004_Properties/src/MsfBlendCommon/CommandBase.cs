@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace MsfBlendCommon.Command
@@ -28,6 +30,22 @@ namespace MsfBlendCommon.Command
         event EventHandler<HostInputEventArgs> InputReceived;
     }
 
+    /// <summary>The toolbar buttons and menu items that start one command class.</summary>
+    public class CommandItem
+    {
+        private readonly List<ToolStripItem> items = new List<ToolStripItem>();
+
+        public IList<ToolStripItem> Items => items;
+
+        public void IconChange(Image icon)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                item.Image = icon;
+            }
+        }
+    }
+
     /// <summary>
     /// Base of the plug-ins' commands. The host starts it with Start(viewer, main window); it may
     /// show one form (ShowForm/OpenForm), which it closes when it ends.
@@ -35,6 +53,9 @@ namespace MsfBlendCommon.Command
     public class CommandBase : global::Command, IExitableCommand, IAppHost
     {
         private Form commandForm;
+
+        /// <summary>The items the host starts this command from (set by the host before Start).</summary>
+        public CommandItem commandItem = new CommandItem();
 
         private EventHandler<MouseEventArgs> externalMouseMove;
 

@@ -74,6 +74,9 @@ namespace MsfBlendCommon.Layer
     /// <summary>What a layer's GL rendering turn gets.</summary>
     public class RenderArgs : EventArgs
     {
+        /// <summary>The viewer's camera the layers draw through (the 005 renderers take it).</summary>
+        public CameraBase gl;
+
         public bool isFlat;
 
         public int shaderCode;
