@@ -83,7 +83,8 @@ public class	SerializableHashtable	:	Hashtable, IXmlSerializable
 		// assembly resolves to null.
 		return Type.GetType( name,
 			an => Array.Find( AppDomain.CurrentDomain.GetAssemblies(), a => AssemblyName.ReferenceMatchesDefinition(an, a.GetName()) ),
-			null, false );
+			// Without a type resolver Mono looks a name without assembly up in no assembly at all (and throws).
+			(a, n, ic) => a != null ? a.GetType(n, false, ic) : Type.GetType(n, false, ic), false );
 	}
 
 	/// <summary>書き込む</summary>
