@@ -206,5 +206,30 @@ namespace MsfBlend.Tests
             File.WriteAllText(path, "0\nSECTION\n2\nHEADER\n");
             Assert.Throws<FileLoadException>(() => Document4.LoadFromFile(path, null, null));
         }
+
+        [Fact]
+        public void LightCadExportCountsItsRecordsAndPlacesThem()
+        {
+            var doc = new Document4(true);
+            doc.Layers[0].AddLine(doc.GetFirstStyleReference(), 0, 0, 1, 0);
+            doc.RootNode.Origin = new Point3D(10, 0, 0);
+            doc.RootNode.Scale = new Point3D(2, 2, 1);
+            doc.RootNode.Rotation = new MAngle(90);
+            string path = Path.Combine(dir, "d.lcd");
+            doc.Save(path, null);
+
+            using (var reader = new BinaryReader(File.OpenRead(path)))
+            {
+                reader.ReadChars(StringTable.jau(19463).Length);
+                Assert.Equal(new[] { 0, 1 }, new[] { reader.ReadInt32(), reader.ReadInt32() });
+                reader.ReadBytes(reader.ReadInt32() * 2 + 8);
+                Assert.Equal(1, reader.ReadInt32());
+                Assert.Equal(1, reader.ReadInt32());
+                Point3D start = reader.ReadPoint3(), end = reader.ReadPoint3();
+                Assert.Equal(10, start.X, 9);
+                Assert.Equal(10, end.X, 9);
+                Assert.Equal(2, end.Y, 9);
+            }
+        }
     }
 }
