@@ -163,6 +163,18 @@ namespace MsfBlendCommon.Layer
             return null;
         }
 
+        /// <summary>The layer's point under the mouse, or null.</summary>
+        public virtual MXYZ? GetClickPoint(CameraBase view, Point mouseLocation, in MXYZ offset)
+        {
+            return null;
+        }
+
+        /// <summary>The layer's point nearest the mouse, or null.</summary>
+        public virtual MXYZ? GetClosestPoint(CameraBase view, Point mouseLocation, in MXYZ offset)
+        {
+            return null;
+        }
+
         public void UpdateView()
         {
             Updated?.Invoke(this, EventArgs.Empty);
