@@ -60,7 +60,7 @@ namespace MsfBlend
             Controls.Add(BuildToolbar());
             Controls.Add(new StatusStrip { Items = { status } });
             Controls.Add(BuildMenu());
-            layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
+            layerList.SelectedIndexChanged += (s, e) => OnLayerSelected(layerList.SelectedItem as MbpData);
             viewer.CadRendered2 += OnViewerGLRendering;
         }
 
@@ -179,20 +179,22 @@ namespace MsfBlend
 
         private void AddLayer(MbpData layer)
         {
-            layer.Updated += (s, e) => { viewer.InvalidateView(); ShowLayer(layerList.SelectedItem as MbpData); };
+            layer.Updated += (s, e) => { viewer.InvalidateView(); ShowProperties(layerList.SelectedItem as MbpData); };
             layers.Add(layer);
             layerList.Items.Add(layer);
             layerList.SelectedItem = layer;
         }
 
-        private void ShowLayer(MbpData layer)
+        private void OnLayerSelected(MbpData layer)
+        {
+            layer?.OnActive();
+            ShowProperties(layer);
+        }
+
+        private void ShowProperties(MbpData layer)
         {
             grid.Rows.Count = 0;
-            if (layer != null)
-            {
-                layer.OnActive();
-                layer.ViewProperties(grid);
-            }
+            layer?.ViewProperties(grid);
         }
 
         internal void SaveProject(string folder)
@@ -254,7 +256,7 @@ namespace MsfBlend
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    SaveProject(Path.GetDirectoryName(dialog.FileName));
+                    ReportFailure(() => SaveProject(Path.GetDirectoryName(dialog.FileName)));
                 }
             }
         }
@@ -265,8 +267,21 @@ namespace MsfBlend
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    OpenProject(Path.GetDirectoryName(dialog.FileName));
+                    ReportFailure(() => OpenProject(Path.GetDirectoryName(dialog.FileName)));
                 }
+            }
+        }
+
+        /// <summary>A project that cannot be read or written is reported, not fatal.</summary>
+        private static void ReportFailure(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                ErrorDisplay.ShowError(ex.Message);
             }
         }
     }
