@@ -33,7 +33,7 @@ internal partial class SurfaceRenderer
             out Edge2 buffer);
         System.Drawing.Color[] palette = PointCloudApi.GetDefaultColorPalette();
         // These palette slots are overwritten with the user's colours. Every other slot keeps the
-        // value from CreatePalette.
+        // value from GetDefaultColorPalette.
         palette[0] = settings.RemovedPointColor;
         palette[4] = settings.RemovedPointColor;
         palette[12] = settings.WaterSurfacePointColor;
