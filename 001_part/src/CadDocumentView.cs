@@ -215,7 +215,7 @@ public partial class CadDocumentView : MbpData, IExcelExport, IExportData, ILaye
 
 	internal void PushCommand(IUndoCommand command)
 	{
-		this.m_commandHistory.RegistCommand(command);
+		this.m_commandHistory.Execute(command);
 		this.RebuildIndex();
 		this.IsSaved = true;
 	}

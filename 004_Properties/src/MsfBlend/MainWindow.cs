@@ -97,6 +97,7 @@ namespace MsfBlend
             file.DropDownItems.Add(newLayer);
             file.DropDownItems.Add("&Open project...", null, (s, e) => OpenProject());
             file.DropDownItems.Add("&Save project...", null, (s, e) => SaveProject());
+            file.DropDownItems.Add("&Export 3D PDF...", null, (s, e) => ExportPdf());
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
             menu.Items.Add(file);
@@ -266,6 +267,35 @@ namespace MsfBlend
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
                     OpenProject(Path.GetDirectoryName(dialog.FileName));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes every layer that offers a 3D PDF export into one file. There is no licence, so
+        /// the exporter always runs in demo mode.
+        /// </summary>
+        internal bool ExportPdf(string path)
+        {
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.Begin();
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.SetDemoMode(true);
+            foreach (IPdfExport layer in layers.OfType<IPdfExport>())
+            {
+                layer.ExportToPdf(null, 0, 0, null, null);
+                layer.ExitPdfExportCommand();
+            }
+            bool written = CyraVio.Cpp.PdfExporter.MPdf3dExporter.ExportToPDF3D(path, new ExportParameters(), null);
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.Clear();
+            return written;
+        }
+
+        private void ExportPdf()
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = "PDF|*.pdf" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    ExportPdf(dialog.FileName);
                 }
             }
         }

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
+
 namespace MsfBlendCommon.Interface
 {
-    // What a layer offers beyond the base; the host asks for none of them yet.
+    // What a layer offers beyond the base; the host asks only IPdfExport (File > Export 3D PDF).
     public interface IExcelExport
     {
     }
@@ -13,8 +15,15 @@ namespace MsfBlendCommon.Interface
     {
     }
 
+    /// <summary>Told how far a layer's export has come.</summary>
+    public delegate void ExportCallback(int done, int total);
+
+    /// <summary>A layer that hands its geometry to the 3D PDF exporter (MPdf3dExporter).</summary>
     public interface IPdfExport
     {
+        bool ExportToPdf(string subLayerType, int level, int textureLevel, IEnumerable<MXYZ> area, ExportCallback callback);
+
+        void ExitPdfExportCommand();
     }
 }
 
