@@ -37,10 +37,11 @@ public partial class CadDocumentView : ILayerIcon
 		return (host as MsfBlend.MainWindow)?.Layers.OfType<CadDocumentView>().FirstOrDefault();
 	}
 
-	/// <summary>The view of the viewer control, showing the whole drawing.</summary>
+	/// <summary>The view the viewer's camera shows now; a control without a camera shows the whole drawing.</summary>
 	internal ViewportInfo GetViewport(Control viewer)
 	{
-		return ViewportInfo.Fit(viewer.ClientSize, m_drawContent);
+		CameraBase camera = (viewer as CadViewer)?.ActiveView;
+		return camera != null ? new ViewportInfo(camera) : ViewportInfo.Fit(viewer.ClientSize, m_drawContent);
 	}
 
 	public override void CadGLRendering(int turn, RenderArgs e)

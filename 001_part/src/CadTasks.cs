@@ -4,17 +4,25 @@ using System.Drawing;
 using System.Linq;
 
 /// <summary>
-/// The viewer's view as the pick and snap tasks need it: it looks straight down, the world point
-/// Center sits in the middle of the client area, and Scale is pixels per world unit.
+/// The viewer's view as the pick and snap tasks need it: the viewer's camera, or a view straight
+/// down in which the world point Center sits in the middle of the client area and Scale is pixels
+/// per world unit.
 /// </summary>
 public class ViewportInfo
 {
+    internal ViewportInfo(CameraBase camera)
+    {
+        Camera = camera;
+    }
+
     internal ViewportInfo(Size clientSize, MXY center, double scale)
     {
         ClientSize = clientSize;
         Center = center;
         Scale = scale;
     }
+
+    internal CameraBase Camera { get; }
 
     internal Size ClientSize { get; }
 
@@ -32,6 +40,12 @@ public class ViewportInfo
 
     internal PointF ToScreen(in MXYZ point)
     {
+        if (Camera != null)
+        {
+            MXYZ screen = point;
+            Camera.ApplyTransform(ref screen);
+            return new PointF((float)screen.X, (float)screen.Y);
+        }
         return new PointF((float)(ClientSize.Width / 2.0 + (point.X - Center.X) * Scale), (float)(ClientSize.Height / 2.0 - (point.Y - Center.Y) * Scale));
     }
 }
