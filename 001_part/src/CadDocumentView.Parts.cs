@@ -31,10 +31,20 @@ public partial class CadDocumentView : ILayerIcon
 		set { pdfExportData = value; }
 	}
 
-	/// <summary>The CAD layer a command started from the main window works on (the first one).</summary>
+	/// <summary>The CAD layer selected last in the host's layer list.</summary>
+	private static CadDocumentView activeView;
+
+	public override void OnActive()
+	{
+		base.OnActive();
+		activeView = this;
+	}
+
+	/// <summary>The CAD layer a command started from the main window works on: the one selected last, else the first.</summary>
 	internal static CadDocumentView Find(Form host)
 	{
-		return (host as MsfBlend.MainWindow)?.Layers.OfType<CadDocumentView>().FirstOrDefault();
+		IReadOnlyList<CadDocumentView> views = (host as MsfBlend.MainWindow)?.Layers.OfType<CadDocumentView>().ToList();
+		return views == null ? null : views.Contains(activeView) ? activeView : views.FirstOrDefault();
 	}
 
 	/// <summary>The view the viewer's camera shows now; a control without a camera shows the whole drawing.</summary>
