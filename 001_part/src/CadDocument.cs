@@ -246,9 +246,9 @@ internal class CadEntity
             case Triangle2 triangle:
                 return new[] { triangle.VertexA, triangle.VertexB, triangle.VertexC, triangle.VertexA };
             case Arc arc:
-                return new[] { arc.StartPoint, arc.EndPoint };
+                return Sweep(arc.Center, arc.Radius, arc.Radius, 0, arc.StartAngle.Degree, arc.EndAngle.Degree);
             case Arc2 arc:
-                return new[] { arc.StartPoint, arc.EndPoint };
+                return Sweep(arc.Center, arc.RadiusX, arc.RadiusY, arc.Rotation.Radian, arc.StartAngle.Degree, arc.EndAngle.Degree);
             case PointMarker marker:
                 return new[] { marker.Center };
             case TextShape text:
@@ -256,6 +256,18 @@ internal class CadEntity
             default:
                 return new MXYZ[0];
         }
+    }
+
+    /// <summary>An (elliptic) arc counter-clockwise from start to end, in 32 steps.</summary>
+    private static IReadOnlyList<MXYZ> Sweep(MXYZ center, double radiusX, double radiusY, double rotation, double start, double end)
+    {
+        double span = end > start ? end - start : end - start + 360;
+        return Enumerable.Range(0, 33).Select(i =>
+        {
+            double t = (start + span * i / 32) * System.Math.PI / 180;
+            double x = radiusX * System.Math.Cos(t), y = radiusY * System.Math.Sin(t);
+            return new MXYZ(center.X + x * System.Math.Cos(rotation) - y * System.Math.Sin(rotation), center.Y + x * System.Math.Sin(rotation) + y * System.Math.Cos(rotation), center.Z);
+        }).ToList();
     }
 }
 
