@@ -4,7 +4,7 @@ using System.Threading;
 using System.IO.Ports;
 using System.Runtime.Remoting.Lifetime;
 using System.Windows.Forms;
-internal partial class CachePanelForm : System.Windows.Forms.Form, DrawEventArgs {
+internal partial class CachePanelForm : System.Windows.Forms.Form, ICommandForm {
 	internal event System.EventHandler<ValueEventArgs<bool>> PanelVisibilityChanged {
 		add {
 			System.EventHandler<ValueEventArgs<bool>> current = panelVisibilityChanged;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-internal partial class ChildForm : Form, DrawEventArgs
+internal partial class ChildForm : Form, ICommandForm
 {
     internal event EventHandler<ValueEventArgs<bool>> VisibilityChanged;
 

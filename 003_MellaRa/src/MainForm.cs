@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-internal partial class MainForm : Form, DrawEventArgs
+internal partial class MainForm : Form, ICommandForm
 {
     public MainForm()
     {

@@ -1,0 +1,4 @@
+internal partial class CommandForm
+{
+    private System.ComponentModel.IContainer components = null;
+}

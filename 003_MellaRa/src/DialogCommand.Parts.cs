@@ -1,0 +1,45 @@
+using System.Drawing;
+using CyraVio;
+
+internal partial class DialogCommand
+{
+    private InputDialog inputDialog;
+
+    private int selectedIndex = -1;
+
+    /// <summary>
+    /// Selects the work point nearest the click (viewer pixels, as the launcher keeps them), shows
+    /// its coordinates in the dialog and enables it.
+    /// </summary>
+    private void SelectPoint(Point location)
+    {
+        WorkPointList items = ItemRegistry.Items;
+        if (items == null)
+            return;
+        double best = double.MaxValue;
+        for (int i = 0; i < items.Count; i++)
+        {
+            double dx = items[i].X - location.X;
+            double dy = items[i].Y - location.Y;
+            if (dx * dx + dy * dy < best)
+            {
+                best = dx * dx + dy * dy;
+                selectedIndex = i;
+            }
+        }
+        if (selectedIndex == -1)
+            return;
+        inputDialog.FirstNumber = items[selectedIndex].X;
+        inputDialog.SecondNumber = items[selectedIndex].Y;
+        inputDialog.ThirdNumber = items[selectedIndex].Z;
+        inputDialog.Enabled = true;
+    }
+
+    /// <summary>Writes the dialog's coordinates to the selected point.</summary>
+    private void Apply()
+    {
+        if (selectedIndex == -1)
+            return;
+        ItemRegistry.Items[selectedIndex] = new MXYZ(inputDialog.FirstNumber, inputDialog.SecondNumber, inputDialog.ThirdNumber);
+    }
+}

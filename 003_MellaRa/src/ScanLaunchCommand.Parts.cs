@@ -1,0 +1,10 @@
+internal partial class ScanLaunchCommand
+{
+    private WorkPointList points;
+
+    /// <summary>Takes the work point list the guard let through for drawing.</summary>
+    private void Prepare()
+    {
+        points = new WorkPointList(ScanItemRegistry.Items);
+    }
+}
