@@ -28,7 +28,7 @@ public partial class OptionsForm2 : Form, IOptionsHost
         s.Save();
         // The setting is stored in megabytes and the limit takes bytes, so 512 becomes 512 * 1024
         // * 1024 = 536,870,912; the long literals keep the product from overflowing int.
-        GlApi.SetMemoryLimit(s.BufferSize * 1024L * 1024L);
+        PointCloudApi.SetViewerBufferSize3(s.BufferSize * 1024L * 1024L);
         ViewCallbacks.UpdateBuffers();
     }
 

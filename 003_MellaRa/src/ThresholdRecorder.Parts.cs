@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using CyraVio;
+
+public partial class ThresholdRecorder
+{
+    private readonly CommandBase _command;
+
+    /// <summary>
+    /// Readies the next pick: while the threshold has not fired, mouse moves add points. The
+    /// command's clicks come here too (subscribed once).
+    /// </summary>
+    private void InitialisePickMode()
+    {
+        _pendingPick = !IsTriggered;
+        ((IAppHost)_command).InputReceived -= OnInputReceived;
+        ((IAppHost)_command).InputReceived += OnInputReceived;
+    }
+
+    /// <summary>
+    /// Each mouse move over the viewer adds its position (viewer pixels, z 0) while a pick is
+    /// pending and raises Changed.
+    /// </summary>
+    private void OnExternalMouseMove(object sender, MouseEventArgs e)
+    {
+        if (!_pendingPick)
+            return;
+        Points.Add(new MXYZ(e.X, e.Y));
+        _changedEvent?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// A left click triggers once enough points are in; a right click clears them and raises Reset.
+    /// </summary>
+    private void OnInputReceived(object sender, HostInputEventArgs e)
+    {
+        if (e.Mouse.Button == MouseButtons.Right)
+        {
+            ClearPoints();
+            _resetEvent?.Invoke(this, EventArgs.Empty);
+            return;
+        }
+        AddMousePositionToNewStream(e.Mouse);
+    }
+}
