@@ -32,12 +32,13 @@ internal partial class ChildForm
         this.panel = new TargetListPanel { Dock = DockStyle.Fill, IntegralHeight = false };
         this.closeButton = new Button { Text = "Close", Dock = DockStyle.Bottom };
         this.panel.ItemSelected += new EventHandler<ValueEventArgs<int>>(this.OnItemSelected);
-        this.panel.VisibleChanged += new EventHandler(this.OnPanelVisibleChanged);
         this.closeButton.Click += new EventHandler(this.OnCloseClick);
         this.SuspendLayout();
         this.ClientSize = new Size(220, 260);
         this.Controls.Add(this.panel);
         this.Controls.Add(this.closeButton);
+        // Hooked once the panel is on the form: adding it raises VisibleChanged before the command is set.
+        this.panel.VisibleChanged += new EventHandler(this.OnPanelVisibleChanged);
         this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
         this.Name = "ChildForm";
         this.ResumeLayout(false);

@@ -18,14 +18,15 @@ public partial class ThresholdRecorder
     }
 
     /// <summary>
-    /// Each mouse move over the viewer adds its position (viewer pixels, z 0) while a pick is
-    /// pending and raises Changed.
+    /// Each mouse move over the viewer to a new position adds it (viewer pixels, z 0) while a
+    /// pick is pending and raises Changed.
     /// </summary>
     private void OnExternalMouseMove(object sender, MouseEventArgs e)
     {
-        if (!_pendingPick)
+        MXYZ point = new MXYZ(e.X, e.Y);
+        if (!_pendingPick || (Points.Count > 0 && Points[Points.Count - 1] == point))
             return;
-        Points.Add(new MXYZ(e.X, e.Y));
+        Points.Add(point);
         _changedEvent?.Invoke(this, EventArgs.Empty);
     }
 
