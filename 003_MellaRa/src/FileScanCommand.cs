@@ -4,7 +4,7 @@ using System.Linq;
 using MellaRa.Properties;
 
 [CommandEntry]
-internal class FileScanCommand : CommandBase
+internal partial class FileScanCommand : CommandBase
 {
     [CommandEntry]
     public static void RegisterFileScan(RegistrationContext e) => e.Register(LookupKeys.GetString(5137), typeof(FileScanCommand));

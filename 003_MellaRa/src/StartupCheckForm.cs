@@ -50,11 +50,11 @@ internal partial class StartupCheckForm : Form, ICommandForm
         bool done = lines != null ? ApplySourceLines(this.pointCloud.SourceLines) : ApplyDefaultLines();
         if (!done)
         {
-            ((DialogCommand)Command).Exit(false);
+            Command.Exit(false);
             return;
         }
         ErrorDisplay.ShowInfo(Resources.LocalizedText29);
-        ((DialogCommand)Command).Exit(true);
+        Command.Exit(true);
     }
 
     /// <summary>
