@@ -31,6 +31,9 @@ public partial class CadDocumentView : ILayerIcon
 		set { pdfExportData = value; }
 	}
 
+	/// <summary>The layer can be edited while it has entities to show.</summary>
+	internal bool IsEditable => Document != null && HasVisibleEntities();
+
 	/// <summary>The CAD layer selected last in the host's layer list.</summary>
 	private static CadDocumentView activeView;
 

@@ -1,7 +1,7 @@
 // Stand-in for ComponentOne's C1.Win.C1Command (not served by NuGet): commands (C1Command) held by a
 // C1CommandHolder and shown on a C1ToolBar through C1CommandLinks, in a C1CommandDock. Each is the
 // WinForms counterpart with the members the forms use: a link is a ToolStripButton that raises its
-// command's Click (ClickEventArgs) and shows its Checked state.
+// command's Click (ClickEventArgs) and shows its Checked and Enabled state.
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -32,6 +32,15 @@ namespace C1.Win.C1Command
             set { isChecked = value; CheckedChanged?.Invoke(this, EventArgs.Empty); }
         }
 
+        private bool enabled = true;
+
+        /// <summary>A disabled command's links are disabled.</summary>
+        public bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; CheckedChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
         public event ClickEventHandler Click;
 
         internal event EventHandler CheckedChanged;
@@ -56,7 +65,7 @@ namespace C1.Win.C1Command
                 Checked = value != null && value.Checked;
                 if (value != null)
                 {
-                    value.CheckedChanged += (s, e) => Checked = command.Checked;
+                    value.CheckedChanged += (s, e) => { Checked = command.Checked; Enabled = command.Enabled; };
                 }
             }
         }
