@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using CyraVio;
 using OpenTK.Graphics.OpenGL;
 
@@ -50,6 +52,34 @@ internal class PointDrawer
                 state.FillColor = display.MovedColor;
                 break;
         }
+    }
+
+    /// <summary>
+    /// Cuts cross section id out of the cloud along the sample's section line, width wide on each
+    /// side, with the points the current style qualifies.
+    /// </summary>
+    internal void ApplyPointValue(CloudControl control, int id, PointSample sample, double width) =>
+        PointCloudApi.CalculateCrossSectionBlocks(id, style, sample.Section, width, width, control.ZoomLevel, control.Progress);
+
+    /// <summary>
+    /// The profile of cross section id: its points as (distance along the section, height), the
+    /// highest one in each column unitPerPixel wide, in column order.
+    /// </summary>
+    internal unsafe List<MXY> GetPoints(int id, double unitPerPixel)
+    {
+        byte* data = null;
+        int count = 0;
+        var profile = new SortedDictionary<long, MXY>();
+        if (!PointCloudApi.GetCrossSectionPointsRaw(id, ref data, ref count, new Bounds2D()))
+            return new List<MXY>();
+        MXY* points = (MXY*)data;
+        for (int i = 0; i < count; i++)
+        {
+            long column = (long)Math.Floor(points[i].X / unitPerPixel);
+            if (!profile.TryGetValue(column, out MXY highest) || points[i].Y > highest.Y)
+                profile[column] = points[i];
+        }
+        return new List<MXY>(profile.Values);
     }
 
     internal void FlushDrawing() =>

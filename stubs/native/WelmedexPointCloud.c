@@ -4,6 +4,7 @@
  * View layers are only recorded: it renders nothing. Entry points: the ones the point-cloud
  * layer reaches (open/select/close, view layers, qualifier, picks, counts and ranges, sections). */
 #include <float.h>
+#include <math.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -134,6 +135,7 @@ int View(int id, P3 offset, P3 pointOfView, int flags)
 }
 
 int SetActivePointQualifier_AllFiles(void *qualifier) { return 1; }
+int SetActivePointQualifier(void *qualifier) { return 1; }
 int SetSelection_AllFiles(int mode, P2 *points, int count, unsigned char inverse, P3 offset) { return 1; }
 
 /* The point of all open files nearest in X and Y to coord. */
@@ -160,11 +162,51 @@ int SelectPointFromScreen_AllFiles(ScreenPoint screen, P3 offset, SurfacePoint *
     return SelectPointFromCoords_AllFiles(coord, result);
 }
 
-/* Cross sections (the point layer's section drawer): drawing is only counted, clearing forgets them. */
+/* Cross sections (the point layer's section drawer): a section keeps the points of the selected
+ * file (all files when none is selected) lying within widthS left and widthE right of its line, as
+ * (distance along the line, height); drawing is only counted, clearing forgets them. */
+#define MAXSECTIONS 64
+static struct { P2 *pts; int n; } sections[MAXSECTIONS];
 static long sectionViews;
 
+int CalculateCrossSection(int id, P2 *line, double widthS, double widthE, int zoomLevel, void *callback)
+{
+    if (id < 0 || id >= MAXSECTIONS) return 0;
+    double dx = line[1].x - line[0].x, dy = line[1].y - line[0].y, len = sqrt(dx * dx + dy * dy);
+    if (len == 0) return 0;
+    free(sections[id].pts);
+    sections[id].pts = NULL; sections[id].n = 0;
+    for (int f = 0; f < MAXFILES; f++) {
+        if (!files[f].used || (current >= 0 && f != current)) continue;
+        for (size_t i = 0; i < files[f].n; i++) {
+            P3 p = files[f].pts[i];
+            double along = ((p.x - line[0].x) * dx + (p.y - line[0].y) * dy) / len;
+            double side = (dx * (p.y - line[0].y) - dy * (p.x - line[0].x)) / len;
+            if (along < 0 || along > len || side > widthS || -side > widthE) continue;
+            sections[id].pts = realloc(sections[id].pts, (sections[id].n + 1) * sizeof(P2));
+            sections[id].pts[sections[id].n].x = along;
+            sections[id].pts[sections[id].n++].y = p.z;
+        }
+    }
+    return 1;
+}
+
+int GetCrossSection(int id, unsigned char **points, int *count, void *range)
+{
+    if (id < 0 || id >= MAXSECTIONS) return 0;
+    *points = (unsigned char *)sections[id].pts;
+    *count = sections[id].n;
+    return 1;
+}
+
 int ViewCrossSection(int id, P3 offset, void *conversion, void *qualifier) { sectionViews++; return 1; }
-int ClearAllCrossSections(void) { sectionViews = 0; return 1; }
+
+int ClearAllCrossSections(void)
+{
+    for (int id = 0; id < MAXSECTIONS; id++) { free(sections[id].pts); sections[id].pts = NULL; sections[id].n = 0; }
+    sectionViews = 0;
+    return 1;
+}
 
 /* Viewer buffers: the stand-in holds none beyond the points. */
 void ViewerRemoveRedundantData(void) {}
