@@ -17,6 +17,7 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     public PointCloudLayer()
     {
         cloudEditor = new PointDrawer(this);
+        SnapshotRegistry.Register(this);
     }
 
     public Image Icon => Resources.LocalizedImage02;
@@ -33,12 +34,13 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     }
 
     /// <summary>
-    /// Renderer and source lines are dropped together; a second Close returns early because the
-    /// renderer is already null.
+    /// The layer leaves the registry; renderer and source lines are dropped together; a second
+    /// Close returns early because the renderer is already null.
     /// </summary>
     public override void Close()
     {
         base.Close();
+        SnapshotRegistry.Unregister(this);
         if (this.renderer == null)
             return;
         this.renderer.Release();

@@ -1,4 +1,6 @@
 using MsfBlendCommon;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Process-wide holders for the point display settings and the two point snapshots.
@@ -16,6 +18,10 @@ internal static class SnapshotRegistry
     private static readonly object syncRoot = new PointViewEnglishFace(pointSettings);
     private static readonly PointSnapshot originalSnapshot = new PointSnapshot();
     private static readonly PointSnapshot correctedSnapshot = new PointSnapshot();
+    /// <summary>
+    /// The point-cloud layers that exist: each joins when it is made and leaves when it is closed.
+    /// </summary>
+    private static readonly List<PointCloudLayer> clouds = new List<PointCloudLayer>();
 
     //----------
     // 定数
@@ -56,5 +62,36 @@ internal static class SnapshotRegistry
         {
             return correctedSnapshot;
         }
+    }
+
+    //--------
+    // メソッド
+    //--------
+    internal static void Register(PointCloudLayer layer)
+    {
+        lock (syncRoot)
+            clouds.Add(layer);
+    }
+
+    internal static void Unregister(PointCloudLayer layer)
+    {
+        lock (syncRoot)
+            clouds.Remove(layer);
+    }
+
+    /// <summary>
+    /// The corrected point cloud: the layer named CorrectedLabel, or null.
+    /// </summary>
+    internal static PointCloudLayer GetPointCloud() => Find(CorrectedLabel);
+
+    /// <summary>
+    /// The reference point cloud: the layer named OriginalLabel, or null.
+    /// </summary>
+    internal static PointCloudLayer GetReferenceCloud() => Find(OriginalLabel);
+
+    private static PointCloudLayer Find(string label)
+    {
+        lock (syncRoot)
+            return clouds.FirstOrDefault(layer => layer.Name == label);
     }
 }
