@@ -63,18 +63,20 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
-        public void PointFileReachesTheEngineBeforeTheHiddenSettingsStopTheLoad()
+        public void PointLayerHandsItsPointFileToTheEngineBeforeTheHiddenSettingsStopTheLoad()
         {
-            string file = Path.Combine(Path.GetTempPath(), "mellara-points-test.txt");
-            File.WriteAllText(file, "1 2 3\n4 5 6\n7,8,-1\n");
-            var renderer = new SurfaceRenderer();
+            string folder = Path.Combine(Path.GetTempPath(), "mellara-points-test");
+            Directory.CreateDirectory(folder);
+            string header = Path.Combine(folder, "layer0");
+            File.WriteAllText(header + LookupKeys.GetString(30531), "1 2 3\n4 5 6\n7,8,-1\n");
+            var layer = new PointCloudLayer();
             // MellaRa.Properties.Settings reads its values under hidden keys, which the token store
-            // cannot name (GAPS.md): the renderer's bundle is never built.
-            Assert.Throws<SettingsPropertyNotFoundException>(() => renderer.LoadPoints(file, SnapshotRegistry.PointSettings));
+            // cannot name (GAPS.md): the layer's render bundle is never built.
+            Assert.Throws<SettingsPropertyNotFoundException>(() => layer.LoadFromFiles(folder, header));
             var data = new CloudDataSet();
             PointCloudApi.AddCloudData(data);
-            renderer.Release();
-            File.Delete(file);
+            layer.Close();
+            Directory.Delete(folder, true);
             Assert.Equal(3UL, data.PointCount);
             Assert.Equal(-1.0, data.HeightRange.Min);
             Assert.Equal(6.0, data.HeightRange.Max);
