@@ -42,27 +42,24 @@ namespace MsfBlend.Tests
             }
         }
 
-        [MbpData("HostTestLayer", ":Test|ja:Test")]
-        public class SavedLayer : MbpData
-        {
-            public System.Drawing.Color LineColor { get; set; }
-
-            public override void SaveSettings() => CommandParams.SaveProperty("Display", this);
-
-            public override void LoadSettings() => CommandParams.LoadProperty("Display", this);
-        }
-
         [Fact]
-        public void ProjectSaveAndOpenRoundTripsALayer()
+        public void ProjectSavedFromTheWindowOpensWithItsLayersInOrder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "msfblend-host-" + Guid.NewGuid().ToString("N"));
             try
             {
-                var layer = new SavedLayer { Name = "first", LineColor = System.Drawing.Color.Red };
-                Project.Save(folder, new MbpData[] { layer });
-                var opened = Assert.IsType<SavedLayer>(Project.Open(folder, new[] { typeof(SavedLayer) }).Single());
-                Assert.Equal("first", opened.Name);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), opened.LineColor.ToArgb());
+                using (var window = new MainWindow())
+                {
+                    window.AddLayer(typeof(CadDocumentView));
+                    window.AddLayer(typeof(ImageViewPlugin)).Name = "photo";
+                    window.SaveProject(folder);
+                }
+                using (var window = new MainWindow())
+                {
+                    window.OpenProject(folder);
+                    Assert.Equal(new[] { typeof(CadDocumentView), typeof(ImageViewPlugin) }, window.Layers.Select(l => l.GetType()));
+                    Assert.Equal(new[] { "CAD 1", "photo" }, window.Layers.Select(l => l.Name));
+                }
             }
             finally
             {
