@@ -43,6 +43,22 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
+        public void RegisteredFormOpensAsACommandAndClosesWhenItEnds()
+        {
+            using (var window = new MainWindow())
+            {
+                window.StartCommand(LookupKeys.GetString(29512));
+                var command = Assert.IsType<ComponentRef<CommandForm>>(window.Running);
+                var form = Assert.IsType<CommandForm>(command.CommandForm);
+                Assert.Same(command, form.Command);
+                Assert.True(form.Visible);
+                command.Exit(true);
+                Assert.True(form.IsDisposed);
+                Assert.Null(window.Running);
+            }
+        }
+
+        [Fact]
         public void ProjectSavedFromTheWindowOpensWithItsLayersInOrder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "msfblend-host-" + Guid.NewGuid().ToString("N"));
