@@ -42,27 +42,40 @@ namespace MsfBlend.Tests
             }
         }
 
-        [MbpData("HostTestLayer", ":Test|ja:Test")]
-        public class SavedLayer : MbpData
+        [Fact]
+        public void RegisteredFormOpensAsACommandAndClosesWhenItEnds()
         {
-            public System.Drawing.Color LineColor { get; set; }
-
-            public override void SaveSettings() => CommandParams.SaveProperty("Display", this);
-
-            public override void LoadSettings() => CommandParams.LoadProperty("Display", this);
+            using (var window = new MainWindow())
+            {
+                window.StartCommand(LookupKeys.GetString(29512));
+                var command = Assert.IsType<ComponentRef<CommandForm>>(window.Running);
+                var form = Assert.IsType<CommandForm>(command.CommandForm);
+                Assert.Same(command, form.Command);
+                Assert.True(form.Visible);
+                command.Exit(true);
+                Assert.True(form.IsDisposed);
+                Assert.Null(window.Running);
+            }
         }
 
         [Fact]
-        public void ProjectSaveAndOpenRoundTripsALayer()
+        public void ProjectSavedFromTheWindowOpensWithItsLayersInOrder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "msfblend-host-" + Guid.NewGuid().ToString("N"));
             try
             {
-                var layer = new SavedLayer { Name = "first", LineColor = System.Drawing.Color.Red };
-                Project.Save(folder, new MbpData[] { layer });
-                var opened = Assert.IsType<SavedLayer>(Project.Open(folder, new[] { typeof(SavedLayer) }).Single());
-                Assert.Equal("first", opened.Name);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), opened.LineColor.ToArgb());
+                using (var window = new MainWindow())
+                {
+                    window.AddLayer(typeof(CadDocumentView));
+                    window.AddLayer(typeof(ImageViewPlugin)).Name = "photo";
+                    window.SaveProject(folder);
+                }
+                using (var window = new MainWindow())
+                {
+                    window.OpenProject(folder);
+                    Assert.Equal(new[] { typeof(CadDocumentView), typeof(ImageViewPlugin) }, window.Layers.Select(l => l.GetType()));
+                    Assert.Equal(new[] { "CAD 1", "photo" }, window.Layers.Select(l => l.Name));
+                }
             }
             finally
             {
