@@ -18,13 +18,13 @@ internal partial class ChildForm
             panel.Items.Add(target.X + ", " + target.Y + ", " + target.Z);
     }
 
-    /// <summary>Marks the selected target on the viewer (its position is in viewer pixels).</summary>
+    /// <summary>Marks the selected target on the viewer.</summary>
     internal void Draw(DrawEventArgs e)
     {
-        if (selectedIndex < 0 || e.DrawSurface == null)
+        if (selectedIndex < 0)
             return;
         MXYZ target = targets[selectedIndex];
-        e.DrawSurface.DrawEllipse(Pens.Red, (float)target.X - 5f, (float)target.Y - 5f, 10f, 10f);
+        e.Overlay.FillPointMarker(Brushes.Red, ref target, 10f);
     }
 
     private void InitializeComponent()

@@ -8,19 +8,20 @@ internal partial class DialogCommand
     private int selectedIndex = -1;
 
     /// <summary>
-    /// Selects the work point nearest the click (viewer pixels, as the launcher keeps them), shows
-    /// its coordinates in the dialog and enables it.
+    /// Selects the work point nearest the click in plan, shows its coordinates in the dialog and
+    /// enables it.
     /// </summary>
     private void SelectPoint(Point location)
     {
         WorkPointList items = ItemRegistry.Items;
         if (items == null)
             return;
+        MXYZ click = View.ActiveView.ScreenPointToWorld(location);
         double best = double.MaxValue;
         for (int i = 0; i < items.Count; i++)
         {
-            double dx = items[i].X - location.X;
-            double dy = items[i].Y - location.Y;
+            double dx = items[i].X - click.X;
+            double dy = items[i].Y - click.Y;
             if (dx * dx + dy * dy < best)
             {
                 best = dx * dx + dy * dy;

@@ -24,17 +24,17 @@ internal partial class LaunchGuard
     }
 
     /// <summary>
-    /// Takes the work point nearest the click (the launcher keeps them in viewer pixels); the next
-    /// click confirms it.
+    /// Takes the work point nearest the click in plan; the next click confirms it.
     /// </summary>
     private void SetReferencePoint(Point location)
     {
         WorkPointList items = ItemRegistry.Items;
+        MXYZ click = View.ActiveView.ScreenPointToWorld(location);
         double best = double.MaxValue;
         for (int i = 0; i < items.Count; i++)
         {
-            double dx = items[i].X - location.X;
-            double dy = items[i].Y - location.Y;
+            double dx = items[i].X - click.X;
+            double dy = items[i].Y - click.Y;
             if (dx * dx + dy * dy < best)
             {
                 best = dx * dx + dy * dy;

@@ -49,7 +49,8 @@ namespace MsfBlend.Tests
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 30, 40);
-                Assert.Equal(new[] { new MXYZ(10, 20), new MXYZ(30, 40) }, ItemRegistry.Items);
+                var camera = window.Viewer.ActiveView;
+                Assert.Equal(new[] { camera.ScreenToWorld(10, 20), camera.ScreenToWorld(30, 40) }, ItemRegistry.Items);
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
                 Raise(window.Viewer, "OnMouseClick", MouseButtons.Right, 30, 40);
@@ -63,16 +64,18 @@ namespace MsfBlend.Tests
         [Fact]
         public void LaunchGuardSetsTheNearestReferencePointThenConfirms()
         {
-            ItemRegistry.Items = new WorkPointList(new[] { new MXYZ(10, 10), new MXYZ(100, 100) });
+            ItemRegistry.Items = new WorkPointList(new[] { new MXYZ(0, 0) });
             using (var window = new MainWindow())
             {
                 window.StartCommand(LookupKeys.GetString(29432));
                 var command = Assert.IsType<LaunchGuard>(window.Running);
+                var camera = window.Viewer.ActiveView;
+                ItemRegistry.Items = new WorkPointList(new[] { camera.ScreenToWorld(10, 10), camera.ScreenToWorld(100, 100) });
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
-                Raise(window.Viewer, "OnMouseUp", MouseButtons.Left, 90, 95);
+                Raise(window.Viewer, "OnMouseUp", MouseButtons.Left, 95, 98);
                 Assert.True(command.IsRunning);
-                Assert.Equal(new MXYZ(100, 100), command.ReferencePoint);
+                Assert.Equal(ItemRegistry.Items[1], command.ReferencePoint);
                 Raise(window.Viewer, "OnMouseUp", MouseButtons.Left, 0, 0);
                 Assert.True(result);
             }
