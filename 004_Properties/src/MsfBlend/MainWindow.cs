@@ -62,7 +62,7 @@ namespace MsfBlend
             Controls.Add(BuildToolbar());
             Controls.Add(new StatusStrip { Items = { status } });
             Controls.Add(BuildMenu());
-            layerList.SelectedIndexChanged += (s, e) => ShowLayer(layerList.SelectedItem as MbpData);
+            layerList.SelectedIndexChanged += (s, e) => OnLayerSelected(layerList.SelectedItem as MbpData);
             viewer.CadRendered2 += OnViewerGLRendering;
         }
 
@@ -99,6 +99,7 @@ namespace MsfBlend
             file.DropDownItems.Add(newLayer);
             file.DropDownItems.Add("&Open project...", null, (s, e) => OpenProject());
             file.DropDownItems.Add("&Save project...", null, (s, e) => SaveProject());
+            file.DropDownItems.Add("&Export 3D PDF...", null, (s, e) => ExportPdf());
             file.DropDownItems.Add(new ToolStripSeparator());
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
             menu.Items.Add(file);
@@ -199,20 +200,22 @@ namespace MsfBlend
 
         private void AddLayer(MbpData layer)
         {
-            layer.Updated += (s, e) => { viewer.InvalidateView(); ShowLayer(layerList.SelectedItem as MbpData); };
+            layer.Updated += (s, e) => { viewer.InvalidateView(); ShowProperties(layerList.SelectedItem as MbpData); };
             layers.Add(layer);
             layerList.Items.Add(layer);
             layerList.SelectedItem = layer;
         }
 
-        private void ShowLayer(MbpData layer)
+        private void OnLayerSelected(MbpData layer)
+        {
+            layer?.OnActive();
+            ShowProperties(layer);
+        }
+
+        private void ShowProperties(MbpData layer)
         {
             grid.Rows.Count = 0;
-            if (layer != null)
-            {
-                layer.OnActive();
-                layer.ViewProperties(grid);
-            }
+            layer?.ViewProperties(grid);
         }
 
         internal void SaveProject(string folder)
@@ -274,7 +277,7 @@ namespace MsfBlend
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    SaveProject(Path.GetDirectoryName(dialog.FileName));
+                    ReportFailure(() => SaveProject(Path.GetDirectoryName(dialog.FileName)));
                 }
             }
         }
@@ -285,7 +288,49 @@ namespace MsfBlend
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    OpenProject(Path.GetDirectoryName(dialog.FileName));
+                    ReportFailure(() => OpenProject(Path.GetDirectoryName(dialog.FileName)));
+                }
+            }
+        }
+
+        /// <summary>A project that cannot be read or written is reported, not fatal.</summary>
+        private static void ReportFailure(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                ErrorDisplay.ShowError(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Writes every layer that offers a 3D PDF export into one file. There is no licence, so
+        /// the exporter always runs in demo mode.
+        /// </summary>
+        internal bool ExportPdf(string path)
+        {
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.Begin();
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.SetDemoMode(true);
+            foreach (IPdfExport layer in layers.OfType<IPdfExport>())
+            {
+                layer.ExportToPdf(null, 0, 0, null, null);
+                layer.ExitPdfExportCommand();
+            }
+            bool written = CyraVio.Cpp.PdfExporter.MPdf3dExporter.ExportToPDF3D(path, new ExportParameters(), null);
+            CyraVio.Cpp.PdfExporter.MPdf3dExporter.Clear();
+            return written;
+        }
+
+        private void ExportPdf()
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = "PDF|*.pdf" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    ExportPdf(dialog.FileName);
                 }
             }
         }
