@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -57,10 +56,13 @@ public partial class CadDocumentView : ILayerIcon
 		return camera != null ? new ViewportInfo(camera) : ViewportInfo.Fit(viewer.ClientSize, m_drawContent);
 	}
 
+	/// <summary>The drawing goes first, under the other layers.</summary>
+	private const int DrawTurn = 0;
+
 	public override void CadGLRendering(int turn, RenderArgs e)
 	{
 		base.CadGLRendering(turn, e);
-		if (GraphicsContext.CurrentContext == null)
+		if (turn != DrawTurn || GraphicsContext.CurrentContext == null)
 		{
 			return;
 		}
