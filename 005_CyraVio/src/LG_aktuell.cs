@@ -645,6 +645,9 @@ public enum ViewFlags2 :ushort
     All =0xffff,
     // Every point kind drawn (the point layer's style).
     Solid = All,
+    // The startup check's two point styles; like Solid they draw in every view.
+    LongDash = All,
+    Sparse = All,
 }
 public enum Precision2 :int
 {

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MsfBlend;
+using MsfBlendCommon.Command;
 using Xunit;
 using MXYZ = CyraVio.Point3D;
 
@@ -15,6 +17,84 @@ namespace MsfBlend.Tests
         {
             typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
+        }
+
+        /// <summary>Runs start with a timer that closes the message boxes it opens (Mono's MessageBoxForm); returns their texts.</summary>
+        private static List<string> CloseMessages(Action start)
+        {
+            var texts = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                    {
+                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                start();
+            }
+            return texts;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesWithoutAReferenceCloudAndOpensWithIt()
+        {
+            using (var window = new MainWindow())
+            {
+                List<string> shown = CloseMessages(() => window.StartCommand(LookupKeys.GetString(30380)));
+                Assert.Contains(shown, t => t.Contains(MellaRa.Properties.Resources.LocalizedText55));
+                Assert.Null(window.Running);
+                var reference = new PointCloudLayer { Name = SnapshotRegistry.OriginalLabel };
+                try
+                {
+                    window.StartCommand(LookupKeys.GetString(30380));
+                    Assert.IsType<LicenseCheckForm>(((CommandBase)window.Running).CommandForm);
+                }
+                finally
+                {
+                    reference.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void StartupCheckNeedsBothCloudsThenHandsTheReferenceLinesOn()
+        {
+            var reference = new PointCloudLayer { Name = SnapshotRegistry.OriginalLabel };
+            try
+            {
+                using (var window = new MainWindow())
+                {
+                    List<string> shown = CloseMessages(() => window.StartCommand(LookupKeys.GetString(30106)));
+                    Assert.Contains(shown, t => t.Contains(MellaRa.Properties.Resources.LocalizedText31));
+                    Assert.Null(window.Running);
+                    var cloud = new PointCloudLayer { Name = SnapshotRegistry.CorrectedLabel };
+                    try
+                    {
+                        reference.SetSourceLines(new[] { "a", "b" });
+                        window.StartCommand(LookupKeys.GetString(30106));
+                        var command = (CommandBase)window.Running;
+                        bool? result = null;
+                        command.Exited += (s, e) => result = e.Result;
+                        var form = Assert.IsType<StartupCheckForm>(command.CommandForm);
+                        shown = CloseMessages(() => typeof(StartupCheckForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty }));
+                        Assert.Contains(shown, t => t.Contains(MellaRa.Properties.Resources.LocalizedText29));
+                        Assert.True(result);
+                        Assert.Equal(new[] { "a", "b" }, cloud.SourceLines);
+                    }
+                    finally
+                    {
+                        cloud.Close();
+                    }
+                }
+            }
+            finally
+            {
+                reference.Close();
+            }
         }
 
         [Fact]
