@@ -23,7 +23,7 @@ internal partial class ChildForm
     {
         if (selectedIndex < 0)
             return;
-        MXYZ target = targets[selectedIndex];
+        MXYZ target = e.Camera.ProjectToWorld(targets[selectedIndex]);
         e.Overlay.FillPointMarker(Brushes.Red, ref target, 10f);
     }
 

@@ -16,7 +16,7 @@ internal partial class DialogCommand
         WorkPointList items = ItemRegistry.Items;
         if (items == null)
             return;
-        MXYZ click = View.ActiveView.ScreenPointToWorld(location);
+        MXYZ click = View.ActiveView.ToNormalized(location);
         double best = double.MaxValue;
         for (int i = 0; i < items.Count; i++)
         {

@@ -29,7 +29,7 @@ internal partial class LaunchGuard
     private void SetReferencePoint(Point location)
     {
         WorkPointList items = ItemRegistry.Items;
-        MXYZ click = View.ActiveView.ScreenPointToWorld(location);
+        MXYZ click = View.ActiveView.ToNormalized(location);
         double best = double.MaxValue;
         for (int i = 0; i < items.Count; i++)
         {

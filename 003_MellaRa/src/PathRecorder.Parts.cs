@@ -19,7 +19,7 @@ public partial class PathRecorder
     /// </summary>
     private void OnExternalMouseMove(object sender, MouseEventArgs e)
     {
-        MXYZ point = ((IAppHost)_command).View.View.ActiveView.ScreenToWorld(e.X, e.Y);
+        MXYZ point = ((IAppHost)_command).View.View.ActiveView.ToNormalized(e.Location);
         if (IsArmed || (Points.Count > 0 && Points[Points.Count - 1] == point))
             return;
         Points.Add(point);

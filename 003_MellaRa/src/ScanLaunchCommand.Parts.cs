@@ -1,10 +1,21 @@
 internal partial class ScanLaunchCommand
 {
-    private WorkPointList points;
+    private WorkPointList points = new WorkPointList();
 
     /// <summary>Takes the work point list the guard let through for drawing.</summary>
     private void Prepare()
     {
         points = new WorkPointList(ScanItemRegistry.Items);
+    }
+
+    /// <summary>Marks the prepared work points on the viewer while the command runs.</summary>
+    protected override void OnOverride(object sender, DrawEventArgs e)
+    {
+        base.OnOverride(sender, e);
+        for (int i = 0; i < points.Count; i++)
+        {
+            MXYZ point = e.Camera.ProjectToWorld(points[i]);
+            e.Overlay.FillPointMarker(System.Drawing.Brushes.Red, ref point, 8f);
+        }
     }
 }

@@ -130,7 +130,7 @@ namespace MsfBlend.Tests
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 30, 40);
                 var camera = window.Viewer.ActiveView;
-                Assert.Equal(new[] { camera.ScreenToWorld(10, 20), camera.ScreenToWorld(30, 40) }, ItemRegistry.Items);
+                Assert.Equal(new[] { camera.ToNormalized(new System.Drawing.Point(10, 20)), camera.ToNormalized(new System.Drawing.Point(30, 40)) }, ItemRegistry.Items);
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
                 Raise(window.Viewer, "OnMouseClick", MouseButtons.Right, 30, 40);
@@ -150,7 +150,7 @@ namespace MsfBlend.Tests
                 window.StartCommand(LookupKeys.GetString(29432));
                 var command = Assert.IsType<LaunchGuard>(window.Running);
                 var camera = window.Viewer.ActiveView;
-                ItemRegistry.Items = new WorkPointList(new[] { camera.ScreenToWorld(10, 10), camera.ScreenToWorld(100, 100) });
+                ItemRegistry.Items = new WorkPointList(new[] { camera.ToNormalized(new System.Drawing.Point(10, 10)), camera.ToNormalized(new System.Drawing.Point(100, 100)) });
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
                 Raise(window.Viewer, "OnMouseUp", MouseButtons.Left, 95, 98);
