@@ -70,8 +70,8 @@ public partial class CadDocumentView : ILayerIcon
 		foreach ((MXYZ start, MXYZ end, Color color) in m_drawContent.Segments)
 		{
 			GL.Color4(color);
-			GL.Vertex3(start.X, start.Y, start.Z);
-			GL.Vertex3(end.X, end.Y, end.Z);
+			e.gl.EmitVertexVec(in start);
+			e.gl.EmitVertexVec(in end);
 		}
 		GL.End();
 	}

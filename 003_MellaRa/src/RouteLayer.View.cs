@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using MsfBlendCommon.Layer;
 
 internal partial class RouteLayer
@@ -16,13 +17,21 @@ internal partial class RouteLayer
     {
         base.CadGLRendering(turn, e);
         if (turn == DrawTurn)
-            routeView.Draw(e.gl);
+            routeView.Draw(e.overlay);
+    }
+
+    /// <summary>The route's waypoints give the box the layer covers.</summary>
+    public override void CheckViewRange(ViewRange minmax)
+    {
+        base.CheckViewRange(minmax);
+        foreach (NamedPoint point in RouteData?.Labels ?? new List<NamedPoint>())
+            minmax.CheckViewRange(point.Position);
     }
 }
 
 /// <summary>
-/// The route layer's drawing: waypoints and IP line, and the centre line, in the colours and
-/// widths of the point display settings.
+/// The route layer's drawing: waypoints and IP line, the centre line with its station markers,
+/// and the stations' cross lines, in the colours and widths of the point display settings.
 /// </summary>
 internal sealed class RouteView
 {
@@ -37,8 +46,9 @@ internal sealed class RouteView
     internal void Invalidate() =>
         layer.UpdateView();
 
-    internal void Draw(CameraBase camera)
+    internal void Draw(GdiRenderer renderer)
     {
+        CameraBase camera = renderer.Projector;
         Document route = layer.RouteData;
         if (route == null)
             return;
@@ -46,5 +56,7 @@ internal sealed class RouteView
         GeometryRenderer.DrawLines(camera, route, settings.IPLineColor, settings.IpLineWidth);
         GeometryRenderer.DrawPoints(camera, route, settings.IPLineColor, settings.IPMarkerSize);
         GeometryRenderer.DrawPath(camera, route, settings.CenterLineColor, settings.CenterLineWidth);
+        GeometryRenderer.DrawMarkers(renderer, route, settings.CenterLineColor, settings.RoutePointMarkerSize);
+        GeometryRenderer.DrawEdges(renderer, route, settings.SideLineColor, settings.SideLineWidth);
     }
 }

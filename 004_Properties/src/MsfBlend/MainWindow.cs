@@ -64,6 +64,10 @@ namespace MsfBlend
             Controls.Add(BuildMenu());
             layerList.SelectedIndexChanged += (s, e) => OnLayerSelected(layerList.SelectedItem as MbpData);
             viewer.CadRendered2 += OnViewerGLRendering;
+            // Drags of any button navigate (a click without a drag still reaches the running
+            // command); the wheel goes to the focused control, so the viewer takes the focus.
+            viewer.InteractionEnabled = true;
+            viewer.MouseEnter += (s, e) => viewer.Focus();
         }
 
         internal RegistrationContext Registry => registry;
@@ -110,8 +114,33 @@ namespace MsfBlend
                 ItemOf(entry.Type).Items.Add(commands.DropDownItems.Add(name, null, (s, e) => StartCommand(name)));
             }
             menu.Items.Add(commands);
+            menu.Items.Add(BuildViewMenu());
             MainMenuStrip = menu;
             return menu;
+        }
+
+        /// <summary>The viewer's zoom, rotation and camera (view mode) items, bound by its ToolStripBinder.</summary>
+        private ToolStripMenuItem BuildViewMenu()
+        {
+            ToolStripMenuItem view = new ToolStripMenuItem("&View");
+            ToolStripItem Item(string text) => view.DropDownItems.Add(text);
+            new ToolStripBinder
+            {
+                Model = viewer,
+                ZoomInItem = Item("Zoom &in"),
+                ZoomOutItem = Item("Zoom &out"),
+                ShowAxesItem = Item("Zoom to &rectangle"),
+                FitItem = Item("Zoom to &all"),
+                ResetItem = Item("Rotate &left"),
+                PanItem = Item("Rotate ri&ght"),
+                RedoItem = Item("&North up"),
+                ModeOffItem = Item("&2D"),
+                ModeOneItem = Item("&Plan"),
+                ModeTwoItem = Item("P&erspective"),
+                ModeThreeItem = Item("&3D orbit"),
+                ModeFourItem = Item("&Section"),
+            }.EndInit();
+            return view;
         }
 
         private ToolStrip BuildToolbar()
@@ -260,7 +289,7 @@ namespace MsfBlend
 
         private void OnViewerGLRendering(object sender, RenderEventArgs e)
         {
-            RenderArgs args = new RenderArgs { gl = e.Camera, isFlat = e.ViewMode == ViewMode.TwoD };
+            RenderArgs args = new RenderArgs { gl = e.Camera, isFlat = e.ViewMode == ViewMode.TwoD, overlay = e.Overlay };
             for (int turn = 0; turn <= LastTurn; turn++)
             {
                 foreach (MbpData layer in layers)

@@ -79,6 +79,9 @@ namespace MsfBlendCommon.Layer
         public bool isFlat;
 
         public int shaderCode;
+
+        /// <summary>The viewer's renderer of this frame (RenderEventArgs.Overlay), over the camera gl.</summary>
+        public GdiRenderer overlay;
     }
 
     /// <summary>
