@@ -74,6 +74,14 @@ public partial class CadDocumentView : ILayerIcon
 			e.gl.EmitVertexVec(in end);
 		}
 		GL.End();
+		// A point is a segment of no length, which GL leaves out of lines: it is drawn as a point.
+		GL.Begin(PrimitiveType.Points);
+		foreach ((MXYZ start, MXYZ end, Color color) in m_drawContent.Segments.Where(s => s.Start == s.End))
+		{
+			GL.Color4(color);
+			e.gl.EmitVertexVec(in start);
+		}
+		GL.End();
 	}
 }
 

@@ -52,14 +52,14 @@ namespace MsfBlend.Tests
         }
 
         /// <summary>
-        /// A project with a CAD line far from the origin and a route with a bend is saved, then
+        /// A project with a CAD line and point far from the origin and a route with a bend is saved, then
         /// opened in a shown main window and the view captured; answers whether a pixel near the
-        /// line's middle and one near a station's cross line (off the centre line) are drawn (not
+        /// line's middle, one near a CAD point and one near a station's cross line (off the centre line) are drawn (not
         /// white), then the view's centre. OpenTK needs the domain named after this assembly (see
         /// ImagePluginTests).
         /// </summary>
         [Fact]
-        public void OpenedProjectIsFittedAndShowsTheCadLineAndTheRoutesCrossLines()
+        public void OpenedProjectIsFittedAndShowsTheCadLineAndPointAndTheRoutesCrossLines()
         {
             string folder = Path.Combine(Path.GetTempPath(), "msfblend-view-" + Guid.NewGuid().ToString("N"));
             var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory };
@@ -72,6 +72,7 @@ namespace MsfBlend.Tests
                     var walls = new LineStyle2("walls") { Color = Color.Blue, Visible = true };
                     drawing.AddStyle(walls);
                     drawing.Layers[0].AddLine(new Style(walls) { Color = Color.Blue }, 1000, 2060, 0, 1100, 2060, 0);
+                    drawing.Layers[0].AddPoint(new Style(walls) { Color = Color.Blue }, 1020, 2080, 0, ShapeKind.Dot);
                     ((CadDocumentView)window.AddLayer(typeof(CadDocumentView))).SetDocument(new CadDocument(drawing));
                     var route = new Document();
                     route.Labels.Add(new NamedPoint("a", new Point3D(1000, 2000, 0), 0, 0, 0));
@@ -80,12 +81,12 @@ namespace MsfBlend.Tests
                     route.Rebuild();
                     ((RouteLayer)window.AddLayer(typeof(RouteLayer))).SetRoute(route);
                     Edge cross = route.Segments[1];
-                    domain.SetData("points", new[] { 1050, 2060, cross.Start.X * 0.8 + cross.End.X * 0.2, cross.Start.Y * 0.8 + cross.End.Y * 0.2 });
+                    domain.SetData("points", new[] { 1050, 2060, 1020, 2080, cross.Start.X * 0.8 + cross.End.X * 0.2, cross.Start.Y * 0.8 + cross.End.Y * 0.2 });
                     window.SaveProject(folder);
                 }
                 domain.SetData("folder", folder);
                 domain.DoCallBack(Look);
-                Assert.Equal(new[] { 1.0, 1.0, 1050, 2050 }, (double[])domain.GetData("seen"));
+                Assert.Equal(new[] { 1.0, 1.0, 1.0, 1050, 2050 }, (double[])domain.GetData("seen"));
             }
             finally
             {
