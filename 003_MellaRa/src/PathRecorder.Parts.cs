@@ -14,12 +14,12 @@ public partial class PathRecorder
     }
 
     /// <summary>
-    /// Each mouse move over the viewer to a new position adds its world point while the area is
+    /// Each mouse move over the viewer to a new position adds its plan point (z 0) while the area is
     /// open, and raises Refreshed.
     /// </summary>
     private void OnExternalMouseMove(object sender, MouseEventArgs e)
     {
-        MXYZ point = ((IAppHost)_command).View.View.ActiveView.ToNormalized(e.Location);
+        MXYZ point = (MXY)((IAppHost)_command).View.View.ActiveView.ToNormalized(e.Location);
         if (IsArmed || (Points.Count > 0 && Points[Points.Count - 1] == point))
             return;
         Points.Add(point);

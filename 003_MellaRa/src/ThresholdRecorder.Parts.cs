@@ -18,12 +18,12 @@ public partial class ThresholdRecorder
     }
 
     /// <summary>
-    /// Each mouse move over the viewer to a new position adds its world point while a pick is
+    /// Each mouse move over the viewer to a new position adds its plan point (z 0) while a pick is
     /// pending and raises Changed.
     /// </summary>
     private void OnExternalMouseMove(object sender, MouseEventArgs e)
     {
-        MXYZ point = ((IAppHost)_command).View.View.ActiveView.ToNormalized(e.Location);
+        MXYZ point = (MXY)((IAppHost)_command).View.View.ActiveView.ToNormalized(e.Location);
         if (!_pendingPick || (Points.Count > 0 && Points[Points.Count - 1] == point))
             return;
         Points.Add(point);

@@ -130,7 +130,7 @@ namespace MsfBlend.Tests
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
                 Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 30, 40);
                 var camera = window.Viewer.ActiveView;
-                Assert.Equal(new[] { camera.ToNormalized(new System.Drawing.Point(10, 20)), camera.ToNormalized(new System.Drawing.Point(30, 40)) }, ItemRegistry.Items);
+                Assert.Equal(new MXYZ[] { (CyraVio.Point2D)camera.ToNormalized(new System.Drawing.Point(10, 20)), (CyraVio.Point2D)camera.ToNormalized(new System.Drawing.Point(30, 40)) }, ItemRegistry.Items);
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
                 Raise(window.Viewer, "OnMouseClick", MouseButtons.Right, 30, 40);
