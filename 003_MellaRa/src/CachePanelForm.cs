@@ -94,7 +94,7 @@ internal partial class CachePanelForm : System.Windows.Forms.Form, ICommandForm 
 			PageRecord macPoint2 = new PageRecord(macPoint);
 			// The trail is looked up by page position, so i must advance once per page, including
 			// pages that have no trail.
-			PointTrail rem = measurement?.Trails.GetTrail(i);
+			PointTrail rem = measurement?.Trails.GetPoint(i);
 			if (rem == null)
 			{
 				list.Add(macPoint2);

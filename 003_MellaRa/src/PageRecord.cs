@@ -1,8 +1,9 @@
 using CyraVio;
 
 /// <summary>
-/// One cross-section page: its point (X, Y, Z, Kind) and the distances measured on its first
-/// (left) and second (right) side, as PointSet.Rebuild reads them.
+/// One cross-section page: its point (X, Y, Z, Kind) and the deviations measured on its first
+/// (left, min) and second (right, max) side with the points they reach; PointSet.Rebuild reads the
+/// deviations as the first and second distance.
 /// </summary>
 internal class PageRecord
 {
@@ -16,14 +17,20 @@ internal class PageRecord
         Y = source.Y;
         Z = source.Z;
         Kind = source.Kind;
-        FirstDistance = source.FirstDistance;
-        SecondDistance = source.SecondDistance;
+        MinDeviation = source.MinDeviation;
+        MinPoint = source.MinPoint;
+        MaxDeviation = source.MaxDeviation;
+        MaxPoint = source.MaxPoint;
     }
 
     internal double X { get; set; }
     internal double Y { get; set; }
     internal double Z { get; set; }
     internal int Kind { get; set; }
-    internal double FirstDistance { get; set; }
-    internal double SecondDistance { get; set; }
+    internal double MinDeviation { get; set; }
+    internal MXY MinPoint { get; set; }
+    internal double MaxDeviation { get; set; }
+    internal MXY MaxPoint { get; set; }
+    internal double FirstDistance => MinDeviation;
+    internal double SecondDistance => MaxDeviation;
 }
