@@ -10,7 +10,7 @@ internal partial class RouteLayer
     /// <summary>
     /// One page a station of the route: the station point with the route's height there, and its
     /// cross line's left clearance and point as the min deviation, the right ones as the max; a
-    /// station without a cross line keeps zeros.
+    /// station without a cross line has zero deviations at the station point.
     /// </summary>
     internal List<PageRecord> Pages
     {
@@ -22,7 +22,7 @@ internal partial class RouteLayer
             for (int i = 0; i < this.RouteOptions.Count; i++)
             {
                 Vertex station = this.RouteOptions[i];
-                var page = new PageRecord { X = station.X, Y = station.Y, Z = this.GetRouteValue(i), Kind = (int)station.Kind };
+                var page = new PageRecord { X = station.X, Y = station.Y, Z = this.GetRouteValue(i), Kind = (int)station.Kind, MinPoint = station.Location, MaxPoint = station.Location };
                 if (i < this.RouteLegs.Count)
                 {
                     Edge leg = this.RouteLegs[i];
