@@ -309,7 +309,7 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 		{
 			num3 = 0.0 - trail.FirstDistance;
 		}
-		MXYZ point = new MXYZ(args.Context.Origin.X + num3, args.Context.Origin.Y);
+		MXYZ point = new MXYZ(args.Camera.Offset.X + num3, args.Camera.Offset.Y);
 		// The point passes through these shifts in this order and each one receives the result of
 		// the one before, so reordering them changes where the point ends up.
 		avf?.ShiftPoint(pageIndex, ref point, settings);
