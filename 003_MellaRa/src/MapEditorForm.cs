@@ -122,8 +122,9 @@ internal partial class MapEditorForm : Form
 		GL.Scale(num, num2, num3);
 		// The section offset moves the cursor X into the same coordinates as the drawn section;
 		// the matrix is pushed first so the elevation scale on Y touches only this marker.
-		MXYZ mxyz = new MXYZ(e.Mouse.Position.X + this._survey.Sections[this._currentIndex].Offset, e.Mouse.Position.Y);
-		this._renderer.DrawMarker(this._currentIndex, ref mxyz, this._settings);
+		MXYZ mouse = e.Camera.ToNormalized(e.Map.LastMousePosition);
+		MXYZ mxyz = new MXYZ(mouse.X + this._survey.Pages[this._currentIndex].Offset, mouse.Y);
+		this._renderer.ShiftPoint(this._currentIndex, ref mxyz, this._settings);
 		GL.MatrixMode(MatrixMode.Modelview);
 		GL.PopMatrix();
 	}
@@ -140,11 +141,11 @@ internal partial class MapEditorForm : Form
 
 	private void OnProfileDraw(object sender, DrawEventArgs e)
 	{
-		PointRecord record = this._survey.Records[this._currentIndex];
-		ValueRange range = this._profileView.Axis.Range;
+		Vertex record = this._survey.RouteOptions[this._currentIndex];
+		Range range = this._profileView.Axis.Range;
 		// Draws a vertical line at the current record's distance across the full visible axis
 		// range.
-		e.Canvas.DrawLine(Pens.DarkSlateBlue, record.Distance, range.Minimum, record.Distance, range.Maximum);
+		e.Overlay.DrawLineXY(Pens.DarkSlateBlue, record.Offset, range.Min, record.Offset, range.Max);
 	}
 
 	private void OnFirstClick(object sender, ClickEventArgs e)
@@ -273,7 +274,7 @@ internal partial class MapEditorForm : Form
 		}
 		// The point set is rebuilt from the current records and sections before each move starts,
 		// and the trail is read after it so it matches the rebuilt data.
-		this._pointSet.Rebuild(this._survey.Records, this._survey.Sections);
+		this._pointSet.Rebuild(this._survey.RouteOptions, this._survey.Pages);
 		this._trail = this._pointSet.GetPoint(this._currentIndex);
 		MXY value = mxy.Value;
 		return this._pointSet.TryMove(this._currentIndex, ref value);
@@ -297,7 +298,7 @@ internal partial class MapEditorForm : Form
 		{
 			return;
 		}
-		this._renderer.Render(this._settings, default(Stage));
+		this._renderer.ApplyCloudSetting(this._settings, default(Stage));
 	}
 
 	protected override void Dispose(bool disposing)

@@ -1,9 +1,9 @@
 using CyraVio;
 
 /// <summary>
-/// One cross-section page: its point (X, Y, Z, Kind) and the deviations measured on its first
-/// (left, min) and second (right, max) side with the points they reach; PointSet.Rebuild reads the
-/// deviations as the first and second distance.
+/// One cross-section page: its point (X, Y, Z, Kind), its offset along the route and the
+/// deviations measured on its first (left, min) and second (right, max) side with the points they
+/// reach; PointSet.Rebuild reads the deviations as the first and second distance.
 /// </summary>
 internal class PageRecord
 {
@@ -17,6 +17,7 @@ internal class PageRecord
         Y = source.Y;
         Z = source.Z;
         Kind = source.Kind;
+        Offset = source.Offset;
         MinDeviation = source.MinDeviation;
         MinPoint = source.MinPoint;
         MaxDeviation = source.MaxDeviation;
@@ -27,6 +28,7 @@ internal class PageRecord
     internal double Y { get; set; }
     internal double Z { get; set; }
     internal int Kind { get; set; }
+    internal double Offset { get; set; }
     internal double MinDeviation { get; set; }
     internal MXY MinPoint { get; set; }
     internal double MaxDeviation { get; set; }

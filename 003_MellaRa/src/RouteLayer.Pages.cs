@@ -8,9 +8,10 @@ using CyraVio;
 internal partial class RouteLayer
 {
     /// <summary>
-    /// One page a station of the route: the station point with the route's height there, and its
-    /// cross line's left clearance and point as the min deviation, the right ones as the max; a
-    /// station without a cross line has zero deviations at the station point.
+    /// One page a station of the route: the station point with the route's height there and its
+    /// offset along the route, and its cross line's left clearance and point as the min deviation,
+    /// the right ones as the max; a station without a cross line has zero deviations at the station
+    /// point.
     /// </summary>
     internal List<PageRecord> Pages
     {
@@ -22,7 +23,7 @@ internal partial class RouteLayer
             for (int i = 0; i < this.RouteOptions.Count; i++)
             {
                 Vertex station = this.RouteOptions[i];
-                var page = new PageRecord { X = station.X, Y = station.Y, Z = this.GetRouteValue(i), Kind = (int)station.Kind, MinPoint = station.Location, MaxPoint = station.Location };
+                var page = new PageRecord { X = station.X, Y = station.Y, Z = this.GetRouteValue(i), Kind = (int)station.Kind, Offset = station.Offset, MinPoint = station.Location, MaxPoint = station.Location };
                 if (i < this.RouteLegs.Count)
                 {
                     Edge leg = this.RouteLegs[i];
