@@ -2,30 +2,9 @@
    drawing. MakeMrasFile keeps the pixels it is handed by copying the input image file into the Mras
    file; OpenMras/SelectMras/CloseMras keep a table of open files; View answers whether the selected
    file is open; GetViewStatistics tells what is kept. The Mras constants are not known here. */
-#include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
+#include "filetable.h"
 
-#define MAX_FILES 64
-static char *files[MAX_FILES];
-static int selected = -1;
 static uint64_t maxBufferBytes;
-
-static char *utf8(const uint16_t *s)
-{
-    size_t n = 0; while (s[n]) n++;
-    char *out = malloc(n * 3 + 1), *p = out;
-    for (size_t i = 0; i < n; i++) {
-        uint32_t c = s[i];
-        if (c >= 0xD800 && c < 0xDC00 && i + 1 < n) c = 0x10000 + ((c - 0xD800) << 10) + (s[++i] - 0xDC00);
-        if (c < 0x80) *p++ = c;
-        else if (c < 0x800) { *p++ = 0xC0 | c >> 6; *p++ = 0x80 | (c & 63); }
-        else if (c < 0x10000) { *p++ = 0xE0 | c >> 12; *p++ = 0x80 | (c >> 6 & 63); *p++ = 0x80 | (c & 63); }
-        else { *p++ = 0xF0 | c >> 18; *p++ = 0x80 | (c >> 12 & 63); *p++ = 0x80 | (c >> 6 & 63); *p++ = 0x80 | (c & 63); }
-    }
-    *p = 0;
-    return out;
-}
 
 void SetAsMainThread(void) {}
 void GetDllVersion(int32_t *major, int32_t *minor, int32_t *build, int32_t *file) { *major = 1; *minor = 0; *build = 0; *file = 0; }
@@ -44,32 +23,13 @@ uint8_t MakeMrasFile(const uint16_t *input, const uint16_t *output, void *callba
     return fclose(to) == 0;
 }
 
-int32_t OpenMras(const uint16_t *name)
-{
-    char *path = utf8(name);
-    FILE *f = fopen(path, "rb");
-    for (int i = 0; f && i < MAX_FILES; i++)
-        if (!files[i]) { fclose(f); files[i] = path; return i; }
-    if (f) fclose(f);
-    free(path);
-    return -1;
-}
-
-static int isOpen(int32_t id) { return id >= 0 && id < MAX_FILES && files[id]; }
-
-uint8_t CloseMras(int32_t id)
-{
-    if (!isOpen(id)) return 0;
-    free(files[id]); files[id] = NULL;
-    if (selected == id) selected = -1;
-    return 1;
-}
-
-uint8_t SelectMras(int32_t id) { if (!isOpen(id)) return 0; selected = id; return 1; }
+int32_t OpenMras(const uint16_t *name) { return open_file(utf8(name)); }
+uint8_t CloseMras(int32_t id) { return close_file(id); }
+uint8_t SelectMras(int32_t id) { return select_file(id); }
 uint8_t GetMrasConstants(void *constants) { return 0; }
 uint8_t SetViewParameters(void *parameters) { return parameters != NULL; }
 typedef struct { double x, y, z; } P3;
-uint8_t View(int32_t id, P3 offset, P3 pointOfView, uint8_t flags) { return isOpen(id) && id == selected; }
+uint8_t View(int32_t id, P3 offset, P3 pointOfView, uint8_t flags) { return file_is_open(id) && id == selected; }
 void ViewerRemoveRedundantData(void) {}
 uint8_t SetMaxBufferBytes(uint64_t bytes) { maxBufferBytes = bytes; return 1; }
 

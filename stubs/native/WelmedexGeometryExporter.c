@@ -2,11 +2,8 @@
    It keeps the layers, coordinates, lines and triangles it is handed, and ExportToPDF3D writes them as
    plain text to the file it is given. The demo mode stays in force: SetDemoMode/SetDemoBlocks are kept
    and written with the export, marking it as a demo. */
-#include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
 #include <stdarg.h>
+#include "filetable.h"
 
 typedef struct { double x, y, z; } P3;
 typedef struct { double x, y; } P2;
@@ -34,23 +31,6 @@ static void put(const char *format, ...)
     vsnprintf(text + used, n + 1, format, args);
     va_end(args);
     used += n;
-}
-
-/* UTF-16 (CharSet.Unicode) to UTF-8. */
-static char *utf8(const uint16_t *s)
-{
-    size_t n = 0; while (s[n]) n++;
-    char *out = malloc(n * 3 + 1), *p = out;
-    for (size_t i = 0; i < n; i++) {
-        uint32_t c = s[i];
-        if (c >= 0xD800 && c < 0xDC00 && i + 1 < n) c = 0x10000 + ((c - 0xD800) << 10) + (s[++i] - 0xDC00);
-        if (c < 0x80) *p++ = c;
-        else if (c < 0x800) { *p++ = 0xC0 | c >> 6; *p++ = 0x80 | (c & 63); }
-        else if (c < 0x10000) { *p++ = 0xE0 | c >> 12; *p++ = 0x80 | (c >> 6 & 63); *p++ = 0x80 | (c & 63); }
-        else { *p++ = 0xF0 | c >> 18; *p++ = 0x80 | (c >> 12 & 63); *p++ = 0x80 | (c >> 6 & 63); *p++ = 0x80 | (c & 63); }
-    }
-    *p = 0;
-    return out;
 }
 
 void GetDllVersion(int *major, int *minor, int *build) { *major = 1; *minor = 0; *build = 0; }
