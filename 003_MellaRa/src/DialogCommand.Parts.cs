@@ -17,17 +17,7 @@ internal partial class DialogCommand
         if (items == null)
             return;
         MXYZ click = View.ActiveView.ToNormalized(location);
-        double best = double.MaxValue;
-        for (int i = 0; i < items.Count; i++)
-        {
-            double dx = items[i].X - click.X;
-            double dy = items[i].Y - click.Y;
-            if (dx * dx + dy * dy < best)
-            {
-                best = dx * dx + dy * dy;
-                selectedIndex = i;
-            }
-        }
+        selectedIndex = items.NearestInPlan(click, selectedIndex);
         if (selectedIndex == -1)
             return;
         inputDialog.FirstNumber = items[selectedIndex].X;

@@ -30,17 +30,7 @@ internal partial class LaunchGuard
     {
         WorkPointList items = ItemRegistry.Items;
         MXYZ click = View.ActiveView.ToNormalized(location);
-        double best = double.MaxValue;
-        for (int i = 0; i < items.Count; i++)
-        {
-            double dx = items[i].X - click.X;
-            double dy = items[i].Y - click.Y;
-            if (dx * dx + dy * dy < best)
-            {
-                best = dx * dx + dy * dy;
-                referenceIndex = i;
-            }
-        }
+        referenceIndex = items.NearestInPlan(click, referenceIndex);
         action = ClickAction.ConfirmRefPoint;
     }
 

@@ -12,10 +12,6 @@ internal partial class ReportCommand
     protected override void OnOverride(object sender, DrawEventArgs e)
     {
         base.OnOverride(sender, e);
-        for (int i = 0; i < points.Count; i++)
-        {
-            MXYZ point = e.Camera.ProjectToWorld(points[i]);
-            e.Overlay.FillPointMarker(System.Drawing.Brushes.Red, ref point, 8f);
-        }
+        points.Mark(e);
     }
 }

@@ -12,6 +12,37 @@ public class WorkPointList : List<MXYZ>
     public WorkPointList(IEnumerable<MXYZ> newItems) =>
         AddRange(newItems);
 
+    /// <summary>
+    /// The index of the point nearest <paramref name="location"/> in plan, or <paramref name="none"/>
+    /// when no point is nearer than double.MaxValue (an empty list).
+    /// </summary>
+    internal int NearestInPlan(MXYZ location, int none)
+    {
+        int nearest = none;
+        double best = double.MaxValue;
+        for (int i = 0; i < Count; i++)
+        {
+            double dx = this[i].X - location.X;
+            double dy = this[i].Y - location.Y;
+            if (dx * dx + dy * dy < best)
+            {
+                best = dx * dx + dy * dy;
+                nearest = i;
+            }
+        }
+        return nearest;
+    }
+
+    /// <summary>Marks the points on the viewer while a command that prepared them runs.</summary>
+    internal void Mark(DrawEventArgs e)
+    {
+        for (int i = 0; i < Count; i++)
+        {
+            MXYZ point = e.Camera.ProjectToWorld(this[i]);
+            e.Overlay.FillPointMarker(System.Drawing.Brushes.Red, ref point, 8f);
+        }
+    }
+
     internal static WorkPointList Load(string file)
     {
         // A missing file gives an empty list rather than an exception.
