@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 
 internal partial class FileCollectCommand
@@ -32,9 +30,7 @@ internal partial class FileCollectCommand
             }
             settings.Destination = dialog.SelectedPath;
         }
-        settings.Targets = settings.Sources.Select(f => Path.Combine(settings.Destination, Path.GetFileName(f))).ToArray();
-        for (int i = 0; i < settings.Sources.Length; i++)
-            File.Copy(settings.Sources[i], settings.Targets[i], true);
+        settings.Targets = FileScanCommand.CopyInto(settings.Destination, settings.Sources);
         Exit(true);
     }
 }

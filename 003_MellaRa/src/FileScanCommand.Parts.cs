@@ -30,9 +30,16 @@ internal partial class FileScanCommand
             }
             settings.Destination = dialog.SelectedPath;
         }
-        settings.Targets = settings.Sources.Select(f => Path.Combine(settings.Destination, Path.GetFileName(f))).ToArray();
-        for (int i = 0; i < settings.Sources.Length; i++)
-            File.Copy(settings.Sources[i], settings.Targets[i], true);
+        settings.Targets = CopyInto(settings.Destination, settings.Sources);
         Exit(true);
+    }
+
+    /// <summary>Copies the files into the folder under their own names, over any there; the copies' paths.</summary>
+    internal static string[] CopyInto(string folder, string[] sources)
+    {
+        string[] targets = sources.Select(f => Path.Combine(folder, Path.GetFileName(f))).ToArray();
+        for (int i = 0; i < sources.Length; i++)
+            File.Copy(sources[i], targets[i], true);
+        return targets;
     }
 }
