@@ -70,8 +70,16 @@ public partial class CadDocumentView : ILayerIcon
 		foreach ((MXYZ start, MXYZ end, Color color) in m_drawContent.Segments)
 		{
 			GL.Color4(color);
-			GL.Vertex3(start.X, start.Y, start.Z);
-			GL.Vertex3(end.X, end.Y, end.Z);
+			e.gl.EmitVertexVec(in start);
+			e.gl.EmitVertexVec(in end);
+		}
+		GL.End();
+		// A point is a segment of no length, which GL leaves out of lines: it is drawn as a point.
+		GL.Begin(PrimitiveType.Points);
+		foreach ((MXYZ start, MXYZ end, Color color) in m_drawContent.Segments.Where(s => s.Start == s.End))
+		{
+			GL.Color4(color);
+			e.gl.EmitVertexVec(in start);
 		}
 		GL.End();
 	}
