@@ -18,7 +18,7 @@ public partial class PolygonBuilder
 		}
 		if (e.Mouse.Button == MouseButtons.Left && !this.IsClosed)
 		{
-			this.Points.Add(this._host.View.ActiveView.ScreenPointToWorld(e.Mouse.Location));
+			this.Points.Add(this._host.View.ActiveView.ToNormalized(e.Mouse.Location));
 			this.OnUpdated();
 			return;
 		}
