@@ -19,6 +19,13 @@ namespace MsfBlend.Tests
                 .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
         }
 
+        /// <summary>Hands the control a pointer message with the buttons held (MK_ flags), as the windowing system does.</summary>
+        private static void Send(Control control, int message, int held, int x, int y)
+        {
+            Message m = Message.Create(control.Handle, message, (IntPtr)held, (IntPtr)((y << 16) | x));
+            control.WindowTarget.OnMessage(ref m);
+        }
+
         /// <summary>Runs start with a timer that closes the message boxes it opens (Mono's MessageBoxForm); returns their texts.</summary>
         private static List<string> CloseMessages(Action start)
         {
@@ -126,14 +133,17 @@ namespace MsfBlend.Tests
             {
                 window.StartCommand(LookupKeys.GetString(29819));
                 var command = Assert.IsType<LauncherCommand>(window.Running);
-                Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
-                Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 10, 20);
-                Raise(window.Viewer, "OnMouseMove", MouseButtons.None, 30, 40);
+                window.Show();
+                Send(window.Viewer, 0x200, 0, 10, 20);
+                Send(window.Viewer, 0x200, 0, 10, 20);
+                Send(window.Viewer, 0x200, 0, 30, 40);
                 var camera = window.Viewer.ActiveView;
                 Assert.Equal(new MXYZ[] { (CyraVio.Point2D)camera.ToNormalized(new System.Drawing.Point(10, 20)), (CyraVio.Point2D)camera.ToNormalized(new System.Drawing.Point(30, 40)) }, ItemRegistry.Items);
                 bool? result = null;
                 command.Exited += (s, e) => result = e.Result;
-                Raise(window.Viewer, "OnMouseClick", MouseButtons.Right, 30, 40);
+                // The right button pressed and released without a drag (WM_RBUTTONDOWN, WM_RBUTTONUP).
+                Send(window.Viewer, 0x204, 2, 30, 40);
+                Send(window.Viewer, 0x205, 0, 30, 40);
                 var recorder = (ThresholdRecorder)typeof(LauncherCommand).GetField("connect06", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(command);
                 Assert.Empty(recorder.Points);
                 Assert.False(result);

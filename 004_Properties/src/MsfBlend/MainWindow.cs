@@ -64,10 +64,23 @@ namespace MsfBlend
             Controls.Add(BuildMenu());
             layerList.SelectedIndexChanged += (s, e) => OnLayerSelected(layerList.SelectedItem as MbpData);
             viewer.CadRendered2 += OnViewerGLRendering;
-            // Drags of any button navigate (a click without a drag still reaches the running
-            // command); the wheel goes to the focused control, so the viewer takes the focus.
+            // Drags of any button navigate; the wheel goes to the focused control, so the viewer
+            // takes the focus.
             viewer.InteractionEnabled = true;
             viewer.MouseEnter += (s, e) => viewer.Focus();
+            // WinForms raises a click before its release, while the press still holds selection
+            // off; where the navigation hands the release back to selection (no drag), the
+            // running command gets the click.
+            MouseEventArgs heldClick = null;
+            viewer.MouseClick += (s, e) => heldClick = viewer.SelectionEnabled ? null : e;
+            viewer.MouseUp += (s, e) =>
+            {
+                if (heldClick != null && viewer.SelectionEnabled)
+                {
+                    (running as CommandBase)?.PassClick(heldClick);
+                }
+                heldClick = null;
+            };
         }
 
         internal RegistrationContext Registry => registry;

@@ -145,6 +145,9 @@ namespace MsfBlendCommon.Command
             inputReceived?.Invoke(this, new HostInputEventArgs(e));
         }
 
+        /// <summary>Hands the command a click of the viewer that the viewer's navigation held back until the release.</summary>
+        internal void PassClick(MouseEventArgs e) => HandleMouseClick(View, e);
+
         /// <summary>Closing the command's form by hand ends the command unconfirmed.</summary>
         private void OnCommandFormClosed(object sender, FormClosedEventArgs e)
         {
