@@ -1,7 +1,11 @@
 /* Stand-in for the contour engine WelmedexContours.dll (MctrContours). It keeps the files it is
-   asked to open and the selection it is handed, and answers from them; it reads no contour data
-   and draws nothing. Strings come as UTF-16 (CharSet.Unicode). */
+   asked to open and the selection it is handed, and answers from them; it reads no contour data, so
+   counts are 0 and no contour crosses a segment. It draws nothing. Strings come as UTF-16
+   (CharSet.Unicode); classes come by pointer. */
 #include "filetable.h"
+
+typedef struct { rgb end, transition; float hillShade, slopeBase; uint8_t slope, transparency, mode;
+                 int32_t difference; } contour_style; /* ContourStyle */
 
 void SetAsMainThread(void) {}
 
@@ -31,3 +35,23 @@ uint64_t CalculatePointCountInLevel(int level)
 void ViewerRemoveRedundantData(void) {}
 
 uint8_t SetLanguage(const uint16_t *name) { return 1; }
+
+/* A selected file's constants stay as handed (no contours: counts 0). */
+uint8_t GetMctrConstants(void *constants) { return selected >= 0; }
+
+/* Viewing draws nothing: it succeeds for an opened file. */
+uint8_t SetViewParameters(contour_style style, const void *common) { return 1; }
+uint8_t View(int id, point3 offset, point3 pointOfView, uint8_t flags) { return file_is_open(id); }
+void SetViewTestParameters(marker parameters) {}
+uint8_t GetViewStatistics(uint16_t *text, int length) { return view_statistics(text, length); }
+
+/* The selected file's contour points crossing the segments: none (a null buffer, count 0). */
+int CalculateCrossedPoints(const box2 *segments, point3 **points, int *count, void *callback)
+{
+    *points = NULL; *count = 0;
+    return selected >= 0;
+}
+
+/* No contour lines to add to the exporter. */
+uint8_t GeometryExporter_AddMctrData(const uint16_t *layer, rgb base, rgb extra, float widthBase, float widthExtra, uint8_t spline,
+                                     int zoom, uint8_t folders, void *callback) { return selected >= 0; }

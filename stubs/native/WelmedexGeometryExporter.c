@@ -1,7 +1,7 @@
 /* Stands in for the product's native WelmedexGeometryExporter (MPdf3dExporter's DLL): no PDF engine.
-   It keeps the layers, coordinates, lines and triangles it is handed, and ExportToPDF3D writes them as
-   plain text to the file it is given. The demo mode stays in force: SetDemoMode/SetDemoBlocks are kept
-   and written with the export, marking it as a demo. */
+   It keeps the layers, coordinates (with colors, normals, texture coordinates), lines and triangles it is
+   handed, and ExportToPDF3D writes them as plain text to the file it is given. The demo mode stays in
+   force: SetDemoMode/SetDemoBlocks are kept and written with the export, marking it as a demo. */
 #include <stdarg.h>
 #include "filetable.h"
 
@@ -54,6 +54,14 @@ void CreateLayerMesh(const uint16_t *name, uint8_t normalMode, uint8_t mode, Rgb
 
 void AddCoord(P3 c) { put("coord %.17g %.17g %.17g\n", c.x, c.y, c.z); }
 void AddCoordColor(P3 c, Argb a) { put("coord %.17g %.17g %.17g color %d %d %d %d\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b); }
+void AddCoordColorNormal(P3 c, Argb a, P3 n)
+{
+    put("coord %.17g %.17g %.17g color %d %d %d %d normal %.17g %.17g %.17g\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b, n.x, n.y, n.z);
+}
+void AddCoordColorTexcoord(P3 c, Argb a, P2 t)
+{
+    put("coord %.17g %.17g %.17g color %d %d %d %d texcoord %.17g %.17g\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b, t.x, t.y);
+}
 void AddLine(int64_t p1, int64_t p2) { put("line %lld %lld\n", (long long)p1, (long long)p2); }
 void AddTriangle(int64_t p1, int64_t p2, int64_t p3) { put("triangle %lld %lld %lld\n", (long long)p1, (long long)p2, (long long)p3); }
 void AddTriangleColor(int64_t p1, int64_t p2, int64_t p3, Argb a)

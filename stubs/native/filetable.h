@@ -1,6 +1,7 @@
 /* Shared by the stand-in engines (included, not built on its own): the UTF-16 (CharSet.Unicode)
    strings they are handed as C strings, the table of files they are asked to open with the one
-   selected, and the selection they are handed. Static inline, so a library that uses only a part
+   selected, the selection they are handed, the cross sections asked for, the (empty) view
+   statistics and the types of the mesh engines' calls. Static inline, so a library that uses only a part
    of it builds without warnings. */
 #include <stdint.h>
 #include <stdio.h>
@@ -87,5 +88,53 @@ static inline uint8_t keep_selection(int mode, const point2 *points, int count, 
     }
     selection_mode = mode;
     selection_inverse = inverse;
+    return 1;
+}
+
+/* Types the mesh engines are handed: Point3D, System.Drawing.Point, RgbColor, Box2D/Bounds2D (classes: by
+   pointer), SectionMarker; delegates come as plain function pointers (void *), never called. */
+typedef struct { double x, y, z; } point3;
+typedef struct { int32_t x, y; } screen_point;
+typedef struct { uint8_t r, g, b; } rgb;
+typedef struct { point2 min, max; } box2;
+typedef struct { uint8_t kind; double offset; int32_t index; } marker;
+
+/* Cross sections asked for on the selected file, by id. No triangles are held, so each has no points. */
+#define MAX_SECTIONS 64
+static int sections[MAX_SECTIONS], section_count;
+
+static inline int find_section(int id)
+{
+    for (int i = 0; i < section_count; i++) if (sections[i] == id) return i;
+    return -1;
+}
+
+static inline uint8_t calculate_section(int id)
+{
+    if (selected < 0 || (find_section(id) < 0 && section_count == MAX_SECTIONS)) return 0;
+    if (find_section(id) < 0) sections[section_count++] = id;
+    return 1;
+}
+
+/* A kept section's points: none (a null buffer, count 0); an unknown id is a failure. */
+static inline uint8_t get_section(int id, uint8_t **points, int *count)
+{
+    if (find_section(id) < 0) return 0;
+    *points = NULL; *count = 0;
+    return 1;
+}
+
+static inline uint8_t clear_section(int id)
+{
+    int i = find_section(id);
+    if (i < 0) return 0;
+    sections[i] = sections[--section_count];
+    return 1;
+}
+
+/* Nothing is drawn, so the statistics text of the view is empty. */
+static inline uint8_t view_statistics(uint16_t *text, int length)
+{
+    if (length > 0) text[0] = 0;
     return 1;
 }
