@@ -12,6 +12,7 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
     private SurfaceRenderer renderer;
     private List<string> sourceLines;
     private CloudDataSet cloudData;
+    private string pointFile;
     private readonly PointDrawer cloudEditor;
 
     public PointCloudLayer()
@@ -64,6 +65,7 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
         // FileLoadException.
         if(!this.renderer.LoadPoints(path, SnapshotRegistry.PointSettings))
             throw new FileLoadException();
+        this.pointFile = path;
 
         this.CloudData = new CloudDataSet();
         PointCloudApi.AddCloudData(this.CloudData);
@@ -74,6 +76,19 @@ internal partial class PointCloudLayer : EditLayerBase, ILayerIcon
         {
             this.LoadOriginalLines(filePathHeader);
         }
+    }
+    /// <summary>
+    /// Writes the point file the layer loaded, and its source lines, under the new header, so
+    /// the project opens the same from another folder.
+    /// </summary>
+    public override void SaveToFiles(string dataFolder, string filePathHeader, string option)
+    {
+        base.SaveToFiles(dataFolder, filePathHeader, option);
+        string path = filePathHeader + LookupKeys.GetString(30531);
+        if (this.pointFile != null && Path.GetFullPath(this.pointFile) != Path.GetFullPath(path))
+            File.Copy(this.pointFile, path, true);
+        if (this.SourceLines != null)
+            this.SaveOriginalLines(filePathHeader);
     }
     /// <summary>
     /// The processing state is saved before the flush and restored after, so a hit test leaves the

@@ -1,9 +1,13 @@
-using System.Configuration;
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using CyraVio;
+using MsfBlend;
+using MsfBlendCommon.Command;
+using MsfBlendCommon.Layer;
 using Xunit;
 
 namespace MsfBlend.Tests
@@ -63,23 +67,50 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
-        public void PointLayerHandsItsPointFileToTheEngineBeforeTheHiddenSettingsStopTheLoad()
+        public void ProjectWithTwoPointLayersOpensWithTheirPointsAndTheChecksRunOnThem()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "mellara-points-test");
-            Directory.CreateDirectory(folder);
-            string header = Path.Combine(folder, "layer0");
-            File.WriteAllText(header + LookupKeys.GetString(30531), "1 2 3\n4 5 6\n7,8,-1\n");
-            var layer = new PointCloudLayer();
-            // MellaRa.Properties.Settings reads its values under hidden keys, which the token store
-            // cannot name (GAPS.md): the layer's render bundle is never built.
-            Assert.Throws<SettingsPropertyNotFoundException>(() => layer.LoadFromFiles(folder, header));
-            var data = new CloudDataSet();
-            PointCloudApi.AddCloudData(data);
-            layer.Close();
-            Directory.Delete(folder, true);
-            Assert.Equal(3UL, data.PointCount);
-            Assert.Equal(-1.0, data.HeightRange.Min);
-            Assert.Equal(6.0, data.HeightRange.Max);
+            var settings = MellaRa.Properties.Settings.Default;
+            Assert.Equal(new object[] { 500, true, 10000000, 15, 0.75 }, new object[] { settings.BufferSize, settings.LimitPointCount1, settings.PointCountMax1, settings.ZoomCoefficient1, settings.SpeedFactor });
+            settings.SpeedFactor = 0.5;
+            Assert.Equal(0.5, settings.SpeedFactor);
+            settings.SpeedFactor = 0.75;
+            string folder = Path.Combine(Path.GetTempPath(), "mellara-points-" + Guid.NewGuid().ToString("N"));
+            string copy = folder + "-copy";
+            using (var window = new MainWindow())
+            {
+                try
+                {
+                    window.AddLayer(typeof(PointCloudLayer)).Name = SnapshotRegistry.OriginalLabel;
+                    window.AddLayer(typeof(PointCloudLayer)).Name = SnapshotRegistry.CorrectedLabel;
+                    window.SaveProject(folder);
+                    File.WriteAllText(Path.Combine(folder, "layer0") + LookupKeys.GetString(30531), "1 2 3\n4 5 6\n7,8,-1\n");
+                    File.WriteAllText(Path.Combine(folder, "layer1") + LookupKeys.GetString(30531), "0 0 9\n1 1 8\n");
+                    foreach (string project in new[] { folder, copy })
+                    {
+                        window.OpenProject(project);
+                        Assert.Equal(new[] { SnapshotRegistry.OriginalLabel, SnapshotRegistry.CorrectedLabel }, window.Layers.Select(l => l.Name));
+                        Assert.Equal(new[] { 3UL, 2UL }, window.Layers.Cast<PointCloudLayer>().Select(l => l.CloudData.PointCount));
+                        window.StartCommand(LookupKeys.GetString(30380));
+                        Assert.IsType<LicenseCheckForm>(((CommandBase)window.Running).CommandForm);
+                        // Neither loaded cloud has source lines: the startup check opens on both and refuses.
+                        window.StartCommand(LookupKeys.GetString(30106));
+                        var command = (CommandBase)window.Running;
+                        bool? result = null;
+                        command.Exited += (s, e) => result = e.Result;
+                        var form = Assert.IsType<StartupCheckForm>(command.CommandForm);
+                        typeof(StartupCheckForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                        Assert.False(result);
+                        window.SaveProject(copy);
+                    }
+                }
+                finally
+                {
+                    foreach (MbpData layer in window.Layers)
+                        layer.Close();
+                    Directory.Delete(folder, true);
+                    Directory.Delete(copy, true);
+                }
+            }
         }
     }
 }
