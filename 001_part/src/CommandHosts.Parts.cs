@@ -36,8 +36,12 @@ internal partial class CommandPanelHost
     protected override void OnEnd(bool isExit)
     {
         base.OnEnd(isExit);
-        m_state.Updated -= OnStateChanged;
-        m_dialog.Dispose();
+        // A start that failed (no CAD layer or no drawing) made no dialog and subscribed to nothing.
+        if (m_dialog != null)
+        {
+            m_state.Updated -= OnStateChanged;
+            m_dialog.Dispose();
+        }
     }
 }
 

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -75,6 +77,48 @@ namespace MsfBlend.Tests
                     window.OpenProject(folder);
                     Assert.Equal(new[] { typeof(CadDocumentView), typeof(ImageViewPlugin) }, window.Layers.Select(l => l.GetType()));
                     Assert.Equal(new[] { "CAD 1", "photo" }, window.Layers.Select(l => l.Name));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// A value set in the view settings grid as the grid sets it (descriptor, then PropertyValueChanged)
+        /// redraws the layer and is kept by Save project.
+        /// </summary>
+        [Fact]
+        public void ViewSettingsChangedInTheGridRedrawAndSurviveSaveAndOpen()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "msfblend-settings-" + Guid.NewGuid().ToString("N"));
+            PropertyGrid Find(Control control) => control as PropertyGrid ?? control.Controls.Cast<Control>().Select(Find).FirstOrDefault(g => g != null);
+            int redraws = 0;
+            void Change(PropertyGrid grid, string property, object value)
+            {
+                TypeDescriptor.GetProperties(grid.SelectedObject)[property].SetValue(grid.SelectedObject, value);
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(null, null) });
+            }
+            try
+            {
+                using (var window = new MainWindow())
+                {
+                    PropertyGrid settings = Find(window);
+                    window.AddLayer(typeof(CadDocumentView)).Updated += (s, e) => redraws++;
+                    Change(settings, "LineColor", Color.Red);
+                    window.AddLayer(typeof(ImageViewPlugin)).Updated += (s, e) => redraws++;
+                    Assert.Same(window.Layers[1].GetViewSettingsFace(), settings.SelectedObject);
+                    Change(settings, "Transparency", 0.5);
+                    Assert.Equal(2, redraws);
+                    window.SaveProject(folder);
+                }
+                using (var window = new MainWindow())
+                {
+                    window.OpenProject(folder);
+                    Assert.Equal(Color.Red.ToArgb(), ((CadDisplaySettings)window.Layers[0].GetViewSettingsFace()).LineColor.ToArgb());
+                    Assert.Equal(0.5, ((ImageViewSettingsFace)window.Layers[1].GetViewSettingsFace()).Transparency);
                 }
             }
             finally

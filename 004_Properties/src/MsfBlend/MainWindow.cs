@@ -28,6 +28,9 @@ namespace MsfBlend
 
         private readonly C1FlexGrid grid = new C1FlexGrid { Dock = DockStyle.Fill, BackgroundColor = System.Drawing.SystemColors.Window };
 
+        /// <summary>The selected layer's view settings (GetViewSettingsFace), beside the properties grid.</summary>
+        private readonly PropertyGrid viewSettings = new PropertyGrid { Dock = DockStyle.Fill, ToolbarVisible = false };
+
         private readonly CadViewport viewer = new CadViewport { Dock = DockStyle.Fill };
 
         private readonly ToolStripStatusLabel status = new ToolStripStatusLabel();
@@ -53,7 +56,11 @@ namespace MsfBlend
 
             SplitContainer side = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
             side.Panel1.Controls.Add(layerList);
-            side.Panel2.Controls.Add(grid);
+            SplitContainer properties = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
+            properties.Panel1.Controls.Add(grid);
+            properties.Panel2.Controls.Add(viewSettings);
+            side.Panel2.Controls.Add(properties);
+            viewSettings.PropertyValueChanged += (s, e) => (layerList.SelectedItem as MbpData)?.UpdateView();
             SplitContainer main = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
             main.Panel1.Controls.Add(side);
             main.Panel2.Controls.Add(viewer);
@@ -239,6 +246,7 @@ namespace MsfBlend
         {
             layer?.OnActive();
             ShowProperties(layer);
+            viewSettings.SelectedObject = layer?.GetViewSettingsFace();
         }
 
         private void ShowProperties(MbpData layer)
@@ -322,7 +330,7 @@ namespace MsfBlend
             }
         }
 
-        /// <summary>A project that cannot be read or written is reported, not fatal.</summary>
+        /// <summary>A project that cannot be read, written or exported is reported, not fatal.</summary>
         private static void ReportFailure(Action action)
         {
             try
@@ -359,7 +367,7 @@ namespace MsfBlend
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    ExportPdf(dialog.FileName);
+                    ReportFailure(() => ExportPdf(dialog.FileName));
                 }
             }
         }
