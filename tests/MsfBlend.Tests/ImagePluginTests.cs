@@ -95,31 +95,26 @@ namespace MsfBlend.Tests
         public void DrawPathFollowsViewAndShaderMode()
         {
             var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory };
+            // The domain is left to the end of the run, as in MainWindowViewTests: its window system
+            // took over the X error handler, and an X error after an unload crashed Mono.
             AppDomain domain = AppDomain.CreateDomain(typeof(ImagePluginTests).Assembly.ManifestModule.Name, null, setup);
-            try
-            {
-                domain.SetData("folder", folder);
-                domain.DoCallBack(DrawAllModes);
-                var drawn = ((int[])domain.GetData("drawn")).Select(Color.FromArgb).ToArray();
-                Color red = Color.FromArgb(255, 0, 0), blue = Color.FromArgb(0, 0, 255);
-                Assert.Equal(red, drawn[0]);
-                Assert.InRange(drawn[1].R, 120, 135);
-                Assert.InRange(drawn[1].B, 120, 135);
-                // Greyscale draws opaque whatever the transparency.
-                Assert.Equal(red, drawn[2]);
-                Assert.Equal(red, drawn[3]);
-                // Transparency off draws nothing, flat and in 3D.
-                Assert.Equal(blue, drawn[4]);
-                Assert.Equal(blue, drawn[5]);
-                Assert.Equal(red, drawn[6]);
-                // The 3D draw leaves depth testing off; other turns draw nothing.
-                Assert.Equal(0, ((int[])domain.GetData("depth"))[0]);
-                Assert.Equal(blue, drawn[7]);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.SetData("folder", folder);
+            domain.DoCallBack(DrawAllModes);
+            var drawn = ((int[])domain.GetData("drawn")).Select(Color.FromArgb).ToArray();
+            Color red = Color.FromArgb(255, 0, 0), blue = Color.FromArgb(0, 0, 255);
+            Assert.Equal(red, drawn[0]);
+            Assert.InRange(drawn[1].R, 120, 135);
+            Assert.InRange(drawn[1].B, 120, 135);
+            // Greyscale draws opaque whatever the transparency.
+            Assert.Equal(red, drawn[2]);
+            Assert.Equal(red, drawn[3]);
+            // Transparency off draws nothing, flat and in 3D.
+            Assert.Equal(blue, drawn[4]);
+            Assert.Equal(blue, drawn[5]);
+            Assert.Equal(red, drawn[6]);
+            // The 3D draw leaves depth testing off; other turns draw nothing.
+            Assert.Equal(0, ((int[])domain.GetData("depth"))[0]);
+            Assert.Equal(blue, drawn[7]);
         }
 
         private static void DrawAllModes()

@@ -133,7 +133,6 @@ namespace MsfBlend.Tests
             {
                 window.StartCommand(LookupKeys.GetString(29819));
                 var command = Assert.IsType<LauncherCommand>(window.Running);
-                window.Show();
                 Send(window.Viewer, 0x200, 0, 10, 20);
                 Send(window.Viewer, 0x200, 0, 10, 20);
                 Send(window.Viewer, 0x200, 0, 30, 40);
