@@ -68,6 +68,42 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
+        public void AFailedProjectOpenLeavesNoReferenceCloudForTheLicenceCheck()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "msfblend-cut-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllLines(Path.Combine(folder, Project.FileName), new[] { "RcrPointCloud\tlayer0\t" + SnapshotRegistry.OriginalLabel, "RcrRoute\tlayer1\tRoute" });
+                File.WriteAllBytes(Path.Combine(folder, "layer1") + LookupKeys.GetString(30551), new byte[] { 1 });
+                using (var window = new MainWindow())
+                {
+                    Assert.ThrowsAny<Exception>(() => window.OpenProject(folder));
+                    List<string> shown = CloseMessages(() => window.StartCommand(LookupKeys.GetString(30380)));
+                    Assert.Contains(shown, t => t.Contains(MellaRa.Properties.Resources.LocalizedText55));
+                    Assert.Null(window.Running);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void DialogEndedBeforeAPickLeavesNoWindow()
+        {
+            using (var window = new MainWindow())
+            {
+                window.StartCommand(LookupKeys.GetString(5545));
+                Form dialog = Assert.IsType<DialogCommand>(window.Running).CommandForm;
+                Assert.False(dialog.Enabled);
+                window.Running.Exit(false);
+                Assert.DoesNotContain(dialog, Application.OpenForms.Cast<Form>());
+            }
+        }
+
+        [Fact]
         public void StartupCheckNeedsBothCloudsThenHandsTheReferenceLinesOn()
         {
             var reference = new PointCloudLayer { Name = SnapshotRegistry.OriginalLabel };

@@ -45,10 +45,19 @@ namespace MsfBlend
                 string[] fields = line.Split(new[] { '\t' }, 3);
                 Type type = layerTypes.First(t => ((MbpDataAttribute)Attribute.GetCustomAttribute(t, typeof(MbpDataAttribute))).TypeName == fields[0]);
                 MbpData layer = (MbpData)Activator.CreateInstance(type, true);
-                layer.Name = fields[2];
-                layer.LoadFromFiles(folder, Path.Combine(folder, fields[1]));
-                layer.LoadSettings();
                 layers.Add(layer);
+                try
+                {
+                    layer.Name = fields[2];
+                    layer.LoadFromFiles(folder, Path.Combine(folder, fields[1]));
+                    layer.LoadSettings();
+                }
+                catch
+                {
+                    // A failed open leaves no layer behind: each made layer leaves what it joined (e.g. SnapshotRegistry).
+                    layers.ForEach(made => made.Close());
+                    throw;
+                }
             }
             return layers;
         }

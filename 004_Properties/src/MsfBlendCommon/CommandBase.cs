@@ -129,6 +129,8 @@ namespace MsfBlendCommon.Command
             {
                 commandForm.FormClosed -= OnCommandFormClosed;
                 commandForm.Close();
+                // Mono ignores Close on a disabled form (DialogCommand before a pick); Dispose ends it either way.
+                commandForm.Dispose();
                 commandForm = null;
             }
         }
