@@ -364,14 +364,26 @@ namespace MsfBlend
         {
             CyraVio.Cpp.PdfExporter.MPdf3dExporter.Begin();
             CyraVio.Cpp.PdfExporter.MPdf3dExporter.SetDemoMode(true);
-            foreach (IPdfExport layer in layers.OfType<IPdfExport>())
+            try
             {
-                layer.ExportToPdf(null, 0, 0, null, null);
-                layer.ExitPdfExportCommand();
+                foreach (IPdfExport layer in layers.OfType<IPdfExport>())
+                {
+                    // A failed export drops the layer's gathered lines too, so the next export gathers them anew.
+                    try
+                    {
+                        layer.ExportToPdf(null, 0, 0, null, null);
+                    }
+                    finally
+                    {
+                        layer.ExitPdfExportCommand();
+                    }
+                }
+                return CyraVio.Cpp.PdfExporter.MPdf3dExporter.ExportToPDF3D(path, new ExportParameters(), null);
             }
-            bool written = CyraVio.Cpp.PdfExporter.MPdf3dExporter.ExportToPDF3D(path, new ExportParameters(), null);
-            CyraVio.Cpp.PdfExporter.MPdf3dExporter.Clear();
-            return written;
+            finally
+            {
+                CyraVio.Cpp.PdfExporter.MPdf3dExporter.Clear();
+            }
         }
 
         private void ExportPdf()

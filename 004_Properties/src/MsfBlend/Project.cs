@@ -40,24 +40,24 @@ namespace MsfBlend
         internal static List<MbpData> Open(string folder, IEnumerable<Type> layerTypes)
         {
             List<MbpData> layers = new List<MbpData>();
-            foreach (string line in File.ReadAllLines(Path.Combine(folder, FileName)))
+            try
             {
-                string[] fields = line.Split(new[] { '\t' }, 3);
-                Type type = layerTypes.First(t => ((MbpDataAttribute)Attribute.GetCustomAttribute(t, typeof(MbpDataAttribute))).TypeName == fields[0]);
-                MbpData layer = (MbpData)Activator.CreateInstance(type, true);
-                layers.Add(layer);
-                try
+                foreach (string line in File.ReadAllLines(Path.Combine(folder, FileName)))
                 {
+                    string[] fields = line.Split(new[] { '\t' }, 3);
+                    Type type = layerTypes.First(t => ((MbpDataAttribute)Attribute.GetCustomAttribute(t, typeof(MbpDataAttribute))).TypeName == fields[0]);
+                    MbpData layer = (MbpData)Activator.CreateInstance(type, true);
+                    layers.Add(layer);
                     layer.Name = fields[2];
                     layer.LoadFromFiles(folder, Path.Combine(folder, fields[1]));
                     layer.LoadSettings();
                 }
-                catch
-                {
-                    // A failed open leaves no layer behind: each made layer leaves what it joined (e.g. SnapshotRegistry).
-                    layers.ForEach(made => made.Close());
-                    throw;
-                }
+            }
+            catch
+            {
+                // A failed open leaves no layer behind: each made layer leaves what it joined (e.g. SnapshotRegistry).
+                layers.ForEach(made => made.Close());
+                throw;
             }
             return layers;
         }

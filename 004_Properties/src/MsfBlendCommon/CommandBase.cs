@@ -71,21 +71,9 @@ namespace MsfBlendCommon.Command
         /// <summary>The items the host starts this command from (set by the host before Start).</summary>
         public CommandItem commandItem = new CommandItem();
 
-        private EventHandler<MouseEventArgs> externalMouseMove;
+        public event EventHandler<MouseEventArgs> ExternalMouseMove;
 
-        private EventHandler<HostInputEventArgs> inputReceived;
-
-        public event EventHandler<MouseEventArgs> ExternalMouseMove
-        {
-            add { externalMouseMove += value; }
-            remove { externalMouseMove -= value; }
-        }
-
-        public event EventHandler<HostInputEventArgs> InputReceived
-        {
-            add { inputReceived += value; }
-            remove { inputReceived -= value; }
-        }
+        public event EventHandler<HostInputEventArgs> InputReceived;
 
         /// <summary>The form ShowForm opened, or null.</summary>
         public Form CommandForm => commandForm;
@@ -138,13 +126,13 @@ namespace MsfBlendCommon.Command
         protected override void OnMouseMove(object sender, MouseEventArgs e)
         {
             base.OnMouseMove(sender, e);
-            externalMouseMove?.Invoke(this, e);
+            ExternalMouseMove?.Invoke(this, e);
         }
 
         protected override void OnMouseClick(object sender, MouseEventArgs e)
         {
             base.OnMouseClick(sender, e);
-            inputReceived?.Invoke(this, new HostInputEventArgs(e));
+            InputReceived?.Invoke(this, new HostInputEventArgs(e));
         }
 
         /// <summary>Hands the command a click of the viewer that the viewer's navigation held back until the release.</summary>

@@ -41,9 +41,8 @@ namespace MsfBlendCommon.Command
         }
 
         /// <summary>Calls every static method marked [CommandEntry] in the assembly with this registry.</summary>
-        public int RegisterMarked(Assembly assembly)
+        public void RegisterMarked(Assembly assembly)
         {
-            int count = 0;
             foreach (Type type in assembly.GetTypes())
             {
                 foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -51,11 +50,9 @@ namespace MsfBlendCommon.Command
                     if (method.IsDefined(typeof(CommandEntryAttribute), false))
                     {
                         method.Invoke(null, new object[] { this });
-                        count++;
                     }
                 }
             }
-            return count;
         }
 
         public sealed class Entry
