@@ -63,7 +63,7 @@ internal class CadDocument
     internal LayerParams GetViewDataLayer(int index, out int leftOut, IList<MXYZ> area)
     {
         LayerParams layer = new LayerParams(Layers[index].Style);
-        layer.Data.AddRange(Layers[index].Data.Where(data => area == null || data.Points.Any(p => IsInside(area, p))));
+        layer.Data.AddRange(Layers[index].Data.Where(data => area == null || data.Points.Any(p => PlanarGeometry.IsPointInPolygonXY(area, p.X, p.Y))));
         leftOut = Layers[index].Data.Count - layer.Data.Count;
         return layer;
     }
@@ -85,20 +85,6 @@ internal class CadDocument
                 content.Add(CadEntity.PointsOf(entry.Value), entry.Key.Color);
             }
         }
-    }
-
-    private static bool IsInside(IList<MXYZ> area, MXYZ point)
-    {
-        bool inside = false;
-        for (int i = 0, j = area.Count - 1; i < area.Count; j = i++)
-        {
-            if ((area[i].Y > point.Y) != (area[j].Y > point.Y)
-                && point.X < (area[j].X - area[i].X) * (point.Y - area[i].Y) / (area[j].Y - area[i].Y) + area[i].X)
-            {
-                inside = !inside;
-            }
-        }
-        return inside;
     }
 }
 

@@ -74,14 +74,12 @@ internal abstract class CadTaskBase
 
     protected static float Distance(PointF a, PointF b)
     {
-        return (float)Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
+        return (float)GeometryMath.Distance2D(a.X, a.Y, b.X, b.Y);
     }
 
     protected static float DistanceToSegment(PointF p, PointF a, PointF b)
     {
-        float dx = b.X - a.X, dy = b.Y - a.Y, length = dx * dx + dy * dy;
-        float t = length == 0 ? 0 : Math.Max(0, Math.Min(1, ((p.X - a.X) * dx + (p.Y - a.Y) * dy) / length));
-        return Distance(p, new PointF(a.X + t * dx, a.Y + t * dy));
+        return (float)PlanarGeometry.DistanceToSegment(a.X, a.Y, b.X, b.Y, p.X, p.Y);
     }
 }
 
@@ -135,7 +133,7 @@ internal class GetCadDataRayTask : CadTaskBase
             {
                 distance = Math.Min(distance, DistanceToSegment(location, points[i - 1], points[i]));
             }
-            if (isKoutiku && data.Holder.Entry.Value is Triangle2 && IsInside(points, location))
+            if (isKoutiku && data.Holder.Entry.Value is Triangle2 && PlanarGeometry.IsPointInTriangle(points[0].X, points[0].Y, points[1].X, points[1].Y, points[2].X, points[2].Y, location.X, location.Y))
             {
                 distance = 0;
             }
@@ -146,14 +144,6 @@ internal class GetCadDataRayTask : CadTaskBase
             }
         }
         return hit;
-    }
-
-    private static bool IsInside(PointF[] p, PointF q)
-    {
-        float d1 = (q.X - p[1].X) * (p[0].Y - p[1].Y) - (p[0].X - p[1].X) * (q.Y - p[1].Y);
-        float d2 = (q.X - p[2].X) * (p[1].Y - p[2].Y) - (p[1].X - p[2].X) * (q.Y - p[2].Y);
-        float d3 = (q.X - p[0].X) * (p[2].Y - p[0].Y) - (p[2].X - p[0].X) * (q.Y - p[0].Y);
-        return !((d1 < 0 || d2 < 0 || d3 < 0) && (d1 > 0 || d2 > 0 || d3 > 0));
     }
 }
 

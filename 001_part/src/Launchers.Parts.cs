@@ -23,7 +23,7 @@ internal partial class ExplorerLauncher
     }
 }
 
-/// <summary>"RoutePath": the same hand-over to the outside CAD tool, of the layer's drawing as it was last saved.</summary>
+/// <summary>"RoutePath": the same hand-over of the CAD layer's drawing to the outside CAD tool.</summary>
 internal partial class ProcessLauncher
 {
     /// <summary>The outside CAD tool, beside the program.</summary>
@@ -34,7 +34,7 @@ internal partial class ProcessLauncher
         base.OnStart();
         CadDocumentView view = CadDocumentView.Find(HostForm);
         string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".cab");
-        view.Document.SaveToFile(path, null);
+        view.Document.SaveToFile(path);
         LaunchProcess(path, view.Name);
         Exit(true);
     }

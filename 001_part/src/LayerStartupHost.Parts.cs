@@ -10,7 +10,10 @@ internal partial class LayerStartupHost
 {
     private LayerEditForm m_form;
 
-    private CadDocumentView m_view => CadDocumentView.Find(HostForm);
+    private CadDocumentView view;
+
+    /// <summary>The CAD layer the command started on, found on first use.</summary>
+    private CadDocumentView m_view => view ?? (view = CadDocumentView.Find(HostForm));
 
     protected override void OnLButtonUp(object sender, MouseEventArgs e)
     {
@@ -40,7 +43,6 @@ internal partial class LayerStartupHost
             }
         }
         m_view.UpdateView();
-        UpdateView();
     }
 
     private partial class ColorChangeUndo

@@ -10,11 +10,12 @@ internal partial class RecalcHost
 {
     private ConfirmDialog m_dialog;
 
-    private CadDocumentView m_view => CadDocumentView.Find(HostForm);
+    private CadDocumentView m_view;
 
     protected override void OnStart()
     {
         base.OnStart();
+        m_view = CadDocumentView.Find(HostForm);
         base.ShowForm(() => new ConfirmDialog(true));
         m_dialog = (ConfirmDialog)base.CommandForm;
         m_dialog.Confirmed += OnRecalcClick;

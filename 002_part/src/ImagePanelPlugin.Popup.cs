@@ -45,7 +45,12 @@ internal partial class ImagePanelPlugin
 
     private void RefreshPopup()
     {
-        pictures.Controls.Clear();
+        // Each refresh makes new thumbnails: the old ones and their boxes are let go.
+        foreach (PictureBox old in pictures.Controls.OfType<PictureBox>().ToList())
+        {
+            old.Image.Dispose();
+            old.Dispose();
+        }
         if (!(HostForm is MsfBlend.MainWindow window))
             return;
 
