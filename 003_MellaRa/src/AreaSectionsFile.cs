@@ -29,7 +29,7 @@ internal static class AreaSectionsFile
         {
             var trail = new PointTrail
             {
-                Anchor = new MXY(reader.ReadDouble(), reader.ReadDouble()),
+                Anchor = reader.ReadPoint(),
                 Heading = new MAngle(reader.ReadDouble()),
                 Offset = reader.ReadDouble()
             };
@@ -38,7 +38,7 @@ internal static class AreaSectionsFile
             trail.AverageY = reader.ReadDouble();
             int points = reader.ReadInt32();
             for (int j = 0; j < points; j++)
-                trail.Add(new MXY(reader.ReadDouble(), reader.ReadDouble()));
+                trail.Add(reader.ReadPoint());
             set.AddPoint(trail);
         }
         return set;
@@ -51,8 +51,7 @@ internal static class AreaSectionsFile
         writer.Write(set.Points.Count);
         foreach (PointTrail trail in set.Points)
         {
-            writer.Write(trail.Anchor.X);
-            writer.Write(trail.Anchor.Y);
+            writer.WritePoint(trail.Anchor);
             writer.Write(trail.Heading.Degree);
             writer.Write(trail.Offset);
             writer.Write(trail.FirstDistance);
@@ -60,10 +59,7 @@ internal static class AreaSectionsFile
             writer.Write(trail.AverageY);
             writer.Write(trail.Points.Count);
             foreach (MXY point in trail.Points)
-            {
-                writer.Write(point.X);
-                writer.Write(point.Y);
-            }
+                writer.WritePoint(point);
         }
     }
 }

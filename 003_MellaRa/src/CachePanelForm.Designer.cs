@@ -44,7 +44,7 @@ internal partial class CachePanelForm
     internal void Export(string path)
     {
         var lines = new List<string>();
-        foreach (PageRecord page in BuildCorrectedRecords())
+        foreach (PageRecord page in records)
             lines.Add(string.Join(",", new[] { page.X, page.Y, page.Z, page.MinDeviation, page.MinPoint.X, page.MinPoint.Y, page.MaxDeviation, page.MaxPoint.X, page.MaxPoint.Y }
                 .Select(value => value.ToString(CultureInfo.InvariantCulture))));
         File.WriteAllLines(path, lines);

@@ -58,7 +58,7 @@ internal partial class MapEditorForm
         double best = this._tolerance * this._tolerance;
         foreach (MXY point in this._linePoints)
         {
-            double d = (point.X - cursor.X) * (point.X - cursor.X) + (point.Y - cursor.Y) * (point.Y - cursor.Y);
+            double d = GeometryMath.SquaredDistance2D(point.X, point.Y, cursor.X, cursor.Y);
             if (d <= best)
             {
                 best = d;

@@ -123,7 +123,7 @@ internal partial class MapEditorForm : Form
 		// The section offset moves the cursor X into the same coordinates as the drawn section;
 		// the matrix is pushed first so the elevation scale on Y touches only this marker.
 		MXYZ mouse = e.Camera.ToNormalized(e.Map.LastMousePosition);
-		MXYZ mxyz = new MXYZ(mouse.X + this._survey.Pages[this._currentIndex].Offset, mouse.Y);
+		MXYZ mxyz = new MXYZ(mouse.X + this._survey.RouteOptions[this._currentIndex].Offset, mouse.Y);
 		this._renderer.ShiftPoint(this._currentIndex, ref mxyz, this._settings);
 		GL.MatrixMode(MatrixMode.Modelview);
 		GL.PopMatrix();

@@ -25,7 +25,7 @@ internal static class WorkAreaFile
         var list = new WorkPointList();
         int count = reader.ReadInt32();
         for (int i = 0; i < count; i++)
-            list.Add(new MXYZ(reader.ReadDouble(), reader.ReadDouble(), reader.ReadDouble()));
+            list.Add(reader.ReadPoint3());
         return list;
     }
 
@@ -35,10 +35,6 @@ internal static class WorkAreaFile
         writer.Write(Version);
         writer.Write(list.Count);
         foreach (MXYZ point in list)
-        {
-            writer.Write(point.X);
-            writer.Write(point.Y);
-            writer.Write(point.Z);
-        }
+            writer.WritePoint3(point);
     }
 }

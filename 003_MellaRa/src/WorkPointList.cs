@@ -22,11 +22,10 @@ public class WorkPointList : List<MXYZ>
         double best = double.MaxValue;
         for (int i = 0; i < Count; i++)
         {
-            double dx = this[i].X - location.X;
-            double dy = this[i].Y - location.Y;
-            if (dx * dx + dy * dy < best)
+            double distance = GeometryMath.SquaredDistance2D(this[i].X, this[i].Y, location.X, location.Y);
+            if (distance < best)
             {
-                best = dx * dx + dy * dy;
+                best = distance;
                 nearest = i;
             }
         }
