@@ -134,36 +134,30 @@ internal class BinaryDocumentWriter
     private void WriteShape(BinaryWriter writer, int layer, GeometryEntry entry)
     {
         int style = GetStyleIndex(writer, entry.Key);
-        Point3D point;
         switch (entry.Value)
         {
             case PointMarker marker:
                 Begin(writer, 5, layer, style);
-                point = marker.Center;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(marker.Center);
                 writer.Write((int)marker.Mode);
                 writer.Write(marker.Radius);
                 writer.Write(marker.Angle.Degree);
                 break;
             case LineShape line:
                 Begin(writer, 6, layer, style);
-                point = line.Start;
-                writer.WritePoint3(in point);
-                point = line.End;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(line.Start);
+                writer.WritePoint3(line.End);
                 break;
             case Arc arc:
                 Begin(writer, 7, layer, style);
-                point = arc.Center;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(arc.Center);
                 writer.Write(arc.Radius);
                 writer.Write(arc.StartAngle.Degree);
                 writer.Write(arc.EndAngle.Degree);
                 break;
             case Arc2 ellipse:
                 Begin(writer, 8, layer, style);
-                point = ellipse.Center;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(ellipse.Center);
                 writer.Write(ellipse.RadiusX);
                 writer.Write(ellipse.RadiusY);
                 writer.Write(ellipse.StartAngle.Degree);
@@ -182,17 +176,13 @@ internal class BinaryDocumentWriter
                 break;
             case Triangle2 triangle:
                 Begin(writer, 10, layer, style);
-                point = triangle.VertexA;
-                writer.WritePoint3(in point);
-                point = triangle.VertexB;
-                writer.WritePoint3(in point);
-                point = triangle.VertexC;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(triangle.VertexA);
+                writer.WritePoint3(triangle.VertexB);
+                writer.WritePoint3(triangle.VertexC);
                 break;
             case TextShape text:
                 Begin(writer, 11, layer, style);
-                point = text.Position;
-                writer.WritePoint3(in point);
+                writer.WritePoint3(text.Position);
                 writer.Write(text.Text);
                 writer.Write(text.Height);
                 writer.Write(text.Width);
@@ -218,9 +208,6 @@ internal class BinaryDocumentWriter
     {
         writer.Write(points.Count);
         foreach (Point3D point in points)
-        {
-            Point3D p = point;
-            writer.WritePoint3(in p);
-        }
+            writer.WritePoint3(point);
     }
 }

@@ -113,7 +113,7 @@ internal sealed unsafe class CadWriter
         int count;
         tableCounts.TryGetValue(kind, out count);
         tableCounts[kind] = ++count;
-        Add(Section.Tables, 99 + kind, kind == 3 ? 16 + count : count, *record);
+        Add(Section.Tables, EntityTypes[typeof(T)], kind == 3 ? 16 + count : count, *record);
     }
 
     internal void AddEntity<T>(string name, T* record)

@@ -123,16 +123,13 @@ internal struct Coordinate
 }
 
 /// <summary>
-/// The tuples "longitude,latitude[,altitude]" of a coordinates element, separated by white space.
+/// The tuples "longitude,latitude[,altitude]" of a coordinates element, separated by white space;
+/// read from the element's whole text, which may come in several pieces.
 /// </summary>
 internal sealed class CoordinateCollection : KmlObject, IEnumerable<Coordinate>
 {
-    private readonly List<Coordinate> coordinates = new List<Coordinate>();
-
-    internal override void AppendText(string value)
+    public IEnumerator<Coordinate> GetEnumerator()
     {
-        base.AppendText(value);
-        coordinates.Clear();
         foreach (string tuple in Text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
         {
             string[] parts = tuple.Split(',');
@@ -143,11 +140,9 @@ internal sealed class CoordinateCollection : KmlObject, IEnumerable<Coordinate>
             {
                 coordinate.Altitude = double.Parse(parts[2], CultureInfo.InvariantCulture);
             }
-            coordinates.Add(coordinate);
+            yield return coordinate;
         }
     }
-
-    public IEnumerator<Coordinate> GetEnumerator() => coordinates.GetEnumerator();
 
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 }

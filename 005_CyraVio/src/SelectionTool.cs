@@ -19,7 +19,7 @@ internal class SelectionTool : DragToolBase
     {
         base.OnLeftButtonDown(e);
         this.dragBox.Min = this.HostView.ActiveView.ToNormalized(e.Location);
-        this.pressedPoint = this.ToolContext.ViewSegment.Min;
+        this.pressedPoint = this.StartPoint;
     }
 
     internal override void OnLeftButtonUp(MouseEventArgs e)
@@ -38,7 +38,7 @@ internal class SelectionTool : DragToolBase
         if (this.IsDragging && this.LeftPressed)
         {
             this.dragBox.Max = this.HostView.ActiveView.ToNormalized(e.Location);
-            this.MoveCenter(this.pressedPoint + this.dragBox.Max - this.dragBox.Min);
+            this.MoveCenter(this.pressedPoint + (this.dragBox.Max - this.dragBox.Min));
             this.HostView.InvalidateCanvas();
             if (this.HostView is IViewHost host && host.IsRealtimeRedraw)
             {
@@ -47,7 +47,10 @@ internal class SelectionTool : DragToolBase
         }
     }
 
-    private void MoveCenter(Point3D point)
+    /// <summary>The point a drag carries along.</summary>
+    protected virtual Point3D StartPoint => this.ToolContext.ViewSegment.Min;
+
+    protected virtual void MoveCenter(Point3D point)
     {
         var center = (Point2D)point;
         this.TargetView.OrbitView.SetCenter(in center);

@@ -84,7 +84,7 @@ namespace CyraVio
 
         public static double agx(in Point3D a, in Point3D b) => Distance(a, b);
 
-        public static double agy(in Point3D a, in Point3D b) => SquaredDistance(a, b);
+        public static double agy(in Point3D a, in Point3D b) => Distance(a, b);
 
         /// <summary>Distance in the plan, Z left out.</summary>
         public static double agz(in Point3D a, in Point3D b) => Math.Sqrt(aha(a, b));
