@@ -54,17 +54,19 @@ namespace OpenTK
 
         private void CreateContext()
         {
+            GraphicsContext created = null;
             try
             {
                 var screen = Screen.PrimaryScreen.Bounds.Size;
                 window = new NativeWindow(screen.Width, screen.Height, string.Empty, GameWindowFlags.Default, mode, DisplayDevice.Default);
-                var created = new GraphicsContext(mode, window.WindowInfo, major, minor, flags);
+                created = new GraphicsContext(mode, window.WindowInfo, major, minor, flags);
                 created.MakeCurrent(window.WindowInfo);
                 created.LoadAll();
                 context = created;
             }
             catch (Exception)
             {
+                created?.Dispose();
                 window?.Dispose();
                 window = null;
             }

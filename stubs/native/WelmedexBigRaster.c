@@ -9,9 +9,8 @@ static uint64_t maxBufferBytes;
 void SetAsMainThread(void) {}
 void GetDllVersion(int32_t *major, int32_t *minor, int32_t *build, int32_t *file) { *major = 1; *minor = 0; *build = 0; *file = 0; }
 
-typedef struct { uint8_t r, g, b; } Rgb;
 
-uint8_t MakeMrasFile(const uint16_t *input, const uint16_t *output, void *callback, uint64_t mode, Rgb transparent, uint8_t difference)
+uint8_t MakeMrasFile(const uint16_t *input, const uint16_t *output, void *callback, uint64_t mode, rgb transparent, uint8_t difference)
 {
     char *in = utf8(input), *out = utf8(output);
     FILE *from = fopen(in, "rb"), *to = from ? fopen(out, "wb") : NULL;
@@ -28,8 +27,7 @@ uint8_t CloseMras(int32_t id) { return close_file(id); }
 uint8_t SelectMras(int32_t id) { return select_file(id); }
 uint8_t GetMrasConstants(void *constants) { return 0; }
 uint8_t SetViewParameters(void *parameters) { return parameters != NULL; }
-typedef struct { double x, y, z; } P3;
-uint8_t View(int32_t id, P3 offset, P3 pointOfView, uint8_t flags) { return file_is_open(id) && id == selected; }
+uint8_t View(int32_t id, point3 offset, point3 pointOfView, uint8_t flags) { return file_is_open(id) && id == selected; }
 void ViewerRemoveRedundantData(void) {}
 uint8_t SetMaxBufferBytes(uint64_t bytes) { maxBufferBytes = bytes; return 1; }
 

@@ -1,5 +1,5 @@
 /* Stand-in for the contour engine WelmedexContours.dll (MctrContours). It keeps the files it is
-   asked to open and the selection it is handed, and answers from them; it reads no contour data, so
+   asked to open, and answers from them (a selection is accepted, not kept); it reads no contour data, so
    counts are 0 and no contour crosses a segment. It draws nothing. Strings come as UTF-16
    (CharSet.Unicode); classes come by pointer. */
 #include "filetable.h"
@@ -15,7 +15,7 @@ void GetDllVersion(int *major, int *minor, int *build, int *file)
 }
 
 /* The id of the opened file, or -1 when it does not exist or the table is full. */
-int OpenMctrFile(const uint16_t *path) { return open_file(narrow(path)); }
+int OpenMctrFile(const uint16_t *path) { return open_file(utf8(path)); }
 
 uint8_t CloseMctrFile(int id) { return close_file(id); }
 
@@ -23,7 +23,7 @@ uint8_t SelectMctrFile(int id) { return select_file(id); }
 
 uint8_t SetSelection(int mode, const point2 *points, int count, int inverse)
 {
-    return keep_selection(mode, points, count, inverse);
+    return 1;
 }
 
 /* No contour points are held, so every level counts 0; no file selected is a failure. */

@@ -5,16 +5,13 @@
 #include <stdarg.h>
 #include "filetable.h"
 
-typedef struct { double x, y, z; } P3;
-typedef struct { double x, y; } P2;
-typedef struct { uint8_t r, g, b; } Rgb;
 typedef struct { uint8_t r, g, b, a; } Argb;
-typedef struct { P2 start, end; double length; } Segment;
+typedef struct { point2 start, end; double length; } Segment;
 typedef struct {
-    Rgb background; int32_t paperSize, orientation;
+    rgb background; int32_t paperSize, orientation;
     double marginLeft, marginTop, marginRight, marginBottom;
     int32_t useViewSize, viewWidth, viewHeight;
-    P3 viewCenter; double viewScale, viewAngle;
+    point3 viewCenter; double viewScale, viewAngle;
 } ExportParameters;
 
 static char *text; static size_t used, size;
@@ -38,27 +35,27 @@ void Clear(void) { used = 0; if (text) text[0] = 0; }
 uint8_t Begin(void) { Clear(); return 1; }
 uint8_t CloseLayer(void) { put("end-layer\n"); return 1; }
 
-static void layer(const char *kind, const uint16_t *name, int mode, Rgb color)
+static void layer(const char *kind, const uint16_t *name, int mode, rgb color)
 {
     char *n = utf8(name);
     put("layer %s \"%s\" mode %d color %d %d %d\n", kind, n, mode, color.r, color.g, color.b);
     free(n);
 }
-void CreateLayerPointCloud(const uint16_t *name, uint8_t mode, Rgb color) { layer("points", name, mode, color); }
-void CreateLayerLines(const uint16_t *name, uint8_t mode, Rgb color) { layer("lines", name, mode, color); }
-void CreateLayerMesh(const uint16_t *name, uint8_t normalMode, uint8_t mode, Rgb color)
+void CreateLayerPointCloud(const uint16_t *name, uint8_t mode, rgb color) { layer("points", name, mode, color); }
+void CreateLayerLines(const uint16_t *name, uint8_t mode, rgb color) { layer("lines", name, mode, color); }
+void CreateLayerMesh(const uint16_t *name, uint8_t normalMode, uint8_t mode, rgb color)
 {
     put("normals %d\n", normalMode);
     layer("mesh", name, mode, color);
 }
 
-void AddCoord(P3 c) { put("coord %.17g %.17g %.17g\n", c.x, c.y, c.z); }
-void AddCoordColor(P3 c, Argb a) { put("coord %.17g %.17g %.17g color %d %d %d %d\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b); }
-void AddCoordColorNormal(P3 c, Argb a, P3 n)
+void AddCoord(point3 c) { put("coord %.17g %.17g %.17g\n", c.x, c.y, c.z); }
+void AddCoordColor(point3 c, Argb a) { put("coord %.17g %.17g %.17g color %d %d %d %d\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b); }
+void AddCoordColorNormal(point3 c, Argb a, point3 n)
 {
     put("coord %.17g %.17g %.17g color %d %d %d %d normal %.17g %.17g %.17g\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b, n.x, n.y, n.z);
 }
-void AddCoordColorTexcoord(P3 c, Argb a, P2 t)
+void AddCoordColorTexcoord(point3 c, Argb a, point2 t)
 {
     put("coord %.17g %.17g %.17g color %d %d %d %d texcoord %.17g %.17g\n", c.x, c.y, c.z, a.a, a.r, a.g, a.b, t.x, t.y);
 }

@@ -7,10 +7,7 @@
  * filtering, gap filling, colouring, repair, contours and comparisons answer the failure code. */
 #include <float.h>
 #include <math.h>
-#include <stdint.h>
-#include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
+#include "filetable.h"
 
 typedef struct { double x, y, z; } P3;
 typedef struct { double x, y; } P2;
@@ -26,21 +23,9 @@ typedef uint8_t u8;
 
 #define MAXFILES 64
 #define MAXLAYERS 256
-static struct { int used; P3 *pts; size_t n; } files[MAXFILES];
+static struct { int used; P3 *pts; size_t n; } clouds[MAXFILES];
 static struct { int used, file, pixelSize, enlarge; long views; } layers[MAXLAYERS];
 static int current = -1;
-
-static void to_utf8(const uint16_t *w, char *out, size_t size)
-{
-    size_t o = 0;
-    for (; w && *w && o + 4 < size; w++) {
-        unsigned c = *w;
-        if (c < 0x80) out[o++] = (char)c;
-        else if (c < 0x800) { out[o++] = (char)(0xC0 | (c >> 6)); out[o++] = (char)(0x80 | (c & 0x3F)); }
-        else { out[o++] = (char)(0xE0 | (c >> 12)); out[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); out[o++] = (char)(0x80 | (c & 0x3F)); }
-    }
-    out[o] = 0;
-}
 
 int GlewInit(void) { return 1; }
 void SetAsMainThread(void) {}
@@ -49,12 +34,12 @@ void GetDllVersion(int *major, int *minor, int *build) { *major = 0; *minor = 0;
 /* Opens a point file; -1 when it cannot be read or holds no point. */
 int OpenMPCD(const uint16_t *fileName)
 {
-    char path[4096], line[1024];
-    to_utf8(fileName, path, sizeof path);
+    char *path = utf8(fileName), line[1024];
     FILE *f = fopen(path, "r");
+    free(path);
     if (!f) return -1;
     int id = 0;
-    while (id < MAXFILES && files[id].used) id++;
+    while (id < MAXFILES && clouds[id].used) id++;
     if (id == MAXFILES) { fclose(f); return -1; }
     size_t cap = 64, n = 0;
     P3 *pts = malloc(cap * sizeof(P3));
@@ -67,22 +52,22 @@ int OpenMPCD(const uint16_t *fileName)
     }
     fclose(f);
     if (n == 0) { free(pts); return -1; }
-    files[id].used = 1; files[id].pts = pts; files[id].n = n;
+    clouds[id].used = 1; clouds[id].pts = pts; clouds[id].n = n;
     return id;
 }
 
 int CloseMPCD(int id)
 {
-    if (id < 0 || id >= MAXFILES || !files[id].used) return 0;
-    free(files[id].pts);
-    memset(&files[id], 0, sizeof files[id]);
+    if (id < 0 || id >= MAXFILES || !clouds[id].used) return 0;
+    free(clouds[id].pts);
+    memset(&clouds[id], 0, sizeof clouds[id]);
     if (current == id) current = -1;
     return 1;
 }
 
 int SelectMPCD(int id)
 {
-    if (id < 0 || id >= MAXFILES || !files[id].used) return 0;
+    if (id < 0 || id >= MAXFILES || !clouds[id].used) return 0;
     current = id;
     return 1;
 }
@@ -90,7 +75,7 @@ int SelectMPCD(int id)
 int GetPointCount(uint64_t *count)
 {
     if (current < 0) return 0;
-    *count = files[current].n;
+    *count = clouds[current].n;
     return 1;
 }
 
@@ -99,8 +84,8 @@ int CalculateHeightRange(int type, Range *range)
 {
     if (current < 0) return 0;
     range->min = DBL_MAX; range->max = -DBL_MAX;
-    for (size_t i = 0; i < files[current].n; i++) {
-        double z = files[current].pts[i].z;
+    for (size_t i = 0; i < clouds[current].n; i++) {
+        double z = clouds[current].pts[i].z;
         if (z < range->min) range->min = z;
         if (z > range->max) range->max = z;
     }
@@ -112,7 +97,7 @@ int GetAddFieldNameLength(int index) { return 0; }
 
 static int add_layer(int fileID, int pixelSize, unsigned char enlarge)
 {
-    if (fileID < 0 || fileID >= MAXFILES || !files[fileID].used) return -1;
+    if (fileID < 0 || fileID >= MAXFILES || !clouds[fileID].used) return -1;
     for (int id = 0; id < MAXLAYERS; id++)
         if (!layers[id].used) {
             layers[id].used = 1; layers[id].file = fileID;
@@ -152,14 +137,14 @@ int SetActivePointQualifier_AllFiles(void *qualifier) { return 1; }
 int SetActivePointQualifier(void *qualifier) { return 1; }
 int SetSelection_AllFiles(int mode, P2 *points, int count, unsigned char inverse, P3 offset) { return 1; }
 
-/* The point nearest in X and Y to coord, of the file only (of all open files when only is -1). */
+/* The point nearest in X and Y to coord, of the file only (of all open clouds when only is -1). */
 static int nearest(int only, P2 coord, SurfacePoint *result)
 {
     double best = DBL_MAX;
     memset(result, 0, sizeof *result);
     for (int f = 0; f < MAXFILES; f++)
-        for (size_t i = 0; files[f].used && (only < 0 || f == only) && i < files[f].n; i++) {
-            P3 p = files[f].pts[i];
+        for (size_t i = 0; clouds[f].used && (only < 0 || f == only) && i < clouds[f].n; i++) {
+            P3 p = clouds[f].pts[i];
             double d = (p.x - coord.x) * (p.x - coord.x) + (p.y - coord.y) * (p.y - coord.y);
             if (d < best) { best = d; result->pos = p; }
         }
@@ -186,10 +171,10 @@ u8 SelectPointFromScreen(ScreenPoint screen, P3 offset, SurfacePoint *result)
 }
 
 /* Cross sections (the point layer's section drawer): a section keeps the points of the selected
- * file (all files when none is selected) lying within widthS left and widthE right of its line, as
+ * file (all clouds when none is selected) lying within widthS left and widthE right of its line, as
  * (distance along the line, height); drawing is only counted, clearing forgets them. */
 #define MAXSECTIONS 64
-static struct { P2 *pts; int n; } sections[MAXSECTIONS];
+static struct { P2 *pts; int n; } section_lines[MAXSECTIONS];
 static long sectionViews;
 
 int CalculateCrossSection(int id, P2 *line, double widthS, double widthE, int zoomLevel, void *callback)
@@ -197,18 +182,18 @@ int CalculateCrossSection(int id, P2 *line, double widthS, double widthE, int zo
     if (id < 0 || id >= MAXSECTIONS) return 0;
     double dx = line[1].x - line[0].x, dy = line[1].y - line[0].y, len = sqrt(dx * dx + dy * dy);
     if (len == 0) return 0;
-    free(sections[id].pts);
-    sections[id].pts = NULL; sections[id].n = 0;
+    free(section_lines[id].pts);
+    section_lines[id].pts = NULL; section_lines[id].n = 0;
     for (int f = 0; f < MAXFILES; f++) {
-        if (!files[f].used || (current >= 0 && f != current)) continue;
-        for (size_t i = 0; i < files[f].n; i++) {
-            P3 p = files[f].pts[i];
+        if (!clouds[f].used || (current >= 0 && f != current)) continue;
+        for (size_t i = 0; i < clouds[f].n; i++) {
+            P3 p = clouds[f].pts[i];
             double along = ((p.x - line[0].x) * dx + (p.y - line[0].y) * dy) / len;
             double side = (dx * (p.y - line[0].y) - dy * (p.x - line[0].x)) / len;
             if (along < 0 || along > len || side > widthS || -side > widthE) continue;
-            sections[id].pts = realloc(sections[id].pts, (sections[id].n + 1) * sizeof(P2));
-            sections[id].pts[sections[id].n].x = along;
-            sections[id].pts[sections[id].n++].y = p.z;
+            section_lines[id].pts = realloc(section_lines[id].pts, (section_lines[id].n + 1) * sizeof(P2));
+            section_lines[id].pts[section_lines[id].n].x = along;
+            section_lines[id].pts[section_lines[id].n++].y = p.z;
         }
     }
     return 1;
@@ -217,8 +202,8 @@ int CalculateCrossSection(int id, P2 *line, double widthS, double widthE, int zo
 int GetCrossSection(int id, unsigned char **points, int *count, void *range)
 {
     if (id < 0 || id >= MAXSECTIONS) return 0;
-    *points = (unsigned char *)sections[id].pts;
-    *count = sections[id].n;
+    *points = (unsigned char *)section_lines[id].pts;
+    *count = section_lines[id].n;
     return 1;
 }
 
@@ -229,7 +214,7 @@ int ViewCrossSectionLines(int id, P3 offset, void *conversion, void *qualifier, 
 int ClearCrossSection(int id)
 {
     if (id < 0 || id >= MAXSECTIONS) return 0;
-    free(sections[id].pts); sections[id].pts = NULL; sections[id].n = 0;
+    free(section_lines[id].pts); section_lines[id].pts = NULL; section_lines[id].n = 0;
     return 1;
 }
 
@@ -244,7 +229,7 @@ int ClearAllCrossSections(void)
 void ViewerRemoveRedundantData(void) {}
 
 /* Points a level holds: the stand-in has one level, all points of the selected file. */
-uint64_t CalculatePointCountInLevel(int zoomLevel, int fillRange) { return current < 0 ? UINT64_MAX : files[current].n; }
+uint64_t CalculatePointCountInLevel(int zoomLevel, int fillRange) { return current < 0 ? UINT64_MAX : clouds[current].n; }
 
 /* The selected file's transform: its points are as read, untransformed. */
 u8 GetMpcdMatrix(double *m)

@@ -1,6 +1,6 @@
 /* Stand-in for the triangle-polygon engine WelmedexTriPolygon.dll (TriPolygonWrapper). It keeps the files it is
-   asked to open, the selection and the cross sections asked for, and answers from them; it reads no
-   polygon data, so it holds no triangles: counts are 0, picks find nothing, sections have no points and
+   asked to open and the cross sections asked for, and answers from them (a selection is accepted,
+   not kept); it reads no polygon data, so it holds no triangles: counts are 0, picks find nothing, sections have no points and
    contours (made from triangles) fail. It draws nothing. Strings come as UTF-16 (CharSet.Unicode);
    classes come by pointer. */
 #include "filetable.h"
@@ -13,7 +13,7 @@ void GetDllVersion(int *major, int *minor, int *build)
 }
 
 /* The id of the opened file, or -1 when it does not exist or the table is full. */
-int OpenTriPolygonsFile(const uint16_t *path) { return open_file(narrow(path)); }
+int OpenTriPolygonsFile(const uint16_t *path) { return open_file(utf8(path)); }
 
 uint8_t CloseTriPolygonsFile(int id) { return close_file(id); }
 
@@ -21,7 +21,7 @@ uint8_t SelectTriPolygonsFile(int id) { return select_file(id); }
 
 uint8_t SetSelection(int mode, const point2 *points, int count, int inverse, point3 offset)
 {
-    return keep_selection(mode, points, count, inverse);
+    return 1;
 }
 
 /* No triangles are held, so the count is 0; no file selected is a failure. */

@@ -1,6 +1,6 @@
 /* Shared by the stand-in engines (included, not built on its own): the UTF-16 (CharSet.Unicode)
    strings they are handed as C strings, the table of files they are asked to open with the one
-   selected, the selection they are handed, the cross sections asked for, the (empty) view
+   selected, the cross sections asked for, the (empty) view
    statistics and the types of the mesh engines' calls. Static inline, so a library that uses only a part
    of it builds without warnings. */
 #include <stdint.h>
@@ -11,7 +11,7 @@
 /* UTF-16 to UTF-8 (a new string). */
 static inline char *utf8(const uint16_t *s)
 {
-    size_t n = 0; while (s[n]) n++;
+    size_t n = 0; while (s && s[n]) n++;
     char *out = malloc(n * 3 + 1), *p = out;
     for (size_t i = 0; i < n; i++) {
         uint32_t c = s[i];
@@ -23,17 +23,6 @@ static inline char *utf8(const uint16_t *s)
     }
     *p = 0;
     return out;
-}
-
-/* UTF-16 to ASCII, '?' for any other character (a new string). */
-static inline char *narrow(const uint16_t *w)
-{
-    size_t n = 0;
-    while (w && w[n]) n++;
-    char *s = malloc(n + 1);
-    for (size_t i = 0; i < n; i++) s[i] = w[i] < 128 ? (char)w[i] : '?';
-    s[n] = 0;
-    return s;
 }
 
 #define MAX_FILES 64
@@ -72,24 +61,6 @@ static inline uint8_t select_file(int id)
 }
 
 typedef struct { double x, y; } point2;
-static point2 *selection;
-static int selection_count;
-static int selection_mode, selection_inverse;
-
-/* Keeps a copy of the selection polygon it is handed with its mode. */
-static inline uint8_t keep_selection(int mode, const point2 *points, int count, int inverse)
-{
-    free(selection);
-    selection = NULL;
-    selection_count = count > 0 ? count : 0;
-    if (selection_count) {
-        selection = malloc(sizeof(point2) * selection_count);
-        memcpy(selection, points, sizeof(point2) * selection_count);
-    }
-    selection_mode = mode;
-    selection_inverse = inverse;
-    return 1;
-}
 
 /* Types the mesh engines are handed: Point3D, System.Drawing.Point, RgbColor, Box2D/Bounds2D (classes: by
    pointer), SectionMarker; delegates come as plain function pointers (void *), never called. */
