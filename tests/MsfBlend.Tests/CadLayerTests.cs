@@ -15,7 +15,7 @@ using Xunit;
 
 namespace MsfBlend.Tests
 {
-    public class CadLayerTests
+    public class CadLayerTests : TempFolderTests
     {
         /// <summary>One layer (line style) "walls" holding a line (0,0)-(10,0) and a triangle.</summary>
         private static CadDocument Drawing()
@@ -29,23 +29,15 @@ namespace MsfBlend.Tests
             return new CadDocument(drawing);
         }
 
-        private static string TempFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "msfblend-cad-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         [Fact]
         public void CabSavedByTheLayerLoadsAgainWithItsEntities()
         {
-            string folder = TempFolder();
             var layer = new CadDocumentView();
             layer.SetDocument(Drawing());
-            layer.SaveToFiles(folder, Path.Combine(folder, "cad"), "CAD_CAB形式保存");
+            layer.SaveToFiles(dir, Path.Combine(dir, "cad"), "CAD_CAB形式保存");
 
             var loaded = new CadDocumentView();
-            loaded.LoadFromFiles(folder, Path.Combine(folder, "cad"));
+            loaded.LoadFromFiles(dir, Path.Combine(dir, "cad"));
             var grid = new C1FlexGrid();
             loaded.ViewProperties(grid);
             Assert.Equal(2, grid[2, 1]);
@@ -108,7 +100,7 @@ namespace MsfBlend.Tests
             {
                 var layer = (CadDocumentView)window.AddLayer(typeof(CadDocumentView));
                 layer.SetDocument(Drawing());
-                string path = Path.Combine(TempFolder(), "cad.pdf");
+                string path = Path.Combine(dir, "cad.pdf");
                 Assert.True(window.ExportPdf(path));
                 string[] lines = File.ReadAllLines(path);
                 Assert.Contains("demo 1", lines);

@@ -8,14 +8,8 @@ using Xunit;
 namespace MsfBlend.Tests
 {
     /// <summary>Routes and drawings (issue 5): stations along an alignment, round trips, damaged files.</summary>
-    public class DocsRouteTests : IDisposable
+    public class DocsRouteTests : TempFolderTests
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "docsr-" + Guid.NewGuid().ToString("N"));
-
-        public DocsRouteTests() => Directory.CreateDirectory(dir);
-
-        public void Dispose() => Directory.Delete(dir, true);
-
         /// <summary>
         /// A bend of radius 50 at B, then a spiral (A=30) - arc (R=50) - spiral (A=30) at C, both
         /// 90 degrees: the spirals are L = A²/R = 18 long and turn θ = L/2R = 0.18 rad.

@@ -7,14 +7,8 @@ using Xunit;
 namespace MsfBlend.Tests
 {
     /// <summary>Documents and file formats (issue 5): round trips, damaged files, undo.</summary>
-    public class DocsTests : IDisposable
+    public class DocsTests : TempFolderTests
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "docs-" + Guid.NewGuid().ToString("N"));
-
-        public DocsTests() => Directory.CreateDirectory(dir);
-
-        public void Dispose() => Directory.Delete(dir, true);
-
         [Fact]
         public void CrossSectionsRoundTrip()
         {

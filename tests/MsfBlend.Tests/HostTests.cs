@@ -60,34 +60,9 @@ namespace MsfBlend.Tests
             }
         }
 
-        [Fact]
-        public void ProjectSavedFromTheWindowOpensWithItsLayersInOrder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "msfblend-host-" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                using (var window = new MainWindow())
-                {
-                    window.AddLayer(typeof(CadDocumentView));
-                    window.AddLayer(typeof(ImageViewPlugin)).Name = "photo";
-                    window.SaveProject(folder);
-                }
-                using (var window = new MainWindow())
-                {
-                    window.OpenProject(folder);
-                    Assert.Equal(new[] { typeof(CadDocumentView), typeof(ImageViewPlugin) }, window.Layers.Select(l => l.GetType()));
-                    Assert.Equal(new[] { "CAD 1", "photo" }, window.Layers.Select(l => l.Name));
-                }
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         /// <summary>
         /// A value set in the view settings grid as the grid sets it (descriptor, then PropertyValueChanged)
-        /// redraws the layer and is kept by Save project.
+        /// redraws the layer and is kept by Save project; the layers open in order with their names.
         /// </summary>
         [Fact]
         public void ViewSettingsChangedInTheGridRedrawAndSurviveSaveAndOpen()
@@ -108,7 +83,9 @@ namespace MsfBlend.Tests
                     PropertyGrid settings = Find(window);
                     window.AddLayer(typeof(CadDocumentView)).Updated += (s, e) => redraws++;
                     Change(settings, "LineColor", Color.Red);
-                    window.AddLayer(typeof(ImageViewPlugin)).Updated += (s, e) => redraws++;
+                    MbpData image = window.AddLayer(typeof(ImageViewPlugin));
+                    image.Name = "photo";
+                    image.Updated += (s, e) => redraws++;
                     Assert.Same(window.Layers[1].GetViewSettingsFace(), settings.SelectedObject);
                     Change(settings, "Transparency", 0.5);
                     Assert.Equal(2, redraws);
@@ -117,6 +94,7 @@ namespace MsfBlend.Tests
                 using (var window = new MainWindow())
                 {
                     window.OpenProject(folder);
+                    Assert.Equal(new[] { "CAD 1", "photo" }, window.Layers.Select(l => l.Name));
                     Assert.Equal(Color.Red.ToArgb(), ((CadDisplaySettings)window.Layers[0].GetViewSettingsFace()).LineColor.ToArgb());
                     Assert.Equal(0.5, ((ImageViewSettingsFace)window.Layers[1].GetViewSettingsFace()).Transparency);
                 }

@@ -11,23 +11,11 @@ using Xunit;
 
 namespace MsfBlend.Tests
 {
-    public class ImagePluginTests : IDisposable
+    public class ImagePluginTests : TempFolderTests
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "msfblend-image-" + Guid.NewGuid().ToString("N"));
-
-        public ImagePluginTests()
-        {
-            Directory.CreateDirectory(folder);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(folder, true);
-        }
-
         private string WritePng(int width, int height, Func<int, int, Color> colour)
         {
-            string path = Path.Combine(folder, "source.png");
+            string path = Path.Combine(dir, "source.png");
             using (var bitmap = new Bitmap(width, height))
             {
                 for (int y = 0; y < height; y++)
@@ -54,8 +42,8 @@ namespace MsfBlend.Tests
             face.UseTransparency = false;
             face.Transparency = 0.25;
 
-            Project.Save(Path.Combine(folder, "project"), new MbpData[] { layer });
-            var opened = Assert.IsType<ImageViewPlugin>(Project.Open(Path.Combine(folder, "project"), new[] { typeof(ImageViewPlugin) }).Single());
+            Project.Save(Path.Combine(dir, "project"), new MbpData[] { layer });
+            var opened = Assert.IsType<ImageViewPlugin>(Project.Open(Path.Combine(dir, "project"), new[] { typeof(ImageViewPlugin) }).Single());
 
             var openedFace = (ImageViewSettingsFace)opened.GetViewSettingsFace();
             Assert.False(openedFace.UseTransparency);
@@ -74,7 +62,7 @@ namespace MsfBlend.Tests
         [Fact]
         public void JpegLoadsAsImageLayer()
         {
-            string jpeg = Path.Combine(folder, "source.jpg");
+            string jpeg = Path.Combine(dir, "source.jpg");
             using (var bitmap = new Bitmap(600, 20))
             {
                 bitmap.Save(jpeg, ImageFormat.Jpeg);
@@ -98,7 +86,7 @@ namespace MsfBlend.Tests
             // The domain is left to the end of the run, as in MainWindowViewTests: its window system
             // took over the X error handler, and an X error after an unload crashed Mono.
             AppDomain domain = AppDomain.CreateDomain(typeof(ImagePluginTests).Assembly.ManifestModule.Name, null, setup);
-            domain.SetData("folder", folder);
+            domain.SetData("folder", dir);
             domain.DoCallBack(DrawAllModes);
             var drawn = ((int[])domain.GetData("drawn")).Select(Color.FromArgb).ToArray();
             Color red = Color.FromArgb(255, 0, 0), blue = Color.FromArgb(0, 0, 255);

@@ -5,14 +5,8 @@ using Xunit;
 
 namespace MsfBlend.Tests
 {
-    public class RasterDataTests : IDisposable
+    public class RasterDataTests : TempFolderTests
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "raster-tests-" + Guid.NewGuid().ToString("N"));
-
-        public RasterDataTests() { Directory.CreateDirectory(dir); }
-
-        public void Dispose() { Directory.Delete(dir, true); }
-
         [Fact]
         public void RasterTilesSurviveSaveAndOpen()
         {
