@@ -132,9 +132,9 @@ internal class TextRecord
         stringBuilder.AppendLine(Title);
         stringBuilder.AppendLine(Subtitle);
         stringBuilder.AppendLine(Footer);
-        // AppendFormat treats Format as a composite format string with no arguments. A brace in it
-        // throws FormatException, and a null Format throws ArgumentNullException.
-        stringBuilder.AppendFormat(Format);
+        // Format is appended as plain text. Braces in it are kept as written, and a null Format
+        // adds nothing.
+        stringBuilder.Append(Format);
         stringBuilder.AppendLine();
         stringBuilder.AppendLine("Channel:");
         stringBuilder.AppendLine(Number.ToString());
