@@ -133,9 +133,8 @@ public static class AngleConverter
         {
             // A plain number is read as packed DDD.MMSS longitude, not as decimal degrees.
             if (double.TryParse(nu, out var den)) return FromDmsNumber(den, 1);
-            // Adjacent separators such as "30° 15′" produce empty fields, which fail to parse and
-            // count as 0.
-            var dms = nu.Split(new[] { ' ', ',', '/', 'ﾟ', '\'', '"', '°', '′', '″', '度', '分', '秒' });
+            // Adjacent separators such as "30° 15′" produce empty fields, which are dropped.
+            var dms = nu.Split(new[] { ' ', ',', '/', 'ﾟ', '\'', '"', '°', '′', '″', '度', '分', '秒' }, StringSplitOptions.RemoveEmptyEntries);
             if (dms.Length >= 3)
             {
                 if (!double.TryParse(dms[0], out var d)) d = 0;
@@ -144,16 +143,16 @@ public static class AngleConverter
 
                 den = d + (m / 100) + (s / 10000);
             }
-            else if (dms.Length >= 2)
+            else if (dms.Length >= 1)
             {
                 if (!double.TryParse(dms[0], out var d)) d = 0;
-                if (!double.TryParse(dms[1], out var m)) m = 0;
+                if (dms.Length < 2 || !double.TryParse(dms[1], out var m)) m = 0;
 
                 den = d + (m / 100);
             }
             else
             {
-                // Input with no separator that is also not a number yields 0.
+                // Input with no fields yields 0.
                 return 0;
             }
             return FromDmsNumber(den, 1);
