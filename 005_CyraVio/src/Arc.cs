@@ -145,12 +145,16 @@ public class Arc : Geometry
         }
     }
     /// <summary>
-    /// Only the transformed centre is added, so the bounds do not include the radius extent.
+    /// The transformed corners of the square enclosing the full circle are added, so the bounds include the radius extent.
     /// </summary>
     public override void CheckMinMax(Bounds3D minmax, Matrix4 matrix)
     {
-        Point3D point = matrix.TransformPoint3D(this.Center);
-        minmax.IncludePoint(ref point);
+        double r = this.Radius;
+        for (int i = 0; i < 4; i++)
+        {
+            Point3D point = matrix.TransformPoint3D(this.Center + new Point3D((i & 1) == 0 ? -r : r, (i & 2) == 0 ? -r : r));
+            minmax.IncludePoint(ref point);
+        }
     }
 
     /// <summary>
