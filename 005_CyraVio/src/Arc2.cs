@@ -210,6 +210,19 @@ public class Arc2 : Geometry
 		Bounds3D bounds = minmax;
 		Point3D mxyz = matrix.TransformPoint3D(Center);
 		bounds.IncludePoint(ref mxyz);
+		// The corners of the box around the whole ellipse enclose every part of the arc.
+		Matrix4 local = new Matrix4();
+		local.SetScale(RadiusX, RadiusY, 1.0);
+		MAngle angle = Rotation;
+		local.SetRotation(ref angle, 0.0, 0.0, 1.0);
+		Point3D origin = Center;
+		local.SetTranslationVector(ref origin);
+		for (int i = 0; i < 4; i++)
+		{
+			Point3D corner = local.TransformPoint3D(new Point3D(i < 2 ? -1.0 : 1.0, i % 2 == 0 ? -1.0 : 1.0));
+			corner = matrix.TransformPoint3D(corner);
+			bounds.IncludePoint(ref corner);
+		}
 	}
 
     public override Geometry Clone(Matrix4 matrix)
