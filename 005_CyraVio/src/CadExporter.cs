@@ -441,10 +441,11 @@ internal partial class CadExporter
         record.Color = GetColorIndex(style);
         record.TextStyle = 1;
         record.Text = text.Text;
-        // The insertion point is the untransformed text position, while height, width and rotation
+        // The insertion point is the transformed text position, and height, width and rotation
         // come from the transformed corners.
-        record.X = text.Position.X;
-        record.Y = text.Position.Y;
+        Point3D position = transform.TransformPoint3D(text.Position);
+        record.X = position.X;
+        record.Y = position.Y;
         // Corner 0 to corner 3 gives the height and corner 0 to corner 1 gives the width. This
         // assumes GetCorners returns at least four points.
         record.Height = Point3D.Distance(ref first, ref fourth);
