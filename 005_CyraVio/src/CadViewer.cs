@@ -636,13 +636,15 @@ public class CadViewer : UserControl
         }
 
         // The bitmap is reused while the client size is unchanged. On a resize a new one is made;
-        // the old one is not disposed at this point.
+        // the old one is disposed first.
         if (RenderedImage == null || RenderedImage.Width != ClientSize.Width || RenderedImage.Height != ClientSize.Height)
         {
+            if (RenderedImage != null)
+                RenderedImage.Dispose();
             RenderedImage = new Bitmap(ClientSize.Width, ClientSize.Height);
         }
         // Draws into the cached bitmap that OnPaint later blits and that CaptureImage copies. The
-        // Graphics object is never disposed here.
+        // Graphics object is disposed once the render steps have run.
         Graphics graphics = Graphics.FromImage(RenderedImage);
         graphics.Clear(BackColor);
         //Mapにデータをレンダリングする前に処理
@@ -658,6 +660,7 @@ public class CadViewer : UserControl
         //Mapにデータをレンダリングした後に処理
         RaisePostRendering(args);
         OnPostRendering(args);
+        graphics.Dispose();
         // This flag is not reset if a handler throws. In that case the busy marker keeps showing
         // on later paints.
         IsRendering = false;
