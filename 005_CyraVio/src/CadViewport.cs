@@ -89,7 +89,10 @@ public class CadViewport : CadViewer
         // The bitmap is remade whenever the client size changes, because CaptureFrameBuffer locks
         // the full client rectangle and needs a bitmap of the same size.
         if (this.RenderedImage == null || this.RenderedImage.Width != this.ClientSize.Width || this.RenderedImage.Height != this.ClientSize.Height)
+        {
+            this.RenderedImage?.Dispose();
             this.RenderedImage = new Bitmap(this.ClientSize.Width, this.ClientSize.Height);
+        }
         CameraBase activeView = this.ActiveView;
         // The GL context is made current before any GL call; otherwise the calls could go to a
         // different control's context.
@@ -110,6 +113,7 @@ public class CadViewport : CadViewer
         this.OnCadGLRendering(cadRenderArgs);
 
         this.CadRendered2?.Invoke(this, cadRenderArgs);
+        graphics.Dispose();
 
         // The capture has to run after every GL handler has drawn, since only the back buffer as
         // it stands at this point is copied.
@@ -120,11 +124,13 @@ public class CadViewport : CadViewer
         this.glControl.Visible = false;
         // A second Graphics is made for the overlay pass, on the bitmap that now holds the
         // captured pixels.
-        cadRenderArgs = new RenderEventArgs(this, this.CurrentViewMode, this.ActiveView, Graphics.FromImage(this.RenderedImage), this.RenderedImage, isDraft);
+        graphics = Graphics.FromImage(this.RenderedImage);
+        cadRenderArgs = new RenderEventArgs(this, this.CurrentViewMode, this.ActiveView, graphics, this.RenderedImage, isDraft);
         this.OnCadRendering(cadRenderArgs);
         this.RaiseCadRendered(cadRenderArgs);
         this.RaisePostRendering(cadRenderArgs);
         this.OnPostRendering(cadRenderArgs);
+        graphics.Dispose();
         this.IsRendering = false;
     }
 
