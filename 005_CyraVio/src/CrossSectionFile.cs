@@ -255,9 +255,17 @@ internal static class CrossSectionFile
 		lv_writerFile.Write(lv_profileSource.Description);
 		// Radius is always written, which matches the version-4 reader.
 		lv_writerFile.Write(lv_profileSource.Radius);
-		// The count includes null elements, but nulls are skipped below with no record written. A
-		// section containing nulls therefore saves a count larger than the records that follow.
-		lv_writerFile.Write(lv_profileSource.Elements.Count);
+		// Null elements are skipped below with no record written, so they are left out of the
+		// count as well.
+		int elementCount = 0;
+		foreach (DrawElement counted in lv_profileSource.Elements)
+		{
+			if (counted != null)
+			{
+				elementCount++;
+			}
+		}
+		lv_writerFile.Write(elementCount);
 		foreach (DrawElement element in lv_profileSource.Elements)
 		{
 			if (element == null)
