@@ -36,7 +36,7 @@ public static class ErrorMessages
             var start = line.IndexOf("EPSG-SRID", 1);
             if(start <= 1) continue;
             var key = 0;
-            if(Int32.TryParse(line.Substring(1, start-1), out key))
+            if(Int32.TryParse(line.Substring(2, start-2), out key))
                 messages[key] = MakeItPrime(key, prime);
             
         }
