@@ -873,6 +873,8 @@ public class GdiRenderer
         GL.Rotate(rotation.X, 1.0, 0.0, 0.0);
         GL.Rotate(rotation.Y, 0.0, 1.0, 0.0);
         GL.Rotate(rotation.Z, 0.0, 0.0, 1.0);
+        float lineWidth;
+        GL.GetFloat(GetPName.LineWidth, out lineWidth);
         GL.LineWidth(2f);
         GL.Enable(EnableCap.LineSmooth);
         GL.Begin(BeginMode.LineStrip);
@@ -898,7 +900,7 @@ public class GdiRenderer
         GL.Vertex2(0.51, -0.74);
         GL.End();
         GL.Disable(EnableCap.LineSmooth);
-        GL.LineWidth(0f);
+        GL.LineWidth(lineWidth);
         // Popped in reverse order of pushing: projection, then modelview.
         GL.MatrixMode(MatrixMode.Projection);
         GL.PopMatrix();
