@@ -269,9 +269,9 @@ public static class GeometryMath
         {
             return 0.0;
         }
-        // This path has no clamp near ±1, so a cosine that rounding pushes just outside [-1, 1]
-        // makes Math.Acos return NaN.
-        return Math.Acos((firstX * secondX + firstY * secondY + firstZ * secondZ) / Math.Sqrt(product)) * 57.29577951308232;
+        // The cosine is clamped to [-1, 1], so a value that rounding pushes just outside that
+        // range does not make Math.Acos return NaN.
+        return Math.Acos(GeometryMath.ClampDouble((firstX * secondX + firstY * secondY + firstZ * secondZ) / Math.Sqrt(product), -1.0, 1.0)) * 57.29577951308232;
     }
 
     /// <summary>
