@@ -9,14 +9,14 @@ public static class GeometryQueries
 {
     public static bool IsDistanceBelowTolerance(double x1, double y1, double z1, double x2, double y2, double z2, double x3, double y3, double z3, double x4, double y4, double z4, double tolerance = 1E-09)
     {
-        // The result is a squared distance, yet it is compared with the tolerance directly, not
-        // with tolerance squared.
-        double distance = PlanarGeometry.SquaredDistanceBetweenSegments3D(x1, y1, z1, x2, y2, z2, x3, y3, z3, x4, y4, z4);
+        // The result is a squared distance, so its square root is taken before it is compared
+        // with the tolerance.
+        double distance = Math.Sqrt(PlanarGeometry.SquaredDistanceBetweenSegments3D(x1, y1, z1, x2, y2, z2, x3, y3, z3, x4, y4, z4));
         if (distance < tolerance)
         {
             return true;
         }
-        // Also accepts a squared distance that equals the tolerance within 1E-09, so a value just
+        // Also accepts a distance that equals the tolerance within 1E-09, so a value just
         // above the tolerance by rounding still counts as below.
         return GeometryMath.AlmostEqualWithin(distance, tolerance, 1E-09);
     }
