@@ -23,7 +23,7 @@ internal class GlRenderer
     /// </summary>
     private readonly bool invertBlack;
     /// <summary>
-    /// Simple-lines mode forces width 0 and turns stipple off for every entity.
+    /// Simple-lines mode forces width 1 and turns stipple off for every entity.
     /// </summary>
     private readonly bool simpleLines;
     /// <summary>
@@ -224,7 +224,7 @@ internal class GlRenderer
         }
         if (this.simpleLines)
         {
-            GL.LineWidth(0f);
+            GL.LineWidth(1f);
         }
         else
         {
