@@ -99,8 +99,8 @@ internal static class GridBuilder {
                 double y = (row + document.View.DepthCount) * document.View.Scale;
                 Point3D position = transform.TransformXYZ(x, y, 0d);
                 MeshPoint point = new MeshPoint() {
-                    GridX = row - document.View.DepthCount,
-                    GridY = column - document.View.FrameCount,
+                    GridX = row + document.View.DepthCount,
+                    GridY = column + document.View.FrameCount,
                     Position = position
                 };
 
