@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using CyraVio;
@@ -75,7 +76,7 @@ public class GridOverlay : System.ComponentModel.Component
         set
         {
             this.stepList.Clear();
-            // Entries are split on commas and parsed with the current culture; any entry that does
+            // Entries are split on commas and parsed with the invariant culture; any entry that does
             // not parse is skipped.
             var array = value.Split(new char[]
             {
@@ -84,7 +85,7 @@ public class GridOverlay : System.ComponentModel.Component
             for (var i = 0; i < array.Length; i++)
             {
                 double item;
-                var flag = double.TryParse(array[i], out item);
+                var flag = double.TryParse(array[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out item);
                 if (flag)
                 {
                     this.stepList.Add(item);
