@@ -372,6 +372,7 @@ public class HitTester
 		{
 			xyz.X = i.DeltaX;
 			xyz.Y = i.DeltaY;
+			xyz.Z = 0.0;
 			transform.TransformPoint3DInPlace(ref xyz);
 			this._parent.ApplyTransform(ref xyz);
 
@@ -382,6 +383,7 @@ public class HitTester
 		i = limitAngEnd;
 		xyz.X = i.DeltaX;
 		xyz.Y = i.DeltaY;
+		xyz.Z = 0.0;
 		transform.TransformPoint3DInPlace(ref xyz);
 
 		this._parent.ApplyTransform(ref xyz);
