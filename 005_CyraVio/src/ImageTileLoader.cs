@@ -1,6 +1,7 @@
 using System;
 using System.Security;
 using System.IO;
+using System.Globalization;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Text;
@@ -117,7 +118,7 @@ internal static class ImageTileLoader
 
             // The world file holds six lines: pixel x size, two rotation terms that are skipped,
             // pixel y size, and the x and y of the first pixel centre.
-            double d1 = Double.Parse(s1);
+            double d1 = Double.Parse(s1, CultureInfo.InvariantCulture);
             tr.ReadLine();
             tr.ReadLine();
             s1 = tr.ReadLine();
@@ -126,7 +127,7 @@ internal static class ImageTileLoader
                 return;
             }
 
-            double d4 = Double.Parse(s1);
+            double d4 = Double.Parse(s1, CultureInfo.InvariantCulture);
 
             s1 = tr.ReadLine();
             if (s1 == null)
@@ -136,14 +137,14 @@ internal static class ImageTileLoader
 
             // Subtracting half a pixel moves from the pixel centre to the pixel corner. d4 is
             // usually negative, so the y arithmetic follows its sign.
-            double dx = Double.Parse(s1) - d1 / 2.0;
+            double dx = Double.Parse(s1, CultureInfo.InvariantCulture) - d1 / 2.0;
             s1 = tr.ReadLine();
             if (s1 == null)
             {
                 return;
             }
 
-            double dy = Double.Parse(s1) - d4 / 2.0;
+            double dy = Double.Parse(s1, CultureInfo.InvariantCulture) - d4 / 2.0;
 
             double len0 = d1 * doc.PixelWidth;
             double len1 = d4 * doc.PixelHeight;
