@@ -48,6 +48,7 @@ internal class MapDeserializer
     private Document4 ReadDocumentCore(BinaryReader binReader, ProgressReporter progress)
     {
         document = new Document4();
+        styles.Clear();
 
         if (new string(binReader.ReadChars(StringTable.GetResourceString(19538).Length)) != StringTable.GetResourceString(19538))
             throw new FileLoadException(StringTable.GetResourceString(19488));
