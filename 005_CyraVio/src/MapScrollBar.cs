@@ -32,7 +32,7 @@ public class MapScrollBar : VScrollBar
 	{
 		if (map.CurrentViewMode != ViewMode.TwoD)
 		{
-			throw new InvalidOperationException(StringTable.Get(23592));
+			return;
 		}
 		RectangleD bounds = map.TwoDView.Bounds;
 		Bounds3D extent = map.TwoDView.Settings;
