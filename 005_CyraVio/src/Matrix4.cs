@@ -144,9 +144,13 @@ public class Matrix4
         // already held here.
         MultiplyBy(x.Elements);
     }
-    // inverts this mat in place by Gauss-Jordan elimination without pivoting
+    // inverts this mat in place; a singular mat falls back to Gauss-Jordan elimination without pivoting
     public void Invert()
     {
+        if(TryInvertFull())
+        {
+            return;
+        }
         // The result is in place. A diagonal entry that is exactly zero when its step is reached
         // is skipped, so that column is left without elimination.
         for(int k = 0 ; k < 4 ; k++)
