@@ -422,8 +422,8 @@ public class MouseCommand : Command
 		{
 			return false;
 		}
-		// Handled is not reset here, so a true from an earlier action carries over unless a
-		// listener clears it.
+		// Handled is reset for each action, so a true from an earlier action does not carry over.
+		this.actionArgs.Handled = false;
 		this.actionArgs.Action = action;
 		this.actionArgs.OriginalArgs = e;
 		this.actionRaised(sender, this.actionArgs);
