@@ -114,7 +114,7 @@ public class PanTool : ViewTool
       default:
         _mousePos = pt;
         SetState(((Control.ModifierKeys & Keys.Shift) == Keys.Shift) ?
-          HoverTarget.ZoomGestureMove : HoverTarget.ZoomGestureWheel);
+          HoverTarget.ZoomGestureWheel : HoverTarget.ZoomGestureMove);
         break;
     }
   }
