@@ -108,7 +108,7 @@ public class ParticleBuffer
     [System.Security.SuppressUnmanagedCodeSecurity()]
     static class SafeNativeMethods
     {
-        [DllImport("kernel32.dll", EntryPoint = "CopyMemory")]
+        [DllImport("kernel32.dll", EntryPoint = "RtlMoveMemory")]
         internal static extern void CopyMemory(IntPtr dest, IntPtr src, uint count);
     }
 }
