@@ -183,22 +183,22 @@ public class PerspectiveCamera : CameraBase
 
 	public override void MoveLeft()
 	{
-		this.PanBy(-0.1, 0.0);
+		this.PanBy(-0.1 * this.ScreenSize.X, 0.0);
 	}
 
 	public override void MoveRight()
 	{
-		this.PanBy(0.1, 0.0);
+		this.PanBy(0.1 * this.ScreenSize.X, 0.0);
 	}
 
 	public override void MoveUp()
 	{
-		this.PanBy(0.0, -0.1);
+		this.PanBy(0.0, -0.1 * this.ScreenSize.Y);
 	}
 
 	public override void MoveDown()
 	{
-		this.PanBy(0.0, 0.1);
+		this.PanBy(0.0, 0.1 * this.ScreenSize.Y);
 	}
 
 	public void RotateBy(double i, double j)
@@ -241,8 +241,8 @@ public class PerspectiveCamera : CameraBase
 
 	public void PanBy(double i, double j)
 	{
-		// Converts the normalized step into plane units at the current zoom, so one press moves
-		// the same share of the screen at any zoom level.
+		// Converts the step in pixels into plane units at the current zoom, so a drag moves the
+		// view with the pointer at any zoom level.
 		i = i / (double)this.ScreenSize.X * 2.0 * this.ZoomFactor;
 		j = j / (double)this.ScreenSize.Y * 2.0 * this.ZoomFactor;
 		this.PanOffset -= new Point2D(i, j);
