@@ -28,4 +28,10 @@ public class PointKey
     {
         return 0 ^ wh.GetHashCode() ^ iit.GetHashCode() ^ ij.GetHashCode() ^ bbh.GetHashCode();
     }
+
+    public override bool Equals(object obj)
+    {
+        var other = obj as PointKey;
+        return other != null && object.Equals(wh, other.wh) && iit.Equals(other.iit) && ij.Equals(other.ij) && object.Equals(bbh, other.bbh);
+    }
 }
