@@ -185,9 +185,9 @@ public class PointTransform
 		double ceXScale = (dMeanSource.X * dMeanTarget.X + dMeanSource.Y * dMeanTarget.Y - iCount * dProduct) / ceA;
 		double ceTheta = (dMeanSource.Y * dMeanTarget.X - dMeanSource.X * dMeanTarget.Y - iCount * dSourceToTargetYTheta) / ceA;
 
-		// A zero scale or zero rotation term falls back to a pure shift onto the first target
-		// point, so a fit without rotation is treated this way too.
-		if (ceXScale == 0.0f || ceTheta == 0.0f)
+		// A zero scale term together with a zero rotation term falls back to a pure shift onto the
+		// first target point.
+		if (ceXScale == 0.0f && ceTheta == 0.0f)
 		{
 			matrix.SetIdentity();
 			matrix.SetTranslation(target[0].X, target[0].Y, 0);
@@ -266,9 +266,9 @@ public class PointTransform
 		double dC = (vD * Sxy - vB * Syy) / SxxSyy_SxySxy;
 		double dD = (vD * Sxx - vB * Sxy) / SxxSyy_SxySxy;
 
-		// Any zero coefficient drops the whole fit back to identity, so fits whose result has a
-		// zero term are not kept.
-		if (dA == 0 || dB == 0 || dC == 0 || dD == 0)
+		// All coefficients being zero drops the whole fit back to identity, so a fit whose linear
+		// part vanishes is not kept.
+		if (dA == 0 && dB == 0 && dC == 0 && dD == 0)
 		{
 			matrix.SetIdentity();
 			return;
