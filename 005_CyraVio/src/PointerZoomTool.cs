@@ -109,6 +109,7 @@ public class PointerZoomTool : ViewTool
                 }
             case HoverTarget.ZoomingMove:
                 this.lastLocation = location;
+                this.zoomMoveArmed = true;
                 this.SetState(HoverTarget.ZoomMoving);
                 break;
 
@@ -139,6 +140,7 @@ public class PointerZoomTool : ViewTool
             {
                 if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
                 {
+                    this.zoomMoveArmed = false;
                     this.SetState(HoverTarget.ZoomMoving);
                 }
                 else
@@ -180,10 +182,10 @@ public class PointerZoomTool : ViewTool
                                 break;
 
                             case HoverTarget.ZoomMoving:
-                                // A left release goes back to the armed move-zoom state so the
-                                // next left press can drag again; any other button leaves the
-                                // tool.
-                                this.SetState((e.Button == MouseButtons.Left) ? HoverTarget.ZoomingMove : HoverTarget.Normal);
+                                // A left release goes back to the armed move-zoom state, when the
+                                // drag started from it, so the next left press can drag again;
+                                // otherwise the release leaves the tool.
+                                this.SetState((e.Button == MouseButtons.Left && this.zoomMoveArmed) ? HoverTarget.ZoomingMove : HoverTarget.Normal);
                                 this.View.InvalidateView();
                                 break;
 
@@ -375,4 +377,6 @@ public class PointerZoomTool : ViewTool
     private Point pressLocation;
 
     private Point lastLocation;
+
+    private bool zoomMoveArmed;
 }
