@@ -36,10 +36,9 @@ public class Reprojector
         // The transform runs in place from the set projection into WGS84, so xyArray holds the
         // result afterwards.
         Reproject.ReprojectPoints(xyArray, reprojected, projection, wgs84, 0, 1);
-        // Element 0 is written to latitude and element 1 to longitude; keep this order in mind
-        // when reading the outputs.
-        latitude = xyArray[0];
-        longitude = xyArray[1];
+        // Element 0 holds longitude and element 1 holds latitude after the transform.
+        latitude = xyArray[1];
+        longitude = xyArray[0];
     }
 
     /// <summary>
