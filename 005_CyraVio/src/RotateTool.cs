@@ -142,7 +142,7 @@ internal class RotateTool : DragToolBase
         // The slope angle comes from the saved segment's rise against its spread. The target
         // height is then the horizontal distance multiplied by tan of that angle, plus the saved
         // end height.
-        var angle = MAngle.FromComponents(this.savedView.DiagonalLengthSquared, this.savedView.Min.Z - this.savedView.Max.Z);
+        var angle = MAngle.FromComponents(Math.Sqrt(this.savedView.ProjectedDiagonalLengthSquared), this.savedView.Min.Z - this.savedView.Max.Z);
         var radian = angle.Radian;
 
         var offset = this.camera.Offset;
