@@ -406,7 +406,7 @@ internal static class RouteFile
 				switch (curveKind)
 				{
 				case CurveKind.Invalid:
-					RouteFile.WritePointReference(builder, j++, names);
+					RouteFile.WritePointReference(builder, k + 1, names);
 					break;
 				case CurveKind.Corner:
 				{
