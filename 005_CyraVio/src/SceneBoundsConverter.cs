@@ -34,7 +34,7 @@ public class SceneBoundsConverter : ExpandableObjectConverter
 	}
 
 	/// <summary>
-	/// Parses five separated numbers with the current culture; any parse or count failure is
+	/// Parses five separated numbers with the invariant culture; any parse or count failure is
 	/// rethrown as one ArgumentException.
 	/// </summary>
 	public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
@@ -47,7 +47,7 @@ public class SceneBoundsConverter : ExpandableObjectConverter
 			try
 			{
 				string[] array = text.Split(StringTable.Get(22792).ToCharArray());
-				return new SceneBounds(double.Parse(array[0]), double.Parse(array[1]), double.Parse(array[2]), double.Parse(array[3]), double.Parse(array[4]));
+				return new SceneBounds(double.Parse(array[0], CultureInfo.InvariantCulture), double.Parse(array[1], CultureInfo.InvariantCulture), double.Parse(array[2], CultureInfo.InvariantCulture), double.Parse(array[3], CultureInfo.InvariantCulture), double.Parse(array[4], CultureInfo.InvariantCulture));
 			}
 			catch
 			{
