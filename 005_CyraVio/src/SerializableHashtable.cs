@@ -64,6 +64,9 @@ public class	SerializableHashtable	:	Hashtable, IXmlSerializable
 				{	XmlSerializer	v_serializer	=	new XmlSerializer(v_type);
 					v	=	v_serializer.Deserialize(reader);
 				}
+				else
+				{	while(reader.NodeType!=XmlNodeType.EndElement && reader.NodeType!=XmlNodeType.None)	reader.Skip();
+				}
 			}
 			reader.ReadEndElement();
 			
@@ -93,6 +96,7 @@ public class	SerializableHashtable	:	Hashtable, IXmlSerializable
 		writer.WriteStartElement("XmlHashTable");
 		foreach (object	key in Keys)
 		{
+			if(this[key]==null)	continue;
 			writer.WriteStartElement("Item");
 
 			// --- Key ---
@@ -108,7 +112,7 @@ public class	SerializableHashtable	:	Hashtable, IXmlSerializable
 			// --- Value ---
 			writer.WriteStartElement("Value");
 			object	m_value	=	this[key];
-			// A null value would throw here, so every stored value must be non-null to be written.
+			// Items with a null value are skipped above, so m_value is non-null here.
 			Type	v_type	=	m_value.GetType();
 			if( v_type==typeof(Color) )
 			{	writer.WriteAttributeString("Type", "Color");
