@@ -267,8 +267,7 @@ public static class EntityRenderExtensions
     public static void DrawArcSweep(this GdiRenderer rc, Arc arc, Matrix4 matrix)
     {
         GL.Begin(BeginMode.Points);
-        Point3D center = arc.Center;
-        rc.Projector.EmitVertexVec(ref center);
+        rc.Projector.EmitVertexStackVec(arc.Center, matrix);
         MAngle startAngle = arc.StartAngle;
         MAngle endAngle = arc.EndAngle;
         // Endpoints are emitted only when the arc is not exactly 0 to 360 degrees. For a full
