@@ -228,6 +228,7 @@ public class ShapeView : Component
             Matrix4 prevMatrix = new Matrix4();
 
             prevMatrix.CopyFrom(m_matrix);
+            m_matrix.SetIdentity();
 
             Point3D scale = node.Scale;
             // Scale is set first, then rotation about the Z axis, then translation. Changing this
@@ -239,6 +240,8 @@ public class ShapeView : Component
 
             Point3D origin = node.Origin;
             m_matrix.SetTranslationVector(ref origin);
+            // The node's own transform comes first and the parent's after it.
+            m_matrix.Multiply(prevMatrix);
 
             foreach (Entity child in node.Owner.Shapes)
             {
