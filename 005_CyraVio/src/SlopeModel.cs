@@ -87,7 +87,7 @@ internal class SlopeModel
         }
 
         // Solves a*(x-x0) + b*(y-y0) + c*(z-z0) = 0 for z about the stored origin. If c is zero
-        // (vertical plane, e.g. collinear points in plan) this divides by zero.
+        // (vertical plane, e.g. coincident points in plan) this divides by zero.
         return -(planeCoefficients[0] * (p.X - origin.X) + (planeCoefficients[1] * (p.Y - origin.Y))) / planeCoefficients[2] + origin.Z;
     }
 
@@ -100,6 +100,10 @@ internal class SlopeModel
     private void FitThreePoints(NamedPoint p0, NamedPoint p1, NamedPoint p2)
     {
         FitPlane(p0.Position, p1.Position, p2.Position);
+        if (planeCoefficients[2] == 0.0)
+        {
+            FitTwoPoints(p0, p2);
+        }
     }
 
     /// <summary>
