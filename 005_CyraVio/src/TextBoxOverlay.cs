@@ -70,7 +70,10 @@ public sealed class TextBoxOverlay : Label {
             }
         }
         targetTextBox = textBox;
-        // Text is copied only when the box's text changes, not when the box is first attached.
+        // Text is copied when the box is first attached and whenever the box's text changes.
+        if (targetTextBox != null) {
+            OnTargetTextChanged(null, null);
+        }
         OnTargetReadOnlyChanged(null, null);
     }
     private void OnTargetTextChanged(object sender, EventArgs e) {
