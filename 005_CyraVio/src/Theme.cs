@@ -240,6 +240,6 @@ public static class Theme
         // after LoadTexts is called again.
         Theme.strTextForBrightness = strings0.GetStandardTextForBrightness;
         Theme.strTextForDarkness = strings0.GetStandardTextForDarkness;
-        Theme.strRetrievingText = strings0.GetLaudsprecherText;
+        Theme.strRetrievingText = strings0.GetStandardtextForRetrieving;
 	}
 }
