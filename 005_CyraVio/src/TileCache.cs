@@ -113,7 +113,7 @@ internal class TileCache : IDisposable {
             }
             // Dispose before removing, because entries handed out by ResolveTile share this same
             // Bitmap.
-            tiles[oldest].Bitmap.Dispose();
+            tiles[oldest].Bitmap?.Dispose();
             CacheEntry removed;
             tiles.TryRemove(oldest, out removed);
         }
@@ -204,10 +204,10 @@ internal class TileCache : IDisposable {
     private Image LoadImage(byte[] data) {
         Image image = null;
         try {
-            using (MemoryStream stream = new MemoryStream(data, 0, data.Length)) {
-                stream.Write(data, 0, data.Length);
-                image = Image.FromStream(stream, true);
-            }
+            // The stream stays open for the life of the image, which reads from it on demand.
+            MemoryStream stream = new MemoryStream(data, 0, data.Length);
+            stream.Write(data, 0, data.Length);
+            image = Image.FromStream(stream, true);
         } catch {
         }
         return image;
