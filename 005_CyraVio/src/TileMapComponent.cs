@@ -260,9 +260,9 @@ public class TileMapComponent : Component
    private void OnRefreshTimerTick(object sender, EventArgs args)
    {
       this.refreshTimer.Stop();
-      if (!this.tileCache.IsDirty)
+      if (!this.tileCache.IsDirty || this.host == null)
          return;
-      this.Host.InvalidateView();
+      this.host.InvalidateView();
    }
 
    private void RenderTiles(RenderEventArgs args)
