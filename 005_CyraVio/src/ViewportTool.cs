@@ -59,6 +59,14 @@ internal class ViewportTool : IDisposable
 
     public void Dispose()
     {
+        this.SetTarget(null);
+        this.hostView.SizeChanged -= this.OnHostSizeChanged;
+        this.hostView.Painted -= this.OnHostPainted;
+        this.hostView.MouseDown -= this.OnHostMouseDown;
+        this.hostView.MouseUp -= this.OnHostMouseUp;
+        this.hostView.MouseMove -= this.OnHostMouseMove;
+        this.hostView.MouseWheel -= this.OnHostMouseWheel;
+        this.refreshTimer.Tick -= this.OnRefreshTimerTick;
         this.overlayImage.Dispose();
         this.refreshTimer.Dispose();
     }
@@ -90,9 +98,12 @@ internal class ViewportTool : IDisposable
             }
 
             this.Target = view;
-            // Picks the tool for the new target. This reads target.CurrentViewMode, so a null view
-            // passed here throws a NullReferenceException.
-            this.OnTargetViewModeChanged(null, null);
+            // Picks the tool for the new target. This reads target.CurrentViewMode, so it is only
+            // called for a non-null view.
+            if (view != null)
+            {
+                this.OnTargetViewModeChanged(null, null);
+            }
         }
     }
 
@@ -152,6 +163,7 @@ internal class ViewportTool : IDisposable
                 graphics.CompositingMode = CompositingMode.SourceOver; // アルファブレンドをする。
                 graphics.SmoothingMode = SmoothingMode.AntiAlias; // 枠線を滑らかにする。
                 graphics.DrawPolygon(Theme.ThickPen, outline);
+                graphics.Dispose();
                 e.DrawSurface.DrawImage(this.overlayImage, 0, 0);
 
                 // 後続の描画が正常になるように戻しておく。
