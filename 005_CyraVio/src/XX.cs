@@ -169,8 +169,11 @@ public class Bounds2D
 	}
 	public void IncludeBox(Bounds2D v)
 	{
-		IncludePoint(in v.m_min);
-		IncludePoint(in v.m_max);
+		if(!v.IsEmpty)
+		{
+			IncludePoint(in v.m_min);
+			IncludePoint(in v.m_max);
+		}
 	}
 	public Bounds2D InflatePercent(double percent)
 	{
@@ -641,14 +644,13 @@ public static class PointIoExtensions
 
 	public static void WritePointText(this TextWriter me,in Point2D v)
 	{
-		// These use the writer's own FormatProvider, whereas the readers above always parse with
-		// the invariant culture.
-		me.WriteLine(v.X);me.WriteLine(v.Y);
+		// These format with the invariant culture, matching the readers above.
+		me.WriteLine(v.X.DoubleToString());me.WriteLine(v.Y.DoubleToString());
 	}
 
 	public static void WritePoint3Text(this TextWriter me,in Point3D v)
 	{
-		me.WriteLine(v.X);me.WriteLine(v.Y);me.WriteLine(v.Z);
+		me.WriteLine(v.X.DoubleToString());me.WriteLine(v.Y.DoubleToString());me.WriteLine(v.Z.DoubleToString());
 	}
 }
 public static class InvariantStringExtensions
@@ -1033,6 +1035,7 @@ public class TreeNode<T>:IEnumerable<TreeNode<T>>
 		if(m_childs.Contains(v))
 		{
 			m_childs.Remove(v);
+			v.Parent=null;
 		}
 	}
 	public TreeNode<T> FindChildByName(string key)
