@@ -211,7 +211,7 @@ internal class GlRenderer
         }
         // The line width is reset before the matrix is restored, so a placement's last width does
         // not leak to the caller.
-        GL.LineWidth(0f);
+        GL.LineWidth(1f);
         this.matrix.CopyFrom(saved);
     }
     private void ApplyStyle(GeometryEntry entry, bool highlight = false)

@@ -40,6 +40,6 @@ public static class LineRenderer
             }
         }
         GL.End();
-        GL.LineWidth(0f);
+        GL.LineWidth(1f);
     }
 }

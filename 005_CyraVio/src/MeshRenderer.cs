@@ -126,7 +126,7 @@ public static class MeshRenderer
 			RC.EmitVertexVec(ref triangle.Vertex3.Position);
 			GL.End();
 		}
-		GL.LineWidth(0f);
+		GL.LineWidth(1f);
 	}
 
 	public static void DrawPointCloud(CameraBase RC, ICollection<ColoredVertex> points)

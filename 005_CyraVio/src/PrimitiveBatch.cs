@@ -312,7 +312,7 @@ public class PrimitiveBatch : IDisposable
         GL.EnableClientState(ArrayCap.VertexArray);
         // The line width is reset before and after drawing so that widths set by batches do not
         // carry over into other drawing.
-        GL.LineWidth(0.0f);
+        GL.LineWidth(1.0f);
         try
         {
             foreach (RenderBatch batch in this.batches)
@@ -322,7 +322,7 @@ public class PrimitiveBatch : IDisposable
         }
         finally
         {
-            GL.LineWidth(0.0f);
+            GL.LineWidth(1.0f);
             GL.DisableClientState(ArrayCap.VertexArray);
             GL.MatrixMode(MatrixMode.Modelview);
             GL.PopMatrix();

@@ -51,9 +51,9 @@ public static class SectionRenderer
 				GL.End();
 			}
 		}
-		// Line width is set back to zero when drawing ends; point size and colour stay as set
+		// Line width is set back to one when drawing ends; point size and colour stay as set
 		// here.
-		GL.LineWidth(0f);
+		GL.LineWidth(1f);
 	}
 
 	/// <summary>
@@ -137,6 +137,6 @@ public static class SectionRenderer
 				GL.End();
 			}
 		}
-		GL.LineWidth(0f);
+		GL.LineWidth(1f);
 	}
 }

@@ -163,7 +163,7 @@ public class ShapeView : Component
         GL.Color3(Color);
         
 #pragma warning disable CA1416 // Validate platform compatibility
-        GL.LineWidth(0.0f);
+        GL.LineWidth(1.0f);
 #pragma warning restore CA1416 // Validate platform compatibility
 
         // The property names do not match what they switch: Outlined sets depth testing, Wireframe
