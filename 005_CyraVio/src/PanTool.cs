@@ -9,6 +9,7 @@ using System.Drawing;
 public class PanTool : ViewTool
 {
   Point _mouseDownPos, _mousePos;
+  bool _zoomMoveArmed;
 
   public PanTool(CadViewer manipulation)
     : base(manipulation)
@@ -109,6 +110,7 @@ public class PanTool : ViewTool
         break;
       case HoverTarget.ZoomMove:
         _mousePos = pt;
+        _zoomMoveArmed = true;
         SetState(HoverTarget.ZoomMoveMove);
         break;
       default:
@@ -138,8 +140,9 @@ public class PanTool : ViewTool
           }
           break;
         case HoverTarget.ZoomMoveMove:
-          // A left release keeps move mode active for the next drag; any other button leaves it.
-          SetState(e.Button == MouseButtons.Left ? HoverTarget.ZoomMove : HoverTarget.Neutral);
+          // A left release keeps move mode active for the next drag when the drag started from
+          // it; otherwise the release leaves it.
+          SetState(e.Button == MouseButtons.Left && _zoomMoveArmed ? HoverTarget.ZoomMove : HoverTarget.Neutral);
           View.InvalidateView();
           break;
         case HoverTarget.ZoomActionPress:
@@ -287,6 +290,7 @@ public class PanTool : ViewTool
     }
     if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
     {
+      _zoomMoveArmed = false;
       SetState(HoverTarget.ZoomMoveMove);
       return;
     }
