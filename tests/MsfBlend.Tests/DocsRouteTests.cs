@@ -160,11 +160,15 @@ namespace MsfBlend.Tests
         public void DrawingCollectionRoundTripAndDamagedDrawingIsRejected()
         {
             string path = Path.Combine(dir, "c.bin");
-            var all = new RecordCollection { Drawing(), new Document4(true) { Name = "second" } };
+            var second = new Document4(true) { Name = "second" };
+            second.Layers[0].AddLine(new Style(second.GetFirstStyleReference()) { Color = Color.Green }, 0, 0, 1, 1);
+            var all = new RecordCollection { Drawing(), second };
             all.Save(path, null);
             RecordCollection back = RecordCollection.Load(path, null);
             Assert.Equal(new[] { "n", "second" }, back.Select(d => d.Name));
             Assert.Equal(7, back[0].Layers[0].Shapes.Count);
+            // The second drawing's shape keeps its own style, not the first drawing's style of the same number.
+            Assert.Equal(Color.Green.ToArgb(), ((GeometryEntry)back[1].Layers[0].Shapes[0]).Key.Color.ToArgb());
 
             File.WriteAllText(path, "garbage that is no drawing");
             Assert.Throws<FileLoadException>(() => Document4.LoadBinary(path, null));
@@ -172,7 +176,9 @@ namespace MsfBlend.Tests
 
         /// <summary>
         /// The CAD export flattens placements through the placement transform: scale, then turn,
-        /// then move, as the viewer draws them, so (0,0)-(1,0) lands on (10,0)-(10,2).
+        /// then move, as the viewer draws them, so (0,0)-(1,0) lands on (10,0)-(10,2); the block's
+        /// (0,0)-(0,1), placed at (7,8) in the root, goes through its own placement first and the
+        /// root's after it, to (-6,14)-(-8,14).
         /// </summary>
         [Fact]
         public void CadRoundTripAppliesThePlacement()
@@ -189,6 +195,8 @@ namespace MsfBlend.Tests
             Assert.Equal(0, line.Start.Y, 9);
             Assert.Equal(10, line.End.X, 9);
             Assert.Equal(2, line.End.Y, 9);
+            var block = (LineShape)shapes[6].Value;
+            Assert.Equal(new[] { -6.0, 14, -8, 14 }, new[] { block.Start.X, block.Start.Y, block.End.X, block.End.Y }.Select(v => Math.Round(v, 9)));
             Assert.Equal(Color.Blue.ToArgb(), shapes[1].Key.Color.ToArgb());
             Assert.Equal("abc", ((TextShape)shapes[5].Value).Text);
         }

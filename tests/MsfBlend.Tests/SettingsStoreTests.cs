@@ -24,6 +24,10 @@ namespace MsfBlend.Tests
             var settings = SettingsStore.Load(file);
             settings.SetValue("zoom", 2.5);
             settings.SetValue("name", "<project & co>");
+            // A null value is left out of the file, and a value of a type the reader cannot
+            // resolve is skipped on reading; neither costs the other settings.
+            settings.SetValue("none", null);
+            settings.SetValue("size", new Size(3, 4));
             settings.StoreProperties("Main", new Options { Mode = DayOfWeek.Friday, Color = Color.FromArgb(10, 20, 30, 40), NotStored = 7 });
             var recent = new RecentList();
             recent.Add("/a.prj");
@@ -35,6 +39,7 @@ namespace MsfBlend.Tests
             var loaded = SettingsStore.Load(file);
             Assert.Equal(2.5, loaded.GetDouble("zoom", 0));
             Assert.Equal("<project & co>", loaded.GetString("name", null));
+            Assert.Null(loaded.GetObject("size", null));
             var options = new Options();
             loaded.RestoreProperties("Main", options);
             Assert.Equal(DayOfWeek.Friday, options.Mode);
