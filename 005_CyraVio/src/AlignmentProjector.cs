@@ -30,7 +30,7 @@ internal static class AlignmentProjector
 			{
 				curve = enumerator.Current;
 				Point2D endpoint = curve.Start;
-				if (Point2D.agn(ref endpoint, in me))
+				if (Point2D.IsSamePoint(ref endpoint, in me))
 				{
 					pos = curve.Start;
 					mileage = startMileage;
@@ -41,7 +41,7 @@ internal static class AlignmentProjector
 				// The end point gets the next segment's start chainage, so a hit here matches a
 				// hit on the following segment's start.
 				endpoint = curve.End;
-				if (Point2D.agn(ref endpoint, in me))
+				if (Point2D.IsSamePoint(ref endpoint, in me))
 				{
 					pos = curve.End;
 					mileage = startMileage + curve.Weight;
@@ -99,13 +99,13 @@ internal static class AlignmentProjector
 		bool prjOnLine = PlanarGeometry.ClosestPointOnSegmentPoints(ref start, ref end, ref point, out foot);
 		if (prjOnLine)
 		{
-			double distance = Point2D.agj(ref point, ref foot);
+			double distance = Point2D.SquaredDistance(ref point, ref foot);
 			if (distance <= minDistance)
 			{
 				projected = foot;
 				start = segment.Start;
 				// Chainage is start chainage plus the distance from the segment start to the foot.
-				mileage = Point2D.agi(ref start, ref foot) + startMileage;
+				mileage = Point2D.Distance(ref start, ref foot) + startMileage;
 				angle = segment.StartAngle;
 				minDistance = distance;
 				return true;
@@ -121,16 +121,16 @@ internal static class AlignmentProjector
 	private static bool ProjectOntoArc(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D center = segment.Center;
-		MAngle bearing = Point2D.agk(ref center, in me);
+		MAngle bearing = Point2D.AngleBetween(ref center, in me);
 		Point2D foot = segment.Center + bearing.ToScaledVector(segment.Radius);
-		double distance = Point2D.agj(in me, ref foot);
+		double distance = Point2D.SquaredDistance(in me, ref foot);
 		if (distance > minDistance)
 		{
 			return false;
 		}
 		center = segment.Center;
 		Point2D start = segment.Start;
-		MAngle sweep = Point2D.agk(ref center, ref start);
+		MAngle sweep = Point2D.AngleBetween(ref center, ref start);
 		if (segment.Direction == TurnDirection.Right)
 		{
 			// Sweep is measured in the turning sense so it grows from zero at Start along the arc.
@@ -171,7 +171,7 @@ internal static class AlignmentProjector
 	private static bool ProjectOntoSpiral(in Point2D me, PathSegment segment, double startMileage, ref Point2D projected, ref double mileage, ref MAngle angle, ref double minDistance)
 	{
 		Point2D start = segment.Start;
-		MAngle offset = Point2D.agk(ref start, in me);
+		MAngle offset = Point2D.AngleBetween(ref start, in me);
 		MAngle temp = segment.StartAngle;
 		MAngle tangent = temp.Normalize();
 		if (tangent > offset)
@@ -185,7 +185,7 @@ internal static class AlignmentProjector
 			offset = MAngle.A360 - offset;
 		}
 		Point2D end = segment.End;
-		MAngle endOffset = Point2D.agk(ref end, in me);
+		MAngle endOffset = Point2D.AngleBetween(ref end, in me);
 		temp = segment.EndAngle;
 		tangent = temp.Normalize();
 		if (tangent < endOffset)
@@ -235,7 +235,7 @@ internal static class AlignmentProjector
 				temp = segment.EndAngle + 180.0 + tangent;
 				tangent = temp.Normalize();
 			}
-			offset = Point2D.agk(ref candidate, in me);
+			offset = Point2D.AngleBetween(ref candidate, in me);
 			temp = tangent.Normalize();
 			tangent = temp;
 			if (tangent < offset)
@@ -252,7 +252,7 @@ internal static class AlignmentProjector
 			// degrees, or when the step has shrunk to zero. Only then is the distance compared.
 			if (Math.Abs(offset.Degree - 90.0) < 1E-06 || GeometryMath.IsZero(step))
 			{
-				double distance = Point2D.agj(in me, ref candidate);
+				double distance = Point2D.SquaredDistance(in me, ref candidate);
 				if (distance < minDistance)
 				{
 					projected = candidate;

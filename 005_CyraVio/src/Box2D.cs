@@ -58,9 +58,9 @@ public class Box2D
 
     public double Bottom => Math.Min(Min.Y, Max.Y);
 
-    public double DiagonalLength => Point2D.agi(ref Min, ref Max);
+    public double DiagonalLength => Point2D.Distance(ref Min, ref Max);
 
-    public double DiagonalLengthSquared => Point2D.agj(ref Min, ref Max);
+    public double DiagonalLengthSquared => Point2D.SquaredDistance(ref Min, ref Max);
 
     /// <summary>
     /// Angle of the vector from Min to Max, so swapping the corners turns it by half a turn.
@@ -192,9 +192,9 @@ public class Box2D
     {
         if (other != null)
         {
-            if (Min.agu(other.Min))
+            if (Min == other.Min)
             {
-                return Max.agu(other.Max);
+                return Max == other.Max;
             }
             return false;
         }

@@ -75,13 +75,13 @@ public class Box3D
 
     public double Depth => Max.Z - Min.Z;
 
-    public double DiagonalLength => Point3D.agx(ref Min, ref Max);
+    public double DiagonalLength => Point3D.Distance(ref Min, ref Max);
 
-    public double DiagonalLengthSquared => Point3D.agy(ref Min, ref Max);
+    public double DiagonalLengthSquared => Point3D.Distance(ref Min, ref Max);
 
-    public double ProjectedDiagonalLength => Point3D.agz(ref Min, ref Max);
+    public double ProjectedDiagonalLength => Point3D.Distance2D(ref Min, ref Max);
 
-    public double ProjectedDiagonalLengthSquared => Point3D.aha(ref Min, ref Max);
+    public double ProjectedDiagonalLengthSquared => Point3D.SquaredDistance2D(ref Min, ref Max);
 
     /// <summary>
     /// Uses only X and Y, so the angle ignores Depth: corners (0,0,0) and (1,1,9) give the same
@@ -202,9 +202,9 @@ public class Box3D
     {
         if ((object)other != null)
         {
-            if (Min.ahk(other.Min))
+            if (Min == other.Min)
             {
-                return Max.ahk(other.Max);
+                return Max == other.Max;
             }
             return false;
         }

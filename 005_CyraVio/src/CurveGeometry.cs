@@ -184,8 +184,8 @@ internal static class CurveGeometry
 
 	internal static bool ComputeTransitionPoints(ref LayerInfo layer)
 	{
-		MAngle startAngle = Point2D.agk(ref layer.StartPoint, ref layer.EndPoint);
-		MAngle endAngle = Point2D.agk(ref layer.EndPoint, ref layer.ControlPoint);
+		MAngle startAngle = Point2D.AngleBetween(ref layer.StartPoint, ref layer.EndPoint);
+		MAngle endAngle = Point2D.AngleBetween(ref layer.EndPoint, ref layer.ControlPoint);
 		double radius = Math.Abs(layer.Weight);
 		MAngle deflection = MAngle.DirectedDifference(ref startAngle, ref endAngle);
 		layer.Extra.eaa = deflection;
@@ -215,8 +215,8 @@ internal static class CurveGeometry
 
 	internal static bool ComputeCompoundCurve(ref ShapeRecord shape)
 	{
-		MAngle startAngle = Point2D.agk(ref shape.Anchor, ref shape.Pivot);
-		MAngle endAngle = Point2D.agk(ref shape.Pivot, ref shape.Offset);
+		MAngle startAngle = Point2D.AngleBetween(ref shape.Anchor, ref shape.Pivot);
+		MAngle endAngle = Point2D.AngleBetween(ref shape.Pivot, ref shape.Offset);
 		MAngle deflection = MAngle.DirectedDifference(ref startAngle, ref endAngle);
 		double radian = deflection.Radian;
 		bool radiusIsZero = GeometryMath.IsZero(shape.Scale);

@@ -223,7 +223,7 @@ class DrawingWriter
         Point2D unitX = transform.TransformXY(1d, 0d);
         // The angle of the transformed X axis gives the rotation of the placement frame, which is
         // added to the marker angle so markers turn with their group.
-        MAngle frameAngle = Point2D.agk(ref origin, ref unitX);
+        MAngle frameAngle = Point2D.AngleBetween(ref origin, ref unitX);
         MAngle angle = (marker.Angle + frameAngle).Normalize();
         double half = marker.Radius / 2d;
         double dx = angle.DeltaX * half;
@@ -286,7 +286,7 @@ class DrawingWriter
         Point3D center = transform.TransformPoint3D(marker.Center);
         Point2D origin = transform.TransformXY(0d, 0d);
         Point2D unitX = transform.TransformXY(1d, 0d);
-        MAngle frameAngle = Point2D.agk(ref origin, ref unitX);
+        MAngle frameAngle = Point2D.AngleBetween(ref origin, ref unitX);
         angle = (angle + frameAngle).Normalize();
         double half = marker.Radius / 2d;
         double dx = angle.DeltaX * half;
@@ -314,7 +314,7 @@ class DrawingWriter
         Point3D center = transform.TransformPoint3D(marker.Center);
         Point2D origin = transform.TransformXY(0d, 0d);
         Point2D unitX = transform.TransformXY(1d, 0d);
-        MAngle frameAngle = Point2D.agk(ref origin, ref unitX);
+        MAngle frameAngle = Point2D.AngleBetween(ref origin, ref unitX);
         MAngle angle = (marker.Angle + frameAngle).Normalize();
         double half = marker.Radius / 2d;
         double dx = angle.DeltaX * half;
@@ -343,7 +343,7 @@ class DrawingWriter
         Point3D center = transform.TransformPoint3D(marker.Center);
         Point2D origin = transform.TransformXY(0d, 0d);
         Point2D unitX = transform.TransformXY(1d, 0d);
-        MAngle frameAngle = Point2D.agk(ref origin, ref unitX);
+        MAngle frameAngle = Point2D.AngleBetween(ref origin, ref unitX);
         MAngle angle = (marker.Angle + frameAngle).Normalize();
         double half = marker.Radius / 2d;
         double dx = angle.DeltaX * half;
@@ -388,7 +388,7 @@ class DrawingWriter
         transform.TransformPoint3DInPlace(ref edge);
         Point3D center = transform.TransformPoint3D(arc.Center);
         PointIoExtensions.WritePoint3(writer, ref center);
-        writer.Write(Point3D.agy(ref edge, ref center));
+        writer.Write(Point3D.Distance(ref edge, ref center));
         // Start and end angles are written as stored, without adding the frame rotation.
         writer.Write(arc.StartAngle.Degree);
         writer.Write(arc.EndAngle.Degree);
@@ -408,8 +408,8 @@ class DrawingWriter
         transform.TransformPoint3DInPlace(ref edgeY);
         Point3D center = transform.TransformPoint3D(ellipse.Center);
         PointIoExtensions.WritePoint3(writer, ref center);
-        writer.Write(Point3D.agy(ref edgeX, ref center));
-        writer.Write(Point3D.agy(ref edgeY, ref center));
+        writer.Write(Point3D.Distance(ref edgeX, ref center));
+        writer.Write(Point3D.Distance(ref edgeY, ref center));
         writer.Write(ellipse.Rotation.Degree);
         writer.Write(ellipse.StartAngle.Degree);
         writer.Write(ellipse.EndAngle.Degree);
@@ -460,9 +460,9 @@ class DrawingWriter
         writer.Write(text.kll.Length);
         foreach (byte b in Encoding.Unicode.GetBytes(text.kll))
             writer.Write(b);
-        writer.Write(Point3D.agx(ref top, ref position));
+        writer.Write(Point3D.Distance(ref top, ref position));
         writer.Write(EncodeAlignment(text.klq));
-        writer.Write(Point3D.ahb(ref position, ref direction).Degree);
+        writer.Write(Point3D.AngleBetween(ref position, ref direction).Degree);
         return true;
     }
 }

@@ -3431,7 +3431,7 @@ public class GdiRenderer
         tip.Z = 0.0;
        matrix.TransformPoint3DInPlace(ref tip);
        projector.ApplyTransform(ref tip);
-        double size = Point3D.agy(ref origin, ref tip);
+        double size = Point3D.Distance(ref origin, ref tip);
         // Text whose projected size is under 3 or 1000 and above is skipped, which keeps it from
         // being drawn unreadably small or huge.
         if (size >= 3.0 && size < 1000.0)
@@ -3503,40 +3503,40 @@ public class GdiRenderer
                         // corner2.
                         if ((label.Alignment & TextAlignment.Bottom) != 0)
                         {
-                            angle = Point3D.ahb(ref corner0, ref corner1);
+                            angle = Point3D.AngleBetween(ref corner0, ref corner1);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = corner0 + (Point3D)normal.ToScaledVector(1.0);
                             // height and width are set only when evd returns true. Otherwise
                             // height stays 0, and neither text nor fallback is drawn.
                             if (GeometryHelper.evd(ref corner0, ref normalEnd, ref corner3, ref corner2, ref start))
                             {
-                                height = Point3D.agy(ref start, ref corner0);
-                                width = Point3D.agy(ref corner0, ref corner1);
+                                height = Point3D.Distance(ref start, ref corner0);
+                                width = Point3D.Distance(ref corner0, ref corner1);
                             }
                         }
                         else if ((label.Alignment & TextAlignment.Middle) != 0)
                         {
                             Point3D leftMiddle = (corner0 + corner3) / 2.0;
                             Point3D rightMiddle = (corner1 + corner2) / 2.0;
-                            angle = Point3D.ahb(ref leftMiddle, ref rightMiddle);
+                            angle = Point3D.AngleBetween(ref leftMiddle, ref rightMiddle);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = leftMiddle + (Point3D)normal.ToScaledVector(1.0);
                             if (GeometryHelper.evd(ref leftMiddle, ref normalEnd, ref corner3, ref corner2, ref start) && GeometryHelper.evd(ref leftMiddle, ref normalEnd, ref corner0, ref corner1, ref end))
                             {
-                                height = Point3D.agy(ref start, ref end);
-                                width = Point3D.agy(ref leftMiddle, ref rightMiddle);
+                                height = Point3D.Distance(ref start, ref end);
+                                width = Point3D.Distance(ref leftMiddle, ref rightMiddle);
                             }
                         }
                         else
                         {
-                            angle = Point3D.ahb(ref corner3, ref corner2);
+                            angle = Point3D.AngleBetween(ref corner3, ref corner2);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = corner3 + (Point3D)normal.ToScaledVector(1.0);
                             if (GeometryHelper.evd(ref corner3, ref normalEnd, ref corner0, ref corner1, ref end))
                             {
                                 start = corner3;
-                                height = Point3D.agy(ref start, ref end);
-                                width = Point3D.agy(ref corner3, ref corner2);
+                                height = Point3D.Distance(ref start, ref end);
+                                width = Point3D.Distance(ref corner3, ref corner2);
                             }
                         }
                         // Text is drawn only at a readable projected height of 3 to 1000. Any

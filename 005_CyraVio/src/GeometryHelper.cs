@@ -46,7 +46,7 @@ internal static class GeometryHelper
         {
             return false;
         }
-        double length = Point3D.agz(c, d);
+        double length = Point3D.Distance2D(c, d);
         double along = length > 0.0 ? Math.Sqrt((x - c.X) * (x - c.X) + (y - c.Y) * (y - c.Y)) / length : 0.0;
         result = new Point3D(x, y, c.Z + (d.Z - c.Z) * along);
         return true;

@@ -259,8 +259,8 @@ public static class GeometryQueries
         Point3D direction = end - start;
         Point3D edge1 = b - a;
         Point3D edge2 = c - a;
-        Point3D normal = Point3D.agw(edge1, edge2);
-        double determinant = Point3D.agv(ref normal, ref direction);
+        Point3D normal = Point3D.Cross(edge1, edge2);
+        double determinant = Point3D.Dot(ref normal, ref direction);
         double sign;
         // The sign flip makes the determinant positive so that a triangle seen from either side
         // gives the same comparisons.
@@ -279,14 +279,14 @@ public static class GeometryQueries
             // triangle) counts as a miss.
             return false;
         }
-        Point3D cross = Point3D.agw(toStart, edge2);
-        double u = sign * Point3D.agv(ref direction, ref cross);
+        Point3D cross = Point3D.Cross(toStart, edge2);
+        double u = sign * Point3D.Dot(ref direction, ref cross);
         if (!(u > 0.0) && !GeometryMath.IsZero(u))
         {
             return false;
         }
-        cross = Point3D.agw(edge1, toStart);
-        double v = sign * Point3D.agv(ref direction, ref cross);
+        cross = Point3D.Cross(edge1, toStart);
+        double v = sign * Point3D.Dot(ref direction, ref cross);
         if (!(v > 0.0) && !GeometryMath.IsZero(v))
         {
             return false;
@@ -307,8 +307,8 @@ public static class GeometryQueries
     public static bool TryGetRayPlaneIntersection(in Point3D start, in Point3D end, in Point3D p1, in Point3D p2, in Point3D p3, ref Point3D intersection)
     {
         Point3D direction = end - start;
-        Point3D normal = Point3D.agw(p2 - p1, p3 - p1);
-        double denominator = Point3D.agv(ref normal, ref direction);
+        Point3D normal = Point3D.Cross(p2 - p1, p3 - p1);
+        double denominator = Point3D.Dot(ref normal, ref direction);
         // Returns false, leaving intersection untouched, when the line is parallel to the plane or
         // the three points are collinear.
         if (GeometryMath.IsZero(denominator))
@@ -316,7 +316,7 @@ public static class GeometryQueries
             return false;
         }
         Point3D toStart = start - p1;
-        double factor = -Point3D.agv(ref normal, ref toStart) / denominator;
+        double factor = -Point3D.Dot(ref normal, ref toStart) / denominator;
         intersection = start + direction * factor;
         return true;
     }

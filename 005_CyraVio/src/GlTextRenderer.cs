@@ -138,9 +138,9 @@ internal class GlTextRenderer : IDisposable {
         }
         // The width is the length of the top edge, and the height is the distance from the
         // bottom-left corner to the line of the top edge.
-        double width = Point3D.agy(ref topLeft, ref topRight);
+        double width = Point3D.Distance(ref topLeft, ref topRight);
         double height = PlanarGeometry.DistanceToLine3D(ref topLeft, ref topRight, ref bottomLeft);
-        MAngle angle = Point3D.ahb(ref topLeft, ref topRight);
+        MAngle angle = Point3D.AngleBetween(ref topLeft, ref topRight);
         Point3D anchor;
         double shift;
         // The vertical shift is in units of the box height and always includes the descent ratio.

@@ -312,8 +312,8 @@ public class HitTester
 			return false;
 		}
 
-		// Ranks by the aha value between the mouse and the closest point on the segment.
-		double range = Point3D.aha(in xyzTo, in this._mouseXYZ);
+		// Ranks by the squared plan distance between the mouse and the closest point on the segment.
+		double range = Point3D.SquaredDistance2D(in xyzTo, in this._mouseXYZ);
 		lock (this)
 		{
 			if (range < this._selectedRange_Line)
@@ -510,7 +510,7 @@ public class HitTester
 
 		if (!(Math.Abs(XYZaaa.X) <= _thisthickness && Math.Abs(XYZaaa.Y) <= _thisthickness)) return false;
 
-		double anyDist = Point3D.aha(in xyz, in this._mouseXYZ);
+		double anyDist = Point3D.SquaredDistance2D(in xyz, in this._mouseXYZ);
 
 		lock (this)
 		{

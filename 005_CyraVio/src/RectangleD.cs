@@ -258,10 +258,10 @@ public struct RectangleD
         Point2D point = first.origin;
         // Despite the name, this compares origin and size for equality the same way IsEqualTo
         // does.
-        if (point.agu(second.origin))
+        if (point == second.origin)
         {
             point = first.size;
-            return point.agu(second.size);
+            return point == second.size;
         }
         return false;
     }
@@ -384,10 +384,10 @@ public struct RectangleD
     public bool IsEqualTo(in RectangleD other)
     {
         Point2D point = other.origin;
-        if (point.agu(this.origin))
+        if (point == this.origin)
         {
             point = other.size;
-            return point.agu(this.size);
+            return point == this.size;
         }
         return false;
     }

@@ -24,7 +24,7 @@ internal static class RouteFile
 			Point3D position = point.Position;
 			// Throws if PointId has no coordinate entry.
 			Point3D target = this.Points[this.PointId];
-			return Point3D.ahc(ref position, ref target);
+			return Point3D.IsSamePoint(ref position, ref target);
 		}
 	}
 	/// <summary>
@@ -383,13 +383,13 @@ internal static class RouteFile
 				CurveKind curveKind = CurveGeometry.ClassifyCurve(points[k].FirstValue, points[k].SecondValue, points[k].ThirdValue);
 				Point3D from = points[k - 1].Position;
 				Point3D to = points[k].Position;
-				MAngle mAngle = Point3D.ahb(ref from, ref to).Normalize();
+				MAngle mAngle = Point3D.AngleBetween(ref from, ref to).Normalize();
 				MAngle mAngle2;
 				if (!flag)
 				{
 					from = points[k].Position;
 					to = points[k + 1].Position;
-					mAngle2 = Point3D.ahb(ref from, ref to).Normalize();
+					mAngle2 = Point3D.AngleBetween(ref from, ref to).Normalize();
 				}
 				else
 				{

@@ -219,9 +219,9 @@ public class Shape
 	{
 		Point3D	vdir	=	this.Origin;
 		Point3D	refPoint	=	this.Target;
-		// dx and dy are taken from the Origin to Target direction given by ahb; each plan position
+		// dx and dy are taken from the Origin to Target direction given by AngleBetween; each plan position
 		// is Origin plus that direction times (Value + Offset).
-		MAngle	a		=	Point3D.ahb(ref vdir, ref refPoint);
+		MAngle	a		=	Point3D.AngleBetween(ref vdir, ref refPoint);
 		double	dx		=	a.DeltaX;
 		double	dy		=	a.DeltaY;
 

@@ -70,18 +70,8 @@ namespace CyraVio
 
         public static MAngle GetAngle(in Point2D from, in Point2D to) => AngleBetween(from, to);
 
-        // The short names below are the ones the callers use.
-
-        public static double agi(in Point2D a, in Point2D b) => Distance(a, b);
-
-        public static double agj(in Point2D a, in Point2D b) => SquaredDistance(a, b);
-
-        public static MAngle agk(in Point2D from, in Point2D to) => AngleBetween(from, to);
-
         /// <summary>The same point within the geometry tolerance.</summary>
-        public static bool agn(in Point2D a, in Point2D b) => GeometryMath.IsZero(Distance(a, b));
-
-        public bool agu(in Point2D other) => this == other;
+        public static bool IsSamePoint(in Point2D a, in Point2D b) => GeometryMath.IsZero(Distance(a, b));
 
         public double Length => Math.Sqrt(X * X + Y * Y);
         public double LengthSquared => X * X + Y * Y;

@@ -80,31 +80,17 @@ namespace CyraVio
 
         public static MAngle Azimuth(in Point3D from, in Point3D to) => AngleBetween(from, to);
 
-        // The short names below are the ones the callers use.
-
-        public static double agx(in Point3D a, in Point3D b) => Distance(a, b);
-
-        public static double agy(in Point3D a, in Point3D b) => Distance(a, b);
-
         /// <summary>Distance in the plan, Z left out.</summary>
-        public static double agz(in Point3D a, in Point3D b) => Math.Sqrt(aha(a, b));
+        public static double Distance2D(in Point3D a, in Point3D b) => Math.Sqrt(SquaredDistance2D(a, b));
 
-        public static double aha(in Point3D a, in Point3D b)
+        public static double SquaredDistance2D(in Point3D a, in Point3D b)
         {
             double dx = b.X - a.X, dy = b.Y - a.Y;
             return dx * dx + dy * dy;
         }
 
-        public static MAngle ahb(in Point3D from, in Point3D to) => AngleBetween(from, to);
-
         /// <summary>The same point within the geometry tolerance.</summary>
-        public static bool ahc(in Point3D a, in Point3D b) => GeometryMath.IsZero(Distance(a, b));
-
-        public static double agv(in Point3D a, in Point3D b) => Dot(a, b);
-
-        public static Point3D agw(in Point3D a, in Point3D b) => Cross(a, b);
-
-        public bool ahk(in Point3D other) => this == other;
+        public static bool IsSamePoint(in Point3D a, in Point3D b) => GeometryMath.IsZero(Distance(a, b));
 
         public double Length => Math.Sqrt(X * X + Y * Y + Z * Z);
 
