@@ -77,7 +77,7 @@ public class Box3D
 
     public double DiagonalLength => Point3D.Distance(ref Min, ref Max);
 
-    public double DiagonalLengthSquared => Point3D.Distance(ref Min, ref Max);
+    public double DiagonalLengthSquared => Point3D.SquaredDistance(ref Min, ref Max);
 
     public double ProjectedDiagonalLength => Point3D.Distance2D(ref Min, ref Max);
 
