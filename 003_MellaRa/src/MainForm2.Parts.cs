@@ -7,25 +7,25 @@ using CyraVio;
 /// </summary>
 internal partial class MainForm2
 {
-    private EventHandler<ValueEventArgs<int>> avj;
+    private EventHandler<ValueEventArgs<int>> pageChanged;
 
-    /// <summary>The measurement: pages (bja) and their trails (biv).</summary>
-    private RouteLayer avd;
+    /// <summary>The measurement: its pages and their trails.</summary>
+    private RouteLayer measurement;
 
     /// <summary>The reference point cloud.</summary>
-    private PointCloudLayer ave;
+    private PointCloudLayer referenceCloud;
 
     /// <summary>The corrected point cloud.</summary>
-    private PointCloudLayer avf;
+    private PointCloudLayer correctedCloud;
 
     /// <summary>The stations, one a page.</summary>
-    private Vertex[] avg;
+    private Vertex[] stations;
 
     /// <summary>Shows page index: PageChanged tells the owner and the view is drawn again.</summary>
-    private void axc(int index)
+    private void ShowPage(int index)
     {
         pageIndex = index;
-        avj?.Invoke(this, new ValueEventArgs<int>(index));
+        pageChanged?.Invoke(this, new ValueEventArgs<int>(index));
         panel.Invalidate(true);
     }
 }

@@ -254,25 +254,25 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 	{
 		add
 		{
-			EventHandler<ValueEventArgs<int>> eventHandler = avj;
+			EventHandler<ValueEventArgs<int>> eventHandler = pageChanged;
 			EventHandler<ValueEventArgs<int>> eventHandler2;
 			do
 			{
 				eventHandler2 = eventHandler;
 				EventHandler<ValueEventArgs<int>> value2 = (EventHandler<ValueEventArgs<int>>)Delegate.Combine(eventHandler2, value);
-				eventHandler = System.Threading.Interlocked.CompareExchange(ref avj, value2, eventHandler2);
+				eventHandler = System.Threading.Interlocked.CompareExchange(ref pageChanged, value2, eventHandler2);
 			}
 			while ((object)eventHandler != eventHandler2);
 		}
 		remove
 		{
-			EventHandler<ValueEventArgs<int>> eventHandler = avj;
+			EventHandler<ValueEventArgs<int>> eventHandler = pageChanged;
 			EventHandler<ValueEventArgs<int>> eventHandler2;
 			do
 			{
 				eventHandler2 = eventHandler;
 				EventHandler<ValueEventArgs<int>> value2 = (EventHandler<ValueEventArgs<int>>)Delegate.Remove(eventHandler2, value);
-				eventHandler = System.Threading.Interlocked.CompareExchange(ref avj, value2, eventHandler2);
+				eventHandler = System.Threading.Interlocked.CompareExchange(ref pageChanged, value2, eventHandler2);
 			}
 			while ((object)eventHandler != eventHandler2);
 		}
@@ -287,7 +287,7 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 	private void ViewDraw(object sender, DrawEventArgs args)
 	{
 		// Nothing is drawn until this data is present.
-		if (avd == null)
+		if (measurement == null)
 		{
 			return;
 		}
@@ -301,8 +301,8 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 		double num2 = 1.0;
 		// Only Y is stretched, by the elevation scale; X and Z stay at 1.
 		OpenTK.Graphics.OpenGL.GL.Scale(num, zScale, num2);
-		double num3 = avd.bja[pageIndex].Z;
-		PointTrail trail = avd?.biv.tv(pageIndex);
+		double num3 = measurement.Pages[pageIndex].Z;
+		PointTrail trail = measurement?.Trails.GetPoint(pageIndex);
 		// Clamps the offset so it never goes below minus FirstDistance; for example, with
 		// FirstDistance 5 a Z of -8 becomes -5.
 		if (trail != null && num3 < 0.0 - trail.FirstDistance)
@@ -312,20 +312,20 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 		MXYZ point = new MXYZ(args.Camera.Offset.X + num3, args.Camera.Offset.Y);
 		// The point passes through these shifts in this order and each one receives the result of
 		// the one before, so reordering them changes where the point ends up.
-		avf?.ShiftPoint(pageIndex, ref point, settings);
-		PointCloudLayer layer = ave;
+		correctedCloud?.ShiftPoint(pageIndex, ref point, settings);
+		PointCloudLayer layer = referenceCloud;
 		if (layer != null)
 		{
 			layer.ShiftPoint(pageIndex, ref point, settings);
 		}
-		avf?.ShiftPointFlagged(pageIndex, ref point, settings);
+		correctedCloud?.ShiftPointFlagged(pageIndex, ref point, settings);
 		OpenTK.Graphics.OpenGL.GL.MatrixMode(MODELVIEW);
 		OpenTK.Graphics.OpenGL.GL.PopMatrix();
 	}
 
 	private void FirstPageClick(object sender, ClickEventArgs args)
 	{
-		axc(0);
+		ShowPage(0);
 	}
 
 	private void PreviousPageClick(object sender, ClickEventArgs args)
@@ -333,29 +333,29 @@ internal partial class MainForm2 : Form, C1.Win.C1Themes.IC1ThemeControl
 		// Does nothing on the first page.
 		if (pageIndex > 0)
 		{
-			axc(pageIndex - 1);
+			ShowPage(pageIndex - 1);
 		}
 	}
 
 	private void NextPageClick(object sender, ClickEventArgs args)
 	{
 		// Does nothing on the last page.
-		if (pageIndex < avg.Length - 1)
+		if (pageIndex < stations.Length - 1)
 		{
-			axc(pageIndex + 1);
+			ShowPage(pageIndex + 1);
 		}
 	}
 
 	private void LastPageClick(object sender, ClickEventArgs args)
 	{
-		axc(avg.Length - 1);
+		ShowPage(stations.Length - 1);
 	}
 
 	private void ApplySettings()
 	{
 		// The same settings are applied to both layers, each tagged with its own stage.
-		ave?.ApplyCloudSetting(settings, Stage.Original);
-		avf?.ApplyCloudSetting(settings, Stage.Corrected);
+		referenceCloud?.ApplyCloudSetting(settings, Stage.Original);
+		correctedCloud?.ApplyCloudSetting(settings, Stage.Corrected);
 	}
 
 	public void ThemeChanged(object theme)

@@ -50,9 +50,6 @@ internal partial class PointSet
     internal PointTrail GetPoint(int value) =>
         trails.Count > 0 ? trails[value] : null;
 
-    /// <summary>GetPoint under the name MainForm2 calls it by.</summary>
-    internal PointTrail tv(int value) => GetPoint(value);
-
     internal void AddPoint(PointTrail value) =>
         trails.Add(value);
 

@@ -40,10 +40,4 @@ internal partial class RouteLayer
 
     /// <summary>The water area's trails, one a page; an empty set until an area is loaded or set.</summary>
     internal PointSet Trails => this.WaterArea ??= new PointSet();
-
-    /// <summary>The pages under the name MainForm2 reads them by.</summary>
-    internal List<PageRecord> bja => Pages;
-
-    /// <summary>The trails under the name MainForm2 reads them by.</summary>
-    internal PointSet biv => Trails;
 }
