@@ -152,8 +152,7 @@ internal class ViewportTool : IDisposable
 
                 this.context.Update();
                 var graphics = Graphics.FromImage(this.overlayImage);
-                // Alpha 128 is written out here, so BackgroundAlpha has no effect on this call.
-                graphics.Clear(Color.FromArgb(128, this.backgroundColor));
+                graphics.Clear(Color.FromArgb(BackgroundAlpha, this.backgroundColor));
                 var outline = this.GetWorkingViewOutline();
                 // SourceCopy writes the transparent pixels straight into the bitmap. With
                 // SourceOver, filling with a transparent brush would leave the grey as it was, so

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MsfBlend.Tests
 {
-    /// <summary>Routes and drawings (issue 5): stations along an alignment, round trips, damaged files.</summary>
+    /// <summary>Routes and drawings: stations along an alignment, round trips, damaged files.</summary>
     public class DocsRouteTests : TempFolderTests
     {
         /// <summary>

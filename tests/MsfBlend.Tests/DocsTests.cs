@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MsfBlend.Tests
 {
-    /// <summary>Documents and file formats (issue 5): round trips, damaged files, undo.</summary>
+    /// <summary>Documents and file formats: round trips, damaged files, undo.</summary>
     public class DocsTests : TempFolderTests
     {
         [Fact]
