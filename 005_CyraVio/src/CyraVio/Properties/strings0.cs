@@ -10,7 +10,5 @@ namespace CyraVio.Properties
         internal static string GetStandardTextForDarkness => Resources.ResourceManager.GetString("StandardTextForDarkness", Resources.Culture);
 
         internal static string GetStandardtextForRetrieving => Resources.ResourceManager.GetString("StandardTextForRetrieving", Resources.Culture);
-
-        internal static string GetLaudsprecherText => Resources.ResourceManager.GetString("LaudsprecherText", Resources.Culture);
     }
 }
