@@ -66,7 +66,7 @@ public class ColorPickerDialog : Form {
 
    public ColorPickerDialog() {
       InitializeComponent();
-      preview.Size = ColorPreview.jrj;
+      preview.Size = ColorPreview.SwatchSize;
       preview.BackColor = SystemColors.Control;
       colorPanel.RightColor = original.ToColor();
       colorPanel.LeftColor = color.ToColor();
@@ -84,7 +84,7 @@ public class ColorPickerDialog : Form {
    }
 
    private void preview_ColorChanged(object e, EventArgs h) {
-      color = new HsvColor(preview.jri);
+      color = new HsvColor(preview.Color);
       updateAll();
    }
 
@@ -239,30 +239,30 @@ public class ColorPickerDialog : Form {
    private void updateField() {
       switch (mode) {
          case PickerMode.Saturation:
-            pickerField.dik(color.Saturation, 256);
+            pickerField.FillWithSaturation(color.Saturation, 256);
             return;
          case PickerMode.Value:
-            pickerField.dil(color.Value, 256);
+            pickerField.FillWithValue(color.Value, 256);
             return;
          case PickerMode.Red: {
                Color m = color.ToColor();
                // In red mode the field holds red fixed and spans blue on X and green on Y,
                // matching updateFieldPosition and readField.
-               pickerField.dih(Color.FromArgb(m.R, 255, 0), Color.FromArgb(m.R, 255, 255), Color.FromArgb(m.R, 0, 0), Color.FromArgb(m.R, 0, 255), 32);
+               pickerField.FillCorners(Color.FromArgb(m.R, 255, 0), Color.FromArgb(m.R, 255, 255), Color.FromArgb(m.R, 0, 0), Color.FromArgb(m.R, 0, 255), 32);
                return;
             }
          case PickerMode.Green: {
                Color m = color.ToColor();
-               pickerField.dih(Color.FromArgb(255, m.G, 0), Color.FromArgb(255, m.G, 255), Color.FromArgb(0, m.G, 0), Color.FromArgb(0, m.G, 255), 32);
+               pickerField.FillCorners(Color.FromArgb(255, m.G, 0), Color.FromArgb(255, m.G, 255), Color.FromArgb(0, m.G, 0), Color.FromArgb(0, m.G, 255), 32);
                return;
             }
          case PickerMode.Blue: {
                Color m = color.ToColor();
-               pickerField.dih(Color.FromArgb(255, 0, m.B), Color.FromArgb(255, 255, m.B), Color.FromArgb(0, 0, m.B), Color.FromArgb(0, 255, m.B), 32);
+               pickerField.FillCorners(Color.FromArgb(255, 0, m.B), Color.FromArgb(255, 255, m.B), Color.FromArgb(0, 0, m.B), Color.FromArgb(0, 255, m.B), 32);
                return;
             }
          default:
-            pickerField.dii(Color.White, ColorExtensions.FromHsv(color.Hue, 1, 1), Color.Black, Color.Transparent, 256);
+            pickerField.FillOverlaid(Color.White, ColorExtensions.FromHsv(color.Hue, 1, 1), Color.Black, Color.Transparent, 256);
             return;
       }
    }
@@ -270,28 +270,28 @@ public class ColorPickerDialog : Form {
    private void updateSlider() {
       switch (mode) {
          case PickerMode.Saturation:
-            slider.djd(ColorExtensions.FromHsv(color.Hue, 0, color.Value), ColorExtensions.FromHsv(color.Hue, 1, color.Value), 256);
+            slider.FillBetween(ColorExtensions.FromHsv(color.Hue, 0, color.Value), ColorExtensions.FromHsv(color.Hue, 1, color.Value), 256);
             return;
          case PickerMode.Value:
-            slider.djd(ColorExtensions.FromHsv(color.Hue, color.Saturation, 0), ColorExtensions.FromHsv(color.Hue, color.Saturation, 1), 256);
+            slider.FillBetween(ColorExtensions.FromHsv(color.Hue, color.Saturation, 0), ColorExtensions.FromHsv(color.Hue, color.Saturation, 1), 256);
             return;
          case PickerMode.Red: {
                Color m = color.ToColor();
-               slider.djd(Color.FromArgb(0, m.G, m.B), Color.FromArgb(255, m.G, m.B), 256);
+               slider.FillBetween(Color.FromArgb(0, m.G, m.B), Color.FromArgb(255, m.G, m.B), 256);
                return;
             }
          case PickerMode.Green: {
                Color m = color.ToColor();
-               slider.djd(Color.FromArgb(m.R, 0, m.B), Color.FromArgb(m.R, 255, m.B), 256);
+               slider.FillBetween(Color.FromArgb(m.R, 0, m.B), Color.FromArgb(m.R, 255, m.B), 256);
                return;
             }
          case PickerMode.Blue: {
                Color m = color.ToColor();
-               slider.djd(Color.FromArgb(m.R, m.G, 0), Color.FromArgb(m.R, m.G, 255), 256);
+               slider.FillBetween(Color.FromArgb(m.R, m.G, 0), Color.FromArgb(m.R, m.G, 255), 256);
                return;
             }
          default:
-            slider.djf(1, 1, 256);
+            slider.FillHues(1, 1, 256);
             return;
       }
    }
@@ -303,29 +303,29 @@ public class ColorPickerDialog : Form {
    private void updateFieldPosition() {
       switch (mode) {
          case PickerMode.Saturation:
-            pickerField.jrp = new PointF(color.Hue, color.Value);
+            pickerField.Position = new PointF(color.Hue, color.Value);
             return;
          case PickerMode.Value:
-            pickerField.jrp = new PointF(color.Hue, color.Saturation);
+            pickerField.Position = new PointF(color.Hue, color.Saturation);
             return;
          case PickerMode.Red: {
                Color m = color.ToColor();
                // Channels are scaled from 0 to 255 down to 0 to 1, e.g. 51 becomes 0.2.
-               pickerField.jrp = new PointF(m.B / 255f, m.G / 255f);
+               pickerField.Position = new PointF(m.B / 255f, m.G / 255f);
                return;
             }
          case PickerMode.Green: {
                Color m = color.ToColor();
-               pickerField.jrp = new PointF(m.B / 255f, m.R / 255f);
+               pickerField.Position = new PointF(m.B / 255f, m.R / 255f);
                return;
             }
          case PickerMode.Blue: {
                Color m = color.ToColor();
-               pickerField.jrp = new PointF(m.G / 255f, m.R / 255f);
+               pickerField.Position = new PointF(m.G / 255f, m.R / 255f);
                return;
             }
          default:
-            pickerField.jrp = new PointF(color.Saturation, color.Value);
+            pickerField.Position = new PointF(color.Saturation, color.Value);
             return;
       }
    }
@@ -333,28 +333,28 @@ public class ColorPickerDialog : Form {
    private void updateSliderPosition() {
       switch (mode) {
          case PickerMode.Saturation:
-            slider.jrt = color.Saturation;
+            slider.Position = color.Saturation;
             return;
          case PickerMode.Value:
-            slider.jrt = color.Value;
+            slider.Position = color.Value;
             return;
          case PickerMode.Red:
-            slider.jrt = color.ToColor().R / 255f;
+            slider.Position = color.ToColor().R / 255f;
             return;
          case PickerMode.Green:
-            slider.jrt = color.ToColor().G / 255f;
+            slider.Position = color.ToColor().G / 255f;
             return;
          case PickerMode.Blue:
-            slider.jrt = color.ToColor().B / 255f;
+            slider.Position = color.ToColor().B / 255f;
             return;
          default:
-            slider.jrt = color.Hue;
+            slider.Position = color.Hue;
             return;
       }
    }
 
    private void readField() {
-      PointF p = pickerField.jrp;
+      PointF p = pickerField.Position;
       switch (mode) {
          case PickerMode.Saturation:
             color.Hue = p.X;
@@ -387,11 +387,11 @@ public class ColorPickerDialog : Form {
             break;
       }
       // Pushing the colour to the preview keeps it in step with the field and slider.
-      preview.jri = color.ToColor();
+      preview.Color = color.ToColor();
    }
 
    private void readSlider() {
-      float v = slider.jrt;
+      float v = slider.Position;
       switch (mode) {
          case PickerMode.Saturation:
             color.Saturation = v;
@@ -419,7 +419,7 @@ public class ColorPickerDialog : Form {
             color.Hue = v;
             break;
       }
-      preview.jri = color.ToColor();
+      preview.Color = color.ToColor();
    }
 
    protected override void Dispose(bool disposing) {
@@ -536,15 +536,15 @@ public class ColorPickerDialog : Form {
       colorPanel.Name = StringTable.jau(20800);
       resources.ApplyResources(pickerField, StringTable.jau(20815));
       pickerField.Name = StringTable.jau(20815);
-      pickerField.jrp = (PointF)resources.GetObject(StringTable.jau(20827));
-      pickerField.jrs += new EventHandler(pickerField_PositionChanged);
+      pickerField.Position = (PointF)resources.GetObject(StringTable.jau(20827));
+      pickerField.PositionChanged += new EventHandler(pickerField_PositionChanged);
       resources.ApplyResources(slider, StringTable.jau(20791));
       slider.Name = StringTable.jau(20791);
-      slider.jrw += new EventHandler(slider_PositionChanged);
+      slider.PositionChanged += new EventHandler(slider_PositionChanged);
       resources.ApplyResources(preview, StringTable.jau(20738));
       preview.Name = StringTable.jau(20738);
-      preview.jri = Color.Empty;
-      preview.jrl += new EventHandler(preview_ColorChanged);
+      preview.Color = Color.Empty;
+      preview.ColorChanged += new EventHandler(preview_ColorChanged);
       AcceptButton = btnOk;
       AutoScaleMode = AutoScaleMode.None;
       CancelButton = btnCancel;

@@ -3,23 +3,23 @@ using System.Drawing;
 using System.Windows.Forms;
 
 /// <summary>
-/// The swatch of ColorPickerDialog: shows jri. It is also a screen dropper: press the mouse on it,
-/// release it anywhere on the screen, and the colour under the pointer becomes jri and jrl is raised.
+/// The swatch of ColorPickerDialog: shows Color. It is also a screen dropper: press the mouse on it,
+/// release it anywhere on the screen, and the colour under the pointer becomes Color and ColorChanged is raised.
 /// </summary>
 internal sealed class ColorPreview : Control {
    /// <summary>The swatch's size.</summary>
-   public static readonly Size jrj = new Size(24, 24);
+   public static readonly Size SwatchSize = new Size(24, 24);
 
    private Color color;
 
    /// <summary>Raised when the user picks a colour from the screen.</summary>
-   public event EventHandler jrl;
+   public event EventHandler ColorChanged;
 
    public ColorPreview() {
       SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.ResizeRedraw, true);
    }
 
-   public Color jri {
+   public Color Color {
       get { return color; }
       set { color = value; Invalidate(); }
    }
@@ -44,8 +44,8 @@ internal sealed class ColorPreview : Control {
       Cursor = Cursors.Default;
       using (Bitmap pixel = new Bitmap(1, 1)) {
          using (Graphics g = Graphics.FromImage(pixel)) g.CopyFromScreen(PointToScreen(e.Location), Point.Empty, new Size(1, 1));
-         jri = Color.FromArgb(255, pixel.GetPixel(0, 0));
+         Color = Color.FromArgb(255, pixel.GetPixel(0, 0));
       }
-      jrl?.Invoke(this, EventArgs.Empty);
+      ColorChanged?.Invoke(this, EventArgs.Empty);
    }
 }
