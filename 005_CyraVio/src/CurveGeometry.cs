@@ -37,13 +37,13 @@ internal static class CurveGeometry
 	}
 
 	/// <summary>
-	/// From deflection eaa and radius eab it fills tangent length, external distance, arc length,
+	/// From the deflection ArcAngle and the Radius it fills tangent length, external distance, arc length,
 	/// middle ordinate and long chord. It fails when the deflection is near zero or the half-angle
 	/// cosine is near zero.
 	/// </summary>
 	internal static bool ComputeCurveTangents(ref CurveTangentData data)
 	{
-		double radian = data.eaa.Radian;
+		double radian = data.ArcAngle.Radian;
 		double tangent = Math.Tan(radian / 2.0);
 		if (tangent < 1E-09)
 		{
@@ -56,11 +56,11 @@ internal static class CurveGeometry
 		}
 		// Example: R=100, 90 degrees gives a tangent of 100, external 41.42, arc length 157.08,
 		// middle ordinate 29.29 and chord 141.42.
-		data.eac = data.eab * tangent;
-		data.ead = data.eab / cosine - data.eab;
-		data.eae = data.eab * radian;
-		data.eaf = data.eab - data.eab * cosine;
-		data.eag = data.eab * Math.Sin(radian / 2.0) * 2.0;
+		data.TangentLength = data.Radius * tangent;
+		data.ExternalDistance = data.Radius / cosine - data.Radius;
+		data.ArcLength = data.Radius * radian;
+		data.MiddleOrdinate = data.Radius - data.Radius * cosine;
+		data.LongChord = data.Radius * Math.Sin(radian / 2.0) * 2.0;
 		return true;
 	}
 
@@ -188,18 +188,18 @@ internal static class CurveGeometry
 		MAngle endAngle = Point2D.AngleBetween(ref layer.EndPoint, ref layer.ControlPoint);
 		double radius = Math.Abs(layer.Weight);
 		MAngle deflection = MAngle.DirectedDifference(ref startAngle, ref endAngle);
-		layer.Extra.eaa = deflection;
-		layer.Extra.eab = radius;
+		layer.Extra.ArcAngle = deflection;
+		layer.Extra.Radius = radius;
 		if (!CurveGeometry.ComputeCurveTangents(ref layer.Extra))
 		{
 			return false;
 		}
 		TurnDirection direction = MAngle.GetTurnDirection(ref startAngle, ref endAngle);
 		layer.Style = direction;
-		layer.BoundsMax.X = layer.EndPoint.X - startAngle.DeltaX * layer.Extra.eac;
-		layer.BoundsMax.Y = layer.EndPoint.Y - startAngle.DeltaY * layer.Extra.eac;
-		layer.Origin.X = layer.EndPoint.X + endAngle.DeltaX * layer.Extra.eac;
-		layer.Origin.Y = layer.EndPoint.Y + endAngle.DeltaY * layer.Extra.eac;
+		layer.BoundsMax.X = layer.EndPoint.X - startAngle.DeltaX * layer.Extra.TangentLength;
+		layer.BoundsMax.Y = layer.EndPoint.Y - startAngle.DeltaY * layer.Extra.TangentLength;
+		layer.Origin.X = layer.EndPoint.X + endAngle.DeltaX * layer.Extra.TangentLength;
+		layer.Origin.Y = layer.EndPoint.Y + endAngle.DeltaY * layer.Extra.TangentLength;
 		if (direction == TurnDirection.Right)
 		{
 			endAngle += 90.0;
@@ -249,9 +249,9 @@ internal static class CurveGeometry
 				return false;
 			}
 		}
-		shape.Detail.eab = shape.Scale;
+		shape.Detail.Radius = shape.Scale;
 		// The circular part keeps what remains of the deflection after both spiral angles.
-		shape.Detail.eaa = deflection - shape.Header.Value4 - shape.Footer.Value4;
+		shape.Detail.ArcAngle = deflection - shape.Header.Value4 - shape.Footer.Value4;
 		if (!radiusIsZero && !CurveGeometry.ComputeCurveTangents(ref shape.Detail))
 		{
 			return false;

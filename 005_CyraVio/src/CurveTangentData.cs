@@ -5,20 +5,17 @@
 internal struct CurveTangentData
 {
     /// <summary>Deflection angle.</summary>
-    internal MAngle eaa;
+    internal MAngle ArcAngle;
     /// <summary>Radius.</summary>
-    internal double eab;
+    internal double Radius;
     /// <summary>Tangent length.</summary>
-    internal double eac;
+    internal double TangentLength;
     /// <summary>External distance.</summary>
-    internal double ead;
+    internal double ExternalDistance;
     /// <summary>Arc length.</summary>
-    internal double eae;
+    internal double ArcLength;
     /// <summary>Middle ordinate.</summary>
-    internal double eaf;
+    internal double MiddleOrdinate;
     /// <summary>Long chord.</summary>
-    internal double eag;
-
-    internal MAngle ArcAngle => eaa;
-    internal double ArcLength => eae;
+    internal double LongChord;
 }

@@ -465,7 +465,7 @@ internal static class RouteFile
 							}
 							RouteFile.WritePointReference(builder, j++, names);
 						}
-						if (compound.Detail.eae > 0.0)
+						if (compound.Detail.ArcLength > 0.0)
 						{
 							builder.Append(StringTable.jau(21035));
 							builder.Append(text);

@@ -39,15 +39,15 @@ namespace MsfBlend.Tests
         [Fact]
         public void CurveTangentsOfQuarterCircle()
         {
-            var data = new CurveTangentData { eaa = new MAngle(90), eab = 100 };
+            var data = new CurveTangentData { ArcAngle = new MAngle(90), Radius = 100 };
             Assert.True(CurveGeometry.ComputeCurveTangents(ref data));
-            Assert.Equal(100.0, data.eac, 6);
-            Assert.Equal(41.421356, data.ead, 5);
-            Assert.Equal(157.079633, data.eae, 5);
-            Assert.Equal(29.289322, data.eaf, 5);
-            Assert.Equal(141.421356, data.eag, 5);
+            Assert.Equal(100.0, data.TangentLength, 6);
+            Assert.Equal(41.421356, data.ExternalDistance, 5);
+            Assert.Equal(157.079633, data.ArcLength, 5);
+            Assert.Equal(29.289322, data.MiddleOrdinate, 5);
+            Assert.Equal(141.421356, data.LongChord, 5);
 
-            var straight = new CurveTangentData { eaa = new MAngle(0), eab = 100 };
+            var straight = new CurveTangentData { ArcAngle = new MAngle(0), Radius = 100 };
             Assert.False(CurveGeometry.ComputeCurveTangents(ref straight));
         }
 
