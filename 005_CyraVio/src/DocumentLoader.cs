@@ -99,7 +99,7 @@ internal sealed class DocumentLoader
             // Must be captured here, before ReadChildren advances the reader; the flag is
             // overwritten by each new element.
             this.isEmptyElement = this.reader.IsEmptyElement;
-            return (NodeFactory.iwe(new QualifiedName(this.reader)) ?? new PlainObject());
+            return (NodeFactory.Create(new QualifiedName(this.reader)) ?? new PlainObject());
         }
 
         private void ReadChildren(KmlObject parent)
@@ -140,7 +140,7 @@ internal sealed class DocumentLoader
             // member's text value and not kept as a node.
             if (child is PlainObject)
             {
-                TypeMapper.MemberBinding binding = TypeMapper.iwm(parent.GetType()).iwo(new QualifiedName(this.reader));
+                TypeMapper.MemberBinding binding = TypeMapper.ForType(parent.GetType()).FindTextMember(new QualifiedName(this.reader));
                 if (binding != null)
                 {
                     this.ReadChildren(child);
@@ -167,11 +167,11 @@ internal sealed class DocumentLoader
         private static bool TryAddChild(KmlObject parent, KmlObject child)
         {
             TypeInfo typeInfo = child.GetType().GetTypeInfo();
-            foreach (TypeMapper.MemberBinding binding in TypeMapper.iwm(parent.GetType()).knl)
+            foreach (TypeMapper.MemberBinding binding in TypeMapper.ForType(parent.GetType()).NodeMembers)
             {
-                if (binding.knr.GetTypeInfo().IsAssignableFrom(typeInfo))
+                if (binding.PropertyType.GetTypeInfo().IsAssignableFrom(typeInfo))
                 {
-                    binding.knq(parent, child);
+                    binding.SetValue(parent, child);
                     return true;
                 }
             }
@@ -180,7 +180,7 @@ internal sealed class DocumentLoader
 
         private static void SetMemberValue(object target, TypeMapper.MemberBinding binding, string text)
         {
-            Type type = binding.knr;
+            Type type = binding.PropertyType;
             Type underlyingType = Nullable.GetUnderlyingType(type);
             if (underlyingType != null)
             {
@@ -194,14 +194,14 @@ internal sealed class DocumentLoader
             }
             if (value != null)
             {
-                binding.knq(target, value);
+                binding.SetValue(target, value);
                 return;
             }
             // Failed conversions clear nullable and reference members, but leave non-nullable
             // value members at their current value.
             if ((underlyingType != null) || !type.GetTypeInfo().IsValueType)
             {
-                binding.knq(target, null);
+                binding.SetValue(target, null);
             }
         }
     }

@@ -45,7 +45,7 @@ internal static class NodeFactory
         { "coordinates", () => new CoordinateCollection() },
     };
 
-    internal static KmlObject iwe(QualifiedName name)
+    internal static KmlObject Create(QualifiedName name)
     {
         Func<KmlObject> create;
         return Nodes.TryGetValue(name.LocalName, out create) ? create() : null;

@@ -5,7 +5,7 @@ using System.Reflection;
 
 /// <summary>
 /// The settable public properties of a placemark node type: those of a node type take child nodes
-/// (knl), the others take the text of the element named like them in lower camel case (iwo).
+/// (NodeMembers), the others take the text of the element named like them in lower camel case (FindTextMember).
 /// </summary>
 internal sealed class TypeMapper
 {
@@ -23,9 +23,9 @@ internal sealed class TypeMapper
 
         internal string Name => char.ToLowerInvariant(property.Name[0]) + property.Name.Substring(1);
 
-        internal Type knr => property.PropertyType;
+        internal Type PropertyType => property.PropertyType;
 
-        internal void knq(object target, object value)
+        internal void SetValue(object target, object value)
         {
             property.SetValue(target, value);
         }
@@ -38,7 +38,7 @@ internal sealed class TypeMapper
             MemberBinding binding = new MemberBinding(property);
             if (typeof(KmlObject).IsAssignableFrom(property.PropertyType))
             {
-                knl.Add(binding);
+                NodeMembers.Add(binding);
             }
             else
             {
@@ -47,9 +47,9 @@ internal sealed class TypeMapper
         }
     }
 
-    internal List<MemberBinding> knl { get; } = new List<MemberBinding>();
+    internal List<MemberBinding> NodeMembers { get; } = new List<MemberBinding>();
 
-    internal static TypeMapper iwm(Type type)
+    internal static TypeMapper ForType(Type type)
     {
         lock (Maps)
         {
@@ -63,12 +63,12 @@ internal sealed class TypeMapper
         }
     }
 
-    internal MemberBinding iwo(QualifiedName name)
+    internal MemberBinding FindTextMember(QualifiedName name)
     {
         return textMembers.FirstOrDefault(m => string.Equals(m.Name, name.LocalName, StringComparison.Ordinal));
     }
 
-    internal static OrderedNameAttribute iwn(FieldInfo field)
+    internal static OrderedNameAttribute GetOrderedName(FieldInfo field)
     {
         return field.GetCustomAttribute<OrderedNameAttribute>();
     }

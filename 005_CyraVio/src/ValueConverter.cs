@@ -117,7 +117,7 @@ internal static class ValueConverter
         Dictionary<string, object> dictionary = new Dictionary<string, object>(StringComparer.Ordinal);
         foreach (FieldInfo info in type.DeclaredFields.Where(f => f.IsStatic))
         {
-            OrderedNameAttribute attribute = TypeMapper.iwn(info);
+            OrderedNameAttribute attribute = TypeMapper.GetOrderedName(info);
             if (attribute != null)
             {
                 dictionary.Add(attribute.knf, info.GetValue(null));
