@@ -67,7 +67,7 @@ public class Document2
     // Преобразует объект в строку
     public override string ToString()
     {
-        return Formatter.afj(this);
+        return Formatter.Format(this);
     }
 
     /// <summary>

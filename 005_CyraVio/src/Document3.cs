@@ -96,7 +96,7 @@ public class	Document3
 	/// <summary>文字列取得</summary>
 	public override string	ToString()
 	{
-		return	Formatter.afj(this);
+		return	Formatter.Format(this);
 	}
 	#endregion
 }

@@ -20,8 +20,6 @@ internal static class Formatter
 
     public static string Format(object value) => PropertiesToString(value);
 
-    public static string afj(object value) => PropertiesToString(value);
-
     /// <summary>The same properties as one XML element with an attribute a property.</summary>
     public static string XML(object value)
     {

@@ -574,7 +574,7 @@ public struct PickedPoint
     {
         get
         {
-            return color.fzs();
+            return color.ToColor();
         }
         set
         {
@@ -676,7 +676,7 @@ public class ViewParameters
     {
         get
         {
-            return m_Ambient.fzs();
+            return m_Ambient.ToColor();
         }
         set
         {

@@ -65,7 +65,7 @@ public class LabelElement : DrawElement
 	/// <returns>インスタンスの文字列表現</returns>
 	public override string ToString()
 	{
-		return Formatter.afj(this);
+		return Formatter.Format(this);
 	}
 
 	/// <summary>

@@ -130,7 +130,7 @@ public class LineElement : DrawElement
 	/// <returns>インスタンスの文字列表現</returns>
 	public override string ToString()
 	{
-		return Formatter.afj(this);
+		return Formatter.Format(this);
 	}
 
 	/// <summary>

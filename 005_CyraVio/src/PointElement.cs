@@ -89,7 +89,7 @@ public class PointElement : DrawElement
 	/// <returns>インスタンスの文字列表現</returns>
 	public override string ToString()
 	{
-		return Formatter.afj(this);
+		return Formatter.Format(this);
 	}
 
 	/// <summary>

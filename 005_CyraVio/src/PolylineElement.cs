@@ -74,7 +74,7 @@ public class PolylineElement : DrawElement, IEnumerable<PolylinePoint>, IEnumera
 	/// <returns>インスタンスの文字列表現</returns>
 	public override string ToString()
 	{
-		return Formatter.afj(this);
+		return Formatter.Format(this);
 	}
 
 	/// <summary>

@@ -182,6 +182,6 @@ public class Range
     }
     public override string ToString()
     {
-        return Formatter.afj(this);
+        return Formatter.Format(this);
     }
 }

@@ -417,6 +417,6 @@ public struct RectangleD
 
     public override string ToString()
     {
-        return Formatter.afj(this);
+        return Formatter.Format(this);
     }
 }

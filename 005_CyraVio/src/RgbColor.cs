@@ -48,11 +48,6 @@ public struct RgbColor
         this.blue = lv_cColor.B;
     }
 
-    /// <summary>
-    /// 色 構造体を取り出すメソッド
-    /// </summary>
-    internal Color fzs() => ToColor();
-
     public Color ToColor()
     {
         // Alpha is always rebuilt as 255, so converting to RgbColor and back makes any colour

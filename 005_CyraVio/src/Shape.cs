@@ -328,7 +328,7 @@ public class Shape
 	/// <summary>文字列取得</summary>
 	public override string	ToString()
 	{
-		return	Formatter.afj(this);
+		return	Formatter.Format(this);
 	}
 	#endregion
 }

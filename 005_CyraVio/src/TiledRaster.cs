@@ -332,7 +332,7 @@ public class TiledRaster
     // Преобразует объект в строку
     public override string ToString()
     {
-        return Formatter.afj(this);
+        return Formatter.Format(this);
     }
 
     // Установить координаты образующих растр эквивалентов

@@ -28,7 +28,7 @@ namespace CyraVio {
 		/// </summary>
 		public Color FillColor {
 			get {
-				return this.fillColor.fzs();
+				return this.fillColor.ToColor();
 			}
 			set {
 				this.fillColor = new RgbColor(value);
