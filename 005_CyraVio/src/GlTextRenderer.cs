@@ -110,7 +110,7 @@ internal class GlTextRenderer : IDisposable {
                 glyph = new Glyph(character, deviceContext);
                 glyphs.Add(character, glyph);
             }
-            glyph.ahq();
+            glyph.Draw();
         }
         GL.PopMatrix();
     }
@@ -170,7 +170,7 @@ internal class GlTextRenderer : IDisposable {
             char character = text[i];
             // An indexer lookup is enough here because MeasureText has already added every
             // character of the text to the cache.
-            glyphs[character].ahq();
+            glyphs[character].Draw();
         }
         GL.PopMatrix();
     }
@@ -195,7 +195,7 @@ internal class GlTextRenderer : IDisposable {
         }
         // The glyphs are released on the finalizer path as well as in Dispose.
         foreach (KeyValuePair<char, Glyph> entry in glyphs) {
-            entry.Value.ahr();
+            entry.Value.Release();
         }
         disposed = true;
     }
@@ -224,7 +224,7 @@ internal class GlTextRenderer : IDisposable {
                 glyph = new Glyph(character, deviceContext);
                 glyphs.Add(character, glyph);
             }
-            width += glyph.jfs;
+            width += glyph.AdvanceWidth;
         }
         return width;
     }
