@@ -50,7 +50,7 @@ class ConstrainedTriangulator
         // The located face is split at the point. The three darts below are taken before any
         // legalizing, because each flip changes the local rotations and later navigation from dart
         // would reach different edges.
-        var newEdge = mesh.dmr(dart.Edge, point);
+        var newEdge = mesh.SplitTriangle(dart.Edge, point);
         dart.Edge = newEdge;
         dart.Reversed = true;
         var first = dart;
@@ -677,7 +677,7 @@ class ConstrainedTriangulator
         RetriangulateHole(ref dart, created);
         // The hole is filled with new triangles first, and only then is the edge passed to the
         // mesh. The new triangles are legalized afterwards so that they meet the flip criterion.
-        mesh.dms(dart.Edge);
+        mesh.MergeSplit(dart.Edge);
         LegalizeAll(created);
     }
 
@@ -717,7 +717,7 @@ class ConstrainedTriangulator
         // illegal edges beyond them get fixed.
         if (!dart.Edge.IsSelected)
         {
-            mesh.dmt(dart.Edge);
+            mesh.FlipEdge(dart.Edge);
         }
         if (!nextOnBoundary)
         {
@@ -747,7 +747,7 @@ class ConstrainedTriangulator
             // Locked edges are never flipped, so a selected edge stays where it is.
             if (!candidate.Edge.IsSelected)
             {
-                mesh.dmt(candidate.Edge);
+                mesh.FlipEdge(candidate.Edge);
             }
             var added = candidate;
             added.RotatePrev();
@@ -781,7 +781,7 @@ class ConstrainedTriangulator
         var twinIndex = darts.FindIndex(d => d == twinEdge);
         if (!dart.Edge.IsSelected)
         {
-            mesh.dmt(dart.Edge);
+            mesh.FlipEdge(dart.Edge);
         }
         darts[index] = dart;
         if (originIndex != -1)

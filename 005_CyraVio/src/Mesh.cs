@@ -16,7 +16,7 @@ internal class Mesh
     /// Splits the triangle of edge into three at point; returns the new edge that starts at point
     /// and runs to the start of edge.
     /// </summary>
-    internal HalfEdge dmr(HalfEdge edge, Point2 point)
+    internal HalfEdge SplitTriangle(HalfEdge edge, Point2 point)
     {
         HalfEdge e1 = edge;
         HalfEdge e2 = e1.Next;
@@ -47,7 +47,7 @@ internal class Mesh
     /// Undoes a split: the vertex where edge starts has three neighbours left; its three triangles
     /// become one.
     /// </summary>
-    internal void dms(HalfEdge edge)
+    internal void MergeSplit(HalfEdge edge)
     {
         HalfEdge e1 = edge.Next;
         HalfEdge e2 = e1.Next.Previous.Next;
@@ -65,7 +65,7 @@ internal class Mesh
     /// Swaps the diagonal of the two triangles beside edge, turning it counterclockwise; the same
     /// edge objects are kept.
     /// </summary>
-    internal void dmt(HalfEdge edge)
+    internal void FlipEdge(HalfEdge edge)
     {
         HalfEdge eL = edge;
         HalfEdge eR = eL.Previous;

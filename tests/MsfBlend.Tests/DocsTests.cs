@@ -125,7 +125,7 @@ namespace MsfBlend.Tests
             e1.IsMarked = true;
             mesh.MarkedEdges.Add(e1);
 
-            HalfEdge inner = mesh.dmr(e1, new Point2(1, 1));
+            HalfEdge inner = mesh.SplitTriangle(e1, new Point2(1, 1));
             Assert.Equal(3, mesh.MarkedEdges.Count);
             Assert.Same(p1, inner.Next.Vertex);
             Assert.NotSame(e2, e1.Next);
@@ -143,7 +143,7 @@ namespace MsfBlend.Tests
 
             // Removing the inner vertex again joins the three triangles into the first one.
             mesh.Journal = null;
-            mesh.dms(inner);
+            mesh.MergeSplit(inner);
             Assert.True(e1.Next == e2 && e2.Next == e3 && e3.Next == e1);
             Assert.Single(mesh.MarkedEdges);
         }
