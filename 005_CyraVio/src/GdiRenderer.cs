@@ -3506,9 +3506,9 @@ public class GdiRenderer
                             angle = Point3D.AngleBetween(ref corner0, ref corner1);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = corner0 + (Point3D)normal.ToScaledVector(1.0);
-                            // height and width are set only when evd returns true. Otherwise
+                            // height and width are set only when LineIntersection3D returns true. Otherwise
                             // height stays 0, and neither text nor fallback is drawn.
-                            if (GeometryHelper.evd(ref corner0, ref normalEnd, ref corner3, ref corner2, ref start))
+                            if (GeometryHelper.LineIntersection3D(ref corner0, ref normalEnd, ref corner3, ref corner2, ref start))
                             {
                                 height = Point3D.Distance(ref start, ref corner0);
                                 width = Point3D.Distance(ref corner0, ref corner1);
@@ -3521,7 +3521,7 @@ public class GdiRenderer
                             angle = Point3D.AngleBetween(ref leftMiddle, ref rightMiddle);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = leftMiddle + (Point3D)normal.ToScaledVector(1.0);
-                            if (GeometryHelper.evd(ref leftMiddle, ref normalEnd, ref corner3, ref corner2, ref start) && GeometryHelper.evd(ref leftMiddle, ref normalEnd, ref corner0, ref corner1, ref end))
+                            if (GeometryHelper.LineIntersection3D(ref leftMiddle, ref normalEnd, ref corner3, ref corner2, ref start) && GeometryHelper.LineIntersection3D(ref leftMiddle, ref normalEnd, ref corner0, ref corner1, ref end))
                             {
                                 height = Point3D.Distance(ref start, ref end);
                                 width = Point3D.Distance(ref leftMiddle, ref rightMiddle);
@@ -3532,7 +3532,7 @@ public class GdiRenderer
                             angle = Point3D.AngleBetween(ref corner3, ref corner2);
                             MAngle normal = angle + 90.0;
                             Point3D normalEnd = corner3 + (Point3D)normal.ToScaledVector(1.0);
-                            if (GeometryHelper.evd(ref corner3, ref normalEnd, ref corner0, ref corner1, ref end))
+                            if (GeometryHelper.LineIntersection3D(ref corner3, ref normalEnd, ref corner0, ref corner1, ref end))
                             {
                                 start = corner3;
                                 height = Point3D.Distance(ref start, ref end);

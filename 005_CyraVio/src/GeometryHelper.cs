@@ -40,7 +40,7 @@ internal static class GeometryHelper
     /// Plan intersection of the line through a and b with the line through c and d, written to
     /// result with the Z of the line cd at that point.
     /// </summary>
-    public static bool evd(in Point3D a, in Point3D b, in Point3D c, in Point3D d, ref Point3D result)
+    public static bool LineIntersection3D(in Point3D a, in Point3D b, in Point3D c, in Point3D d, ref Point3D result)
     {
         if (!LineIntersection(a.X, a.Y, b.X, b.Y, c.X, c.Y, d.X, d.Y, out double x, out double y))
         {
