@@ -3,5 +3,5 @@
 /// </summary>
 public class ViewCommand : ViewCommandBase
 {
-	public CadViewer View { get { return this.jqz as CadViewer; } set { this.jqz = value; } }
+	public CadViewer View { get { return this.view as CadViewer; } set { this.view = value; } }
 }

@@ -3,5 +3,5 @@
 /// </summary>
 public class ViewCommandBase : Command
 {
-    protected object jqz;
+    protected object view;
 }
