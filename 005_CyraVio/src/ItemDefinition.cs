@@ -3,19 +3,19 @@ using System.Drawing;
 
 public class ItemDefinition
 {
-    string nihongoMozi;
+    string label;
 
-    Snap2 gosei;
+    Snap2 kind;
 
-    Edge2 taru_itomi;
+    Edge2 style;
 
-    Range scl;
+    Range size;
 
-    Range bln;
+    Range offset;
 
-    bool repetation = false;
+    bool isVisible = false;
 
-    int startSerihuFrame;
+    int priority;
 
 
     /// <summary>
@@ -24,47 +24,47 @@ public class ItemDefinition
     /// </summary>
     public ItemDefinition()
     {
-        this.nihongoMozi = string.Empty;
-        this.gosei = Snap2.CHIDORI_ASHI;
-        this.taru_itomi = Edge2.NANAME_HISHOU;
-        this.scl = Range.EmptyRange;
-        this.bln = Range.EmptyRange;
-        this.repetation = true;
+        this.label = string.Empty;
+        this.kind = Snap2.CHIDORI_ASHI;
+        this.style = Edge2.NANAME_HISHOU;
+        this.size = Range.EmptyRange;
+        this.offset = Range.EmptyRange;
+        this.isVisible = true;
     }
 
-        public ItemDefinition(string nihongoMozi, Snap2 gosei, Edge2 taru_itomi, Range scl, Range bln, bool repetilation)
+        public ItemDefinition(string label, Snap2 kind, Edge2 style, Range size, Range offset, bool isVisible)
     {
-        this.nihongoMozi = nihongoMozi;
-        this.gosei = gosei;
-        this.taru_itomi = taru_itomi;
-        this.scl = scl;
-        this.bln = bln;
-        this.repetation = repetilation;
+        this.label = label;
+        this.kind = kind;
+        this.style = style;
+        this.size = size;
+        this.offset = offset;
+        this.isVisible = isVisible;
     }
 
     /// <summary>
     /// Unlike the default constructor, this one leaves the item hidden and uses new Range() rather
     /// than Range.EmptyRange for both ranges.
     /// </summary>
-    public ItemDefinition(string nihongoMozi, Snap2 gosei)
+    public ItemDefinition(string label, Snap2 kind)
     {
-        this.nihongoMozi = nihongoMozi;
-        this.gosei = gosei;
-        this.taru_itomi = Edge2.NANAME_HISHOU;
-        this.scl = new Range();
-        this.bln = new Range();
-        this.repetation = false;
+        this.label = label;
+        this.kind = kind;
+        this.style = Edge2.NANAME_HISHOU;
+        this.size = new Range();
+        this.offset = new Range();
+        this.isVisible = false;
     }
 
     public string Label
     {
         get
         {
-            return nihongoMozi; 
+            return label; 
         }
         internal set
         {
-            nihongoMozi = value; 
+            label = value; 
         }
     }
 
@@ -72,11 +72,11 @@ public class ItemDefinition
     {
         get
         {
-            return gosei; 
+            return kind; 
         }
         internal set
         {
-            gosei = value; 
+            kind = value; 
         }
     }
 
@@ -84,11 +84,11 @@ public class ItemDefinition
     {
         get
 		{
-			return taru_itomi;
+			return style;
 		}
 		internal set
 		{
-			taru_itomi = value;
+			style = value;
 		}
 	}
 	
@@ -96,11 +96,11 @@ public class ItemDefinition
 	{
 		get
 		{
-			return scl;
+			return size;
 		}
 		internal set
 		{
-			scl = value;
+			size = value;
 		}
 	}
 	
@@ -108,27 +108,27 @@ public class ItemDefinition
 	{
 		get
 		{
-			return bln;
+			return offset;
 		}
 		internal set
 		{
-			bln = value;
+			offset = value;
 		}
 	}
 	
 	/// <summary>
-	/// IsVisible reads the repetation field; it is true from the default constructor and false from
+	/// IsVisible reads the isVisible field; it is true from the default constructor and false from
 	/// the two-argument one.
 	/// </summary>
 	public bool IsVisible
 	{
 		get
 		{
-			return repetation;
+			return isVisible;
 		}
 		internal set
 		{
-			repetation = value;
+			isVisible = value;
 		}
 	}
 	
@@ -139,11 +139,11 @@ public class ItemDefinition
 	{
 		get
 		{
-			return startSerihuFrame;
+			return priority;
 		}
 		internal set
 		{
-			startSerihuFrame = value;
+			priority = value;
 		}
 	}
 }
