@@ -169,16 +169,7 @@ public class Arc2 : Geometry
 	{
 		get
 		{
-			// Scales the unit vector by the two radii, rotates about the z axis, then moves to the
-			// center; for radii 2 and 1 with no rotation and start 90, the point is the center
-			// plus (0, 1).
-			Matrix4 matrix = new Matrix4();
-			matrix.SetScale(RadiusX, RadiusY, 1.0);
-			MAngle angle = Rotation;
-			matrix.SetRotation(ref angle, 0.0, 0.0, 1.0);
-			Point3D mxyz = Center;
-			matrix.SetTranslationVector(ref mxyz);
-			return matrix.TransformPoint3D((Point3D)StartAngle.ToScaledVector(1.0));
+			return FromUnitCircle((Point3D)StartAngle.ToScaledVector(1.0));
 		}
 	}
 
@@ -186,14 +177,24 @@ public class Arc2 : Geometry
 	{
 		get
 		{
-			Matrix4 matrix = new Matrix4();
-			matrix.SetScale(RadiusX, RadiusY, 1.0);
-			MAngle angle = Rotation;
-			matrix.SetRotation(ref angle, 0.0, 0.0, 1.0);
-			Point3D mxyz = Center;
-			matrix.SetTranslationVector(ref mxyz);
-			return matrix.TransformPoint3D((Point3D)EndAngle.ToScaledVector(1.0));
+			return FromUnitCircle((Point3D)EndAngle.ToScaledVector(1.0));
 		}
+	}
+
+	/// <summary>
+	/// Scales a point of the unit circle by the two radii, rotates it about the z axis, then moves
+	/// it to the center; for radii 2 and 1 with no rotation and angle 90, the point is the center
+	/// plus (0, 1).
+	/// </summary>
+	private Point3D FromUnitCircle(Point3D unit)
+	{
+		Matrix4 matrix = new Matrix4();
+		matrix.SetScale(RadiusX, RadiusY, 1.0);
+		MAngle angle = Rotation;
+		matrix.SetRotation(ref angle, 0.0, 0.0, 1.0);
+		Point3D mxyz = Center;
+		matrix.SetTranslationVector(ref mxyz);
+		return matrix.TransformPoint3D(unit);
 	}
 
     public bool IsFullCircle
@@ -211,16 +212,9 @@ public class Arc2 : Geometry
 		Point3D mxyz = matrix.TransformPoint3D(Center);
 		bounds.IncludePoint(ref mxyz);
 		// The corners of the box around the whole ellipse enclose every part of the arc.
-		Matrix4 local = new Matrix4();
-		local.SetScale(RadiusX, RadiusY, 1.0);
-		MAngle angle = Rotation;
-		local.SetRotation(ref angle, 0.0, 0.0, 1.0);
-		Point3D origin = Center;
-		local.SetTranslationVector(ref origin);
 		for (int i = 0; i < 4; i++)
 		{
-			Point3D corner = local.TransformPoint3D(new Point3D(i < 2 ? -1.0 : 1.0, i % 2 == 0 ? -1.0 : 1.0));
-			corner = matrix.TransformPoint3D(corner);
+			Point3D corner = matrix.TransformPoint3D(FromUnitCircle(new Point3D(i < 2 ? -1.0 : 1.0, i % 2 == 0 ? -1.0 : 1.0)));
 			bounds.IncludePoint(ref corner);
 		}
 	}
