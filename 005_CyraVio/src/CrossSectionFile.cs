@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using CyraVio;
 
 /// <summary>
@@ -257,15 +258,7 @@ internal static class CrossSectionFile
 		lv_writerFile.Write(lv_profileSource.Radius);
 		// Null elements are skipped below with no record written, so they are left out of the
 		// count as well.
-		int elementCount = 0;
-		foreach (DrawElement counted in lv_profileSource.Elements)
-		{
-			if (counted != null)
-			{
-				elementCount++;
-			}
-		}
-		lv_writerFile.Write(elementCount);
+		lv_writerFile.Write(lv_profileSource.Elements.Count(element => element != null));
 		foreach (DrawElement element in lv_profileSource.Elements)
 		{
 			if (element == null)
