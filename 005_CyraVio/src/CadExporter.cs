@@ -218,15 +218,7 @@ internal partial class CadExporter
     {
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(transform);
-        transform.SetIdentity();
-
-        Point3D vector = node.Scale;
-        transform.SetScaleVector(ref vector);
-        MAngle rotation = node.Rotation;
-        transform.SetRotation(ref rotation, 0, 0, 1);
-        vector = node.Origin;
-        transform.SetTranslationVector(ref vector);
-        transform.Multiply(saved);
+        node.SetTransform(transform, saved);
 
         foreach (Entity child in node.Owner.Shapes)
         {

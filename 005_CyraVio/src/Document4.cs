@@ -370,14 +370,7 @@ public class Document4
     {
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(matrix);
-        matrix.SetIdentity();
-        Point3D scale = placement.Scale;
-        matrix.SetScaleVector(ref scale);
-        MAngle rotation = placement.Rotation;
-        matrix.SetRotation(ref rotation, 0.0, 0.0, 1.0);
-        Point3D origin = placement.Origin;
-        matrix.SetTranslationVector(ref origin);
-        matrix.Multiply(saved);
+        placement.SetTransform(matrix, saved);
         foreach (Entity current in placement.Owner.Shapes)
         {
             GeometryEntry entry = current as GeometryEntry;

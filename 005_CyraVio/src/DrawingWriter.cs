@@ -105,14 +105,7 @@ class DrawingWriter
         // translation, rotation and scale.
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(transform);
-        transform.SetIdentity();
-        Point3D scale = placement.Scale;
-        transform.SetScaleVector(ref scale);
-        MAngle rotation = placement.Rotation;
-        transform.SetRotation(ref rotation, 0d, 0d, 1d);
-        Point3D origin = placement.Origin;
-        transform.SetTranslationVector(ref origin);
-        transform.Multiply(saved);
+        placement.SetTransform(transform, saved);
         // Geometry is written only when its layer is visible, while child placements are always
         // descended into; their own entries are filtered the same way when reached.
         foreach (Entity entity in placement.Owner.Shapes)

@@ -152,14 +152,7 @@ internal class GlRenderer
     {
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(this.matrix);
-        this.matrix.SetIdentity();
-        Point3D scale = placement.Scale;
-        this.matrix.SetScaleVector(ref scale);
-        MAngle rotation = placement.Rotation;
-        this.matrix.SetRotation(ref rotation, 0.0, 0.0, 1.0);
-        Point3D origin = placement.Origin;
-        this.matrix.SetTranslationVector(ref origin);
-        this.matrix.Multiply(saved);
+        placement.SetTransform(this.matrix, saved);
         bool isIdentity = this.matrix.IsIdentity;
         foreach (Entity current in placement.Owner.Shapes)
         {

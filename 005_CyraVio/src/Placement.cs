@@ -11,6 +11,23 @@ public class Placement : Entity
 	private ShapeCollection owner;
 	private Point3D origin;
 
+	/// <summary>
+	/// Sets matrix to this placement's transform followed by parent's: a point is scaled, then
+	/// turned about the Z axis, then moved by this placement, and after that by its parent.
+	/// Changing this order changes where the placed geometry lands.
+	/// </summary>
+	internal void SetTransform(Matrix4 matrix, Matrix4 parent)
+	{
+		matrix.SetIdentity();
+		Point3D placementScale = Scale;
+		matrix.SetScaleVector(ref placementScale);
+		MAngle placementRotation = Rotation;
+		matrix.SetRotation(ref placementRotation, 0.0, 0.0, 1.0);
+		Point3D placementOrigin = Origin;
+		matrix.SetTranslationVector(ref placementOrigin);
+		matrix.Multiply(parent);
+	}
+
 	public Placement()
 	{
 		Origin = default(Point3D);

@@ -228,20 +228,7 @@ public class ShapeView : Component
             Matrix4 prevMatrix = new Matrix4();
 
             prevMatrix.CopyFrom(m_matrix);
-            m_matrix.SetIdentity();
-
-            Point3D scale = node.Scale;
-            // Scale is set first, then rotation about the Z axis, then translation. Changing this
-            // order changes where child geometry lands.
-            m_matrix.SetScaleVector(ref scale);
-
-            MAngle rotation = node.Rotation;
-            m_matrix.SetRotation(ref rotation, 0d, 0d, 1d);
-
-            Point3D origin = node.Origin;
-            m_matrix.SetTranslationVector(ref origin);
-            // The node's own transform comes first and the parent's after it.
-            m_matrix.Multiply(prevMatrix);
+            node.SetTransform(m_matrix, prevMatrix);
 
             foreach (Entity child in node.Owner.Shapes)
             {

@@ -159,14 +159,7 @@ internal sealed class StrokeRenderer : IDisposable
     {
         Matrix4 saved = new Matrix4();
         saved.CopyFrom(this.matrix);
-        this.matrix.SetIdentity();
-        Point3D scale = placement.Scale;
-        this.matrix.SetScaleVector(ref scale);
-        MAngle rotation = placement.Rotation;
-        this.matrix.SetRotation(ref rotation, 0.0, 0.0, 1.0);
-        Point3D origin = placement.Origin;
-        this.matrix.SetTranslationVector(ref origin);
-        this.matrix.Multiply(saved);
+        placement.SetTransform(this.matrix, saved);
         // When the composed matrix is identity the untransformed draw path is used, which skips
         // the per-point transform.
         bool isIdentity = this.matrix.IsIdentity;
