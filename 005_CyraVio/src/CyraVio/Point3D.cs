@@ -81,13 +81,9 @@ namespace CyraVio
         public static MAngle Azimuth(in Point3D from, in Point3D to) => AngleBetween(from, to);
 
         /// <summary>Distance in the plan, Z left out.</summary>
-        public static double Distance2D(in Point3D a, in Point3D b) => Math.Sqrt(SquaredDistance2D(a, b));
+        public static double Distance2D(in Point3D a, in Point3D b) => GeometryMath.Distance2D(a.X, a.Y, b.X, b.Y);
 
-        public static double SquaredDistance2D(in Point3D a, in Point3D b)
-        {
-            double dx = b.X - a.X, dy = b.Y - a.Y;
-            return dx * dx + dy * dy;
-        }
+        public static double SquaredDistance2D(in Point3D a, in Point3D b) => GeometryMath.SquaredDistance2D(a.X, a.Y, b.X, b.Y);
 
         /// <summary>The same point within the geometry tolerance.</summary>
         public static bool IsSamePoint(in Point3D a, in Point3D b) => GeometryMath.IsZero(Distance(a, b));
