@@ -510,9 +510,19 @@ internal sealed class Inflater
         /// </summary>
         internal void ReadBytes(byte[] buffer, int offset, int count)
         {
-            int read = stream.Read(buffer, offset, count);
-            // Position counts bits, so the bytes read are multiplied by 8. It uses the count
-            // actually read, not the count requested.
+            // A stream may return fewer bytes than asked, so Read is repeated until count bytes
+            // are in. Input that ends inside the stored block is invalid data.
+            int read = 0;
+            int chunk;
+            while (read < count && (chunk = stream.Read(buffer, offset + read, count - read)) > 0)
+            {
+                read += chunk;
+            }
+            if (read < count)
+            {
+                throw new InvalidDataException();
+            }
+            // Position counts bits, so the bytes read are multiplied by 8.
             Position += read << 3;
         }
     }

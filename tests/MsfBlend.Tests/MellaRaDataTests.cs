@@ -19,7 +19,10 @@ namespace MsfBlend.Tests
         [InlineData(CompressionLevel.Optimal)]
         public void InflaterReadsWhatDeflateStreamWrote(CompressionLevel level)
         {
-            byte[] data = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Range(0, 3000).Select(i => (i * i % 97).ToString() + "ab")));
+            // Noise that does not compress follows the text, so the stream holds stored blocks too.
+            var noise = new byte[40000];
+            new Random(1).NextBytes(noise);
+            byte[] data = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Range(0, 3000).Select(i => (i * i % 97).ToString() + "ab"))).Concat(noise).ToArray();
             var packed = new MemoryStream();
             using (var deflate = new DeflateStream(packed, level, true))
                 deflate.Write(data, 0, data.Length);
@@ -27,6 +30,20 @@ namespace MsfBlend.Tests
             var output = new MemoryStream();
             Inflater.Inflate(packed, output);
             Assert.Equal(data, output.ToArray());
+
+            // A stream that hands out a few bytes a Read gives the same data; one cut short is refused.
+            output = new MemoryStream();
+            Inflater.Inflate(new TrickleStream(packed.ToArray()), output);
+            Assert.Equal(data, output.ToArray());
+            byte[] cut = packed.ToArray().Take((int)packed.Length / 2).ToArray();
+            Assert.ThrowsAny<Exception>(() => Inflater.Inflate(new TrickleStream(cut), new MemoryStream()));
+        }
+
+        private class TrickleStream : MemoryStream
+        {
+            internal TrickleStream(byte[] data) : base(data) { }
+
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 5));
         }
 
         [Fact]
