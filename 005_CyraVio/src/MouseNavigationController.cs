@@ -21,6 +21,7 @@ public class MouseNavigationController : ViewTool
     private Point lastLocation;
     private Point currentLocation;
     private Point2D startCenter;
+    private bool zoomMoveArmed;
 
     #endregion
 
@@ -182,12 +183,14 @@ public class MouseNavigationController : ViewTool
                 // The centre is saved here because Move computes every new centre from this start
                 // value.
                 startCenter = View.OrbitView.Center;
+                zoomMoveArmed = true;
                 SetState(
                     HoverTarget.Move);
                 break;
 
             default:
                 lastLocation = point;
+                zoomMoveArmed = false;
                 // With no tool active, Shift+left moves and a plain left drag rotates.
                 SetState((Control.ModifierKeys &
                           Keys.Shift) == Keys.Shift
@@ -203,6 +206,7 @@ public class MouseNavigationController : ViewTool
     {
         lastLocation = point;
         startCenter = View.OrbitView.Center;
+        zoomMoveArmed = false;
 
         #region State
 
@@ -291,7 +295,7 @@ public class MouseNavigationController : ViewTool
                             // Releasing a Move started from ZoomMove returns to ZoomMove, so the
                             // mode stays armed for the next drag.
                             SetState(
-                                State == HoverTarget.Move
+                                State == HoverTarget.Move && zoomMoveArmed
                                     ? HoverTarget.ZoomMove
                                     : HoverTarget.None);
                             View.InvalidateView();
