@@ -203,7 +203,7 @@ public static class GeometryMath
         double result;
         if (denominator == 0.0)
         {
-            if (numerator > 0.0)
+            if (numerator < 0.0)
             {
                 result = -9.999999999E+06;
             }

@@ -272,7 +272,8 @@ public static class PlanarGeometry
 
     public static void ShrinkSegmentPair (ref double p1x, ref double p1y, ref double p1z, ref double p2x, ref double p2y, ref double p2z, double _target)
     {
-        // The length that is tested and scaled uses X and Y only.
+        // The length that is tested uses X and Y only; Z moves in step, so the ends stay on the
+        // segment.
         double length = GeometryMath.Distance2D(p1x, p1y, p2x, p2y);
 
         if (length < _target) {
@@ -287,12 +288,15 @@ public static class PlanarGeometry
 
         double differenceX = p2x - p1x;
         double differenceY = p2y - p1y;
+        double differenceZ = p2z - p1z;
 
         p1x += var * differenceX;
         p1y += var * differenceY;
+        p1z += var * differenceZ;
 
         p2x -= var * differenceX;
         p2y -= var * differenceY;
+        p2z -= var * differenceZ;
     }
 
     public static void ShrinkSegmentPairPoints (ref Point3D p1, ref Point3D p2, double target)
@@ -2254,15 +2258,15 @@ public static class PlanarGeometry
 
         if (ab >= bc) {
             if (ab >= ca)
-                return GeometryMath.IsWithin(DistanceToLine(_cx, _cy, _ax, _ay, _bx, _by), _tolerance);
+                return GeometryMath.IsWithin(DistanceToLine(_ax, _ay, _bx, _by, _cx, _cy), _tolerance);
 
-            return GeometryMath.IsWithin(DistanceToLine(_bx, _by, _cx, _cy, _ax, _ay), _tolerance);
+            return GeometryMath.IsWithin(DistanceToLine(_cx, _cy, _ax, _ay, _bx, _by), _tolerance);
         }
 
         if (bc >= ca)
-            return GeometryMath.IsWithin(DistanceToLine(_ax, _ay, _bx, _by, _cx, _cy), _tolerance);
+            return GeometryMath.IsWithin(DistanceToLine(_bx, _by, _cx, _cy, _ax, _ay), _tolerance);
 
-        return GeometryMath.IsWithin(DistanceToLine(_bx, _by, _cx, _cy, _ax, _ay), _tolerance);
+        return GeometryMath.IsWithin(DistanceToLine(_cx, _cy, _ax, _ay, _bx, _by), _tolerance);
     }
 
     public static bool IsPointNearTriangleEdgePoints (in Point2D _a, in Point2D _b, in Point2D _c, double _tolerance = Epsilon)

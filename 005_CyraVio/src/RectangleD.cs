@@ -164,8 +164,9 @@ public struct RectangleD
         }
         set
         {
+            // The bottom-right corner stays where it is.
+            this.size.X += this.origin.X - value.X;
             this.origin.X = value.X;
-            // Changes only X origin and height. Width is kept, so the right edge moves.
             this.size.Y = value.Y - this.origin.Y;
         }
     }
@@ -203,9 +204,10 @@ public struct RectangleD
         }
         set
         {
-            this.origin.X = value.X;
-            // Same effect as setting TopLeft: Y is taken as the top edge.
-            this.size.Y = value.Y - this.origin.Y;
+            // The top-left corner stays where it is.
+            this.size.X = value.X - this.origin.X;
+            this.size.Y += this.origin.Y - value.Y;
+            this.origin.Y = value.Y;
         }
     }
 

@@ -19,6 +19,17 @@ namespace MsfBlend.Tests
         }
 
         [Fact]
+        public void CornerSettersKeepTheOppositeCorner()
+        {
+            var rectangle = new RectangleD(0, 0, 4, 2);
+            rectangle.TopLeft = new Point2D(1, 3);
+            Assert.Equal(new Point2D(4, 0), rectangle.BottomRight);
+            rectangle.BottomRight = new Point2D(6, -1);
+            Assert.Equal(new Point2D(1, 3), rectangle.TopLeft);
+            Assert.Equal(new Point2D(6, -1), rectangle.BottomRight);
+        }
+
+        [Fact]
         public void DisjointIntersectionHasNegativeSize()
         {
             RectangleD overlap = RectangleD.Intersection(new RectangleD(0, 0, 1, 1), new RectangleD(3, 3, 1, 1));
@@ -66,6 +77,19 @@ namespace MsfBlend.Tests
             Assert.True(PlanarGeometry.IsPointInPolygon(square, 2, 2));
             Assert.False(PlanarGeometry.IsPointInPolygon(square, 5, 2));
             Assert.Equal(16.0, Math.Abs(PlanarGeometry.PolygonArea(square)), 9);
+        }
+
+        [Fact]
+        public void ShrinkFlatTriangleAndDivideByZeroKeepTheirDirection()
+        {
+            Point3D first = new Point3D(0, 0, 0), second = new Point3D(10, 0, 10);
+            PlanarGeometry.ShrinkSegmentPairPoints(ref first, ref second, 4);
+            Assert.Equal(2.0, first.Z, 9);
+            Assert.Equal(8.0, second.Z, 9);
+            // One side is far shorter than the others: the third vertex lies on the line of the longest side.
+            Assert.True(PlanarGeometry.IsPointNearTriangleEdge(0, 0, 10, 0, 10, 1e-10));
+            Assert.True(GeometryMath.SafeDivide(1, 0) > 0);
+            Assert.True(GeometryMath.SafeDivide(-1, 0) < 0);
         }
 
         [Fact]
