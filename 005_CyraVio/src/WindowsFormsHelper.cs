@@ -43,7 +43,7 @@ public class ViewScrollBar : HScrollBar
 
 	/// <summary>
 	/// Runs after every render of the linked view, so the range always follows the current pan and
-	/// zoom. Only the flat view is supported; any other mode throws.
+	/// zoom. Only the flat view is supported; in any other mode the range is left as it is.
 	/// </summary>
 	protected void UpdateScrollRange( Object sender, RenderEventArgs e )
 	{
@@ -74,7 +74,7 @@ public class ViewScrollBar : HScrollBar
 				this.Value = min;
 				break;
 			default:
-				throw new InvalidOperationException( "Scrolls are not supported in this refresh mode." );
+				return;
 		}
 	}
 
